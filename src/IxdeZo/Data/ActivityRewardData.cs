@@ -1,0 +1,9 @@
+namespace IxdeZo.Data
+{
+    public class ActivityRewardData
+    {
+        public string activityType;
+        public int secondId;
+        public string reward;
+    }
+}

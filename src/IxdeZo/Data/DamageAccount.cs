@@ -1,0 +1,44 @@
+namespace IxdeZo.Data
+{
+    using CodeStage.AntiCheat.ObscuredTypes;
+    using IxdeZo.Role;
+    using IxdeZo.Stage;
+    using MMGame.UI;
+    using System;
+    using System.Collections;
+    using XLua;
+
+    [LuaCallCSharp(GenFlag.No), Hotfix(HotfixFlag.Stateless)]
+    public class DamageAccount : Singleton<DamageAccount>
+    {
+        public void EventHandler(string key, Hashtable hash)
+        {
+            if (key == "NewCombatLog")
+            {
+                this.DealDamage(hash["newValue"]);
+            }
+        }
+
+        public override void InitEventListener()
+        {
+            Singleton<MessageManager>.Instance.AddListener(new MessageDelegate(this.EventHandler), "Stage");
+        }
+
+        public void DealDamage(object value)
+        {
+            CombatLog log = value as CombatLog;
+            Hero sourceRole = log.SourceRole as Hero;
+            if (sourceRole.IsMainHero && IxdeZo.Utils.Singleton<StageShell>.Instance.m_FightingPVPEnemey)
+            {
+                Singleton<MessageManager>.Instance.CastEvent("Data", "PvpDamageAccount", MMUIHelper.Hash(new object[] { 
+                    "newValue", log.DamageValue
+                 }));
+            }
+            else if (sourceRole.IsMainHero && IxdeZo.Utils.Singleton<StageShell>.Instance.m_FightingGuildBoss)
+            {
+                GuildDataManager guildData = Singleton<GuildDataManager>.Instance;
+                guildData.FightDamageCount += log.DamageValue;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace IxdeZo.Data
+{
+    public class EDActivityInfo : BaseActivityInfo
+    {
+        public EDActivityInfo(EDActivityData data) : base(data)
+        {
+        }
+    }
+}

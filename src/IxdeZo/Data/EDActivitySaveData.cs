@@ -1,0 +1,8 @@
+namespace IxdeZo.Data
+{
+    public class EDActivitySaveData
+    {
+        public int ID;
+        public bool IsReceived;
+    }
+}

@@ -1,0 +1,7 @@
+namespace IxdeZo.Data
+{
+    public class FundSaveClass
+    {
+        public bool IsFundPurchase;
+    }
+}
