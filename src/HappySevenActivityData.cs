@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using CodeStage.AntiCheat.ObscuredTypes;
+using IxdeZo.Data;
 
 //保存时的数据结构
 public class HappySevenSaveData

@@ -2,6 +2,8 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 using IxdeZo.Data;
 
+namespace IxdeZo.Data
+{
 public class PetActivityRewardInfo
 {
 	public int Id;
@@ -20,6 +22,7 @@ public class PetActivityRewardInfo
 		Weight = data.Weight;
 		PetReward = RewardHelper.GetCommonReward((CommonRewardType)System.Enum.Parse(typeof(CommonRewardType), data.RewardType), data.RewardId, data.Rewardnum);
 	}
+}
 }
 
 public class PetActivityInfo : ActivityInfo

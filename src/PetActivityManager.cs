@@ -1,3 +1,5 @@
+namespace IxdeZo.Data
+{
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -477,4 +479,5 @@ public class PetActivityManager : Singleton<PetActivityManager>
 		// petData is dereferenced without a check, so a missing save must still yield an object.
 		IsDrawingFree = petData.IsDrawingFree;
 	}
+}
 }

@@ -25,6 +25,8 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
 
+        public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
+
         public T GetComponentInChildren<T>(bool includeInactive) { return owner.GetComponentInChildren<T>(includeInactive); }
 
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }

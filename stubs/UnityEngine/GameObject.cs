@@ -112,6 +112,17 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
+        /// <summary>The first component of the type on this object or the nearest active parent.</summary>
+        public T GetComponentInParent<T>()
+        {
+            for (var t = transform; t != null; t = t.parent)
+            {
+                var c = t.gameObject.activeInHierarchy ? t.gameObject.GetComponent(typeof(T)) : null;
+                if (c != null) return (T)(object)c;
+            }
+            return default(T);
+        }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             var list = new List<T>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using LitJson;
 using CodeStage.AntiCheat.ObscuredTypes;
 using XLua;
-using FensaVel.Guider;
+using MMGame.Guider;
 using FensaVel.UI;
 using IxdeZo.AntiCheat;
 using IxdeZo.UI;
@@ -295,7 +295,7 @@ namespace IxdeZo.Data
                 });
                 ChuJianDataLog.LogRoles();
                 ChuJianDataLog.LogLoginOff(1, 1);
-                ChuJianBrige.OnSelectRole(userHeroName);
+                IxviVexBrige.OnSelectRole(userHeroName);
                 LinYouSDKBrige.CreateRole(userHeroName);
                 LinYouSDKBrige.SelectRole(heroUUID, userHeroName, "1", DistrictManager.CurDistrict.DisId.ToString(), DistrictManager.CurDistrict.DisName);
                 YueWenSDKBrige.SetRoleName(DistrictManager.CurDistrict.DisId.ToString(), userHeroName, MMSDKBrige.SDKUserName);

@@ -3,7 +3,7 @@ namespace IxdeZo.Data
     using CodeStage.AntiCheat.ObscuredTypes;
     using IxdeZo.Role;
     using IxdeZo.Stage;
-    using MMGame.UI;
+    using FensaVel.UI;
     using System;
     using System.Collections;
     using XLua;
@@ -28,13 +28,13 @@ namespace IxdeZo.Data
         {
             CombatLog log = value as CombatLog;
             Hero sourceRole = log.SourceRole as Hero;
-            if (sourceRole.IsMainHero && IxdeZo.Utils.Singleton<StageShell>.Instance.m_FightingPVPEnemey)
+            if (sourceRole.IsMainHero && Singleton<StageShell>.Instance.m_FightingPVPEnemey)
             {
                 Singleton<MessageManager>.Instance.CastEvent("Data", "PvpDamageAccount", MMUIHelper.Hash(new object[] { 
                     "newValue", log.DamageValue
                  }));
             }
-            else if (sourceRole.IsMainHero && IxdeZo.Utils.Singleton<StageShell>.Instance.m_FightingGuildBoss)
+            else if (sourceRole.IsMainHero && Singleton<StageShell>.Instance.m_FightingGuildBoss)
             {
                 GuildDataManager guildData = Singleton<GuildDataManager>.Instance;
                 guildData.FightDamageCount += log.DamageValue;

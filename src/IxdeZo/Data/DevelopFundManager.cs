@@ -3,7 +3,7 @@ namespace IxdeZo.Data
     using CodeStage.AntiCheat.ObscuredTypes;
     using LitJson;
     using MMGame;
-    using MMGame.UI;
+    using FensaVel.UI;
     using System;
     using System.Collections;
     using System.Collections.Generic;

@@ -543,7 +543,7 @@ namespace IxdeZo.Data
             List<EDActivitySaveData> allSaveData = new List<EDActivitySaveData>();
             foreach (var v in AllRankChestInfo)
                 allSaveData.Add(v.Value.GetSaveData());
-            MMGame.SerializeSingleton<LocalSaveDataManager>.Instance.SaveHeroData("PowerRankReward", allSaveData);
+            SerializeSingleton<LocalSaveDataManager>.Instance.SaveHeroData("PowerRankReward", allSaveData);
 
             //把存档数据发到服务器
             Singleton<ServerDataManager>.Instance.SavePowerRankReward(allSaveData);
@@ -554,7 +554,7 @@ namespace IxdeZo.Data
         {
             // A null result means nothing has been saved yet, and the chests keep their config
             // defaults.
-            var allSaveData = MMGame.SerializeSingleton<LocalSaveDataManager>.Instance.LoadHeroDataList<EDActivitySaveData>("PowerRankReward");
+            var allSaveData = SerializeSingleton<LocalSaveDataManager>.Instance.LoadHeroDataList<EDActivitySaveData>("PowerRankReward");
             if (allSaveData != null)
             {
                 foreach (var v in allSaveData)

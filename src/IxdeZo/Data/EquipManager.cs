@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using XLua;
-using Utility;
-using Skyunion;
 using System.Linq;
-using EClient;
 
 namespace IxdeZo.Data
 {

@@ -133,7 +133,7 @@ namespace IxdeZo.Data
 
         private void RefreshAllPower()
         {
-            Hero hero = User.Me.CurHero;
+            HeroInfo hero = User.Me.CurHero;
             hero.UpdateFinalAttribute();
 
             //先计算装备

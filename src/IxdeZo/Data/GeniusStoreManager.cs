@@ -8,7 +8,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using XLua;
 using FensaVel;
-using FensaVel.Guider;
+using MMGame.Guider;
 
 namespace IxdeZo.Data
 {

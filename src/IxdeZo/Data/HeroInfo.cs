@@ -3,9 +3,9 @@ using System;
 using System.Linq;
 using FensaVel.Helper;
 using FensaVel;
+using FensaVel.DataAnalysisCenter;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
-using TWCommon;
 using System.Text;
 using IxdeZo.DataInterface;
 
@@ -908,7 +908,7 @@ namespace IxdeZo.Data
 				Singleton<MessageManager>.Instance.CastEvent("Data", "ItemChange");
 				this.SaveItemData();
                 // The logged remaining count is read after the write, so it is the new total.
-                IxviVexDataLog.LogItemConsume(item.ID, item.Name, num,(int)this.ItemInfoList[item], IxviVexDataLog.ItemConsumeType.Default);
+                ChuJianDataLog.LogItemConsume(item.ID, item.Name, num,(int)this.ItemInfoList[item], ChuJianDataLog.ItemConsumeType.Default);
             }
             else
             {
@@ -1539,7 +1539,7 @@ namespace IxdeZo.Data
             // The cost is looked up by the capacity before enlarging, so the capacity must change
             // after the charge. Each purchase adds 10 slots; from 50, the next cost key is 60.
             this.Diamond -= Singleton<CommonData>.Instance.EnlargeBagCost[this.BagCapacity];
-            IxviVexDataLog.LogConsumeMoney(IxviVexDataLog.MoneyType.Diamond, (int)Singleton<CommonData>.Instance.EnlargeBagCost[this.BagCapacity], (int)User.Me.CurHero.Diamond, IxviVexDataLog.ConsumeChangeType.EnlargeBag, "0");
+            ChuJianDataLog.LogConsumeMoney(ChuJianDataLog.MoneyType.Diamond, (int)Singleton<CommonData>.Instance.EnlargeBagCost[this.BagCapacity], (int)User.Me.CurHero.Diamond, ChuJianDataLog.ConsumeChangeType.EnlargeBag, "0");
             this.BagCapacity = (int)this.BagCapacity + 10;
             Singleton<MessageManager>.Instance.CastEvent("Data", "EnlargeBagCap");
         }

@@ -1,7 +1,5 @@
 using LitJson;
 using UnityEngine;
-using Pathfinding.Serialization.JsonFx;
-using MMGame.Common;
 using MMGame;
 using IxdeZo.Lua;
 using XLua;
@@ -207,7 +205,7 @@ namespace IxdeZo.Data
             UpgradeManager.Instance.InitNewHeroData();
             TurnPlateManager.Instance.InitNewHeroData();
             MMGame.Guider.GuiderManager.Instance.InitNewHeroData();
-            MMGame.UI.MMUIManager.Instance.ResetUIWindow();
+            FensaVel.UI.MMUIManager.Instance.ResetUIWindow();
             EDStageChestManager.Instance.InitNewHeroData();
             PvpManager.Instance.InitNewHeroData();
             PetManager.Instance.InitNewHeroData();

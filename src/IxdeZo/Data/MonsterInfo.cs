@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
-using Pathfinding.Serialization.JsonFx;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System.Linq;
 using IxdeZo.DataInterface;

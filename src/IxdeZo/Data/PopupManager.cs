@@ -191,7 +191,7 @@ namespace IxdeZo.Data
 						// Logs the logoff only once the game has started, then ends play tracking
 						// before quitting.
 						if (GameManager.IsGameStart) {
-							IxviVexDataLog.LogLoginOff (2, 0);
+							ChuJianDataLog.LogLoginOff (2, 0);
 						}
 						IxviVexBrige.OnEndPlay ();
 						Application.Quit();

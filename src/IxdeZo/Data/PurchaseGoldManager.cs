@@ -1,4 +1,3 @@
-using Pathfinding.JsonFx;
 using UnityEngine;
 
 namespace IxdeZo.Data
@@ -54,7 +53,7 @@ namespace IxdeZo.Data
             {
                 MessageHelper.ShowTimesUsedUpMessage(PurchaseTimesType.PurchaseGold);
             }
-            else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.BuyOncePrice,"购买一次金币", IxviVexDataLog.ConsumeChangeType.PurchaseGoldOnce))
+            else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.BuyOncePrice,"购买一次金币", ChuJianDataLog.ConsumeChangeType.PurchaseGoldOnce))
             {
                 int num = (int)RewardGoldOnce;
 
@@ -74,7 +73,7 @@ namespace IxdeZo.Data
             {
                 MessageHelper.ShowTimesUsedUpMessage(PurchaseTimesType.PurchaseGold);
             }
-            else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.Buy5Price,"购买五次金币",  IxviVexDataLog.ConsumeChangeType.PurchaseGoldFifth))
+            else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.Buy5Price,"购买五次金币",  ChuJianDataLog.ConsumeChangeType.PurchaseGoldFifth))
             {
                 int num = 0;
                 for (int i = 0; i < 5; i++)

@@ -1,10 +1,7 @@
-using DG.Tweening.Plugins.Core.PathCore;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using BestHTTP.Statistics;
 using LitJson;
-using UnityEngine.AI;
 namespace IxdeZo.Data
 {
 

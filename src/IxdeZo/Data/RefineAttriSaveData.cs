@@ -1,5 +1,4 @@
 using System;
-using SQLite4Unity3d;
 
 namespace IxdeZo.Data
 {

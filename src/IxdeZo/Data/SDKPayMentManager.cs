@@ -5,6 +5,7 @@ using IxdeZo.Data;
 using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System;
+using FensaVel.DataAnalysisCenter;
 
 namespace IxdeZo.Data
 {
@@ -91,7 +92,7 @@ namespace IxdeZo.Data
                 }
                 if (totalNumInClient > 1)
                     totalNumInClient = 0;
-                IxviVexDataLog.LogRecharge(info.ProductID, totalNumInClient, info.Price, info.RewardDiamond, System.DateTime.Now, info.ProductID, this.currentOrderId, string.Empty);
+                ChuJianDataLog.LogRecharge(info.ProductID, totalNumInClient, info.Price, info.RewardDiamond, System.DateTime.Now, info.ProductID, this.currentOrderId, string.Empty);
                 this.currentOrderId = string.Empty;
                 this.currentProductId = string.Empty;
                 this.SaveTempPurchaseData(this.currentOrderId, this.currentProductId);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using Pathfinding.Serialization.JsonFx;
 using XLua;
 using IxdeZo.Lua;
 
@@ -66,7 +65,7 @@ namespace IxdeZo.Data
             initData["HeroUUID"] = User.Me.CurHero.HeroUUID;
             // Stage chest progress goes out as one string made from the int list, not as a JSON
             // array.
-            initData["StageChestData"] = MMGame.Helper.DBHelper.GetStringFromIntList(commonData.StageChestGetData);
+            initData["StageChestData"] = FensaVel.Helper.DBHelper.GetStringFromIntList(commonData.StageChestGetData);
 
             // The message name is the server route for this payload. Renaming it, or any other
             // Send name below, changes which handler receives the data.

@@ -374,7 +374,7 @@ namespace IxdeZo.Data
                 case ActivityNeededType.MonthCard:
                     if (!Singleton<MonthCardManager>.Instance.IsMonthCardUser)
                     {
-                        Action action =()=> { Singleton<MMGame.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
+                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
                         MessageHelper.ShowNormalMessage("非月卡用户，是否前往购买？", action);
                         return;
                     }
@@ -382,7 +382,7 @@ namespace IxdeZo.Data
                 case ActivityNeededType.UltraCard:
                     if (!Singleton<MonthCardManager>.Instance.IsUltraCardUser)
                     {
-                        Action action =()=> { Singleton<MMGame.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
+                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
                         MessageHelper.ShowNormalMessage("非至尊卡用户，是否前往购买？", action);
                         return;
                     }
@@ -391,7 +391,7 @@ namespace IxdeZo.Data
                     // For Privilege gifts, NeedNum is the minimum VIP level.
                     if (Singleton<PrivilegeManager>.Instance.UserPrivilege < NeedNum)
                     {
-                        Action action =()=> { Singleton<MMGame.UI.MMUIManager>.Instance.OpenWindow("EDPurchasePopup"); };
+                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("EDPurchasePopup"); };
                         MessageHelper.ShowNormalMessage("VIP等级不足，是否前往充值？", action);
                         return;
                     }

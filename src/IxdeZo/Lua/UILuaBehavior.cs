@@ -1,5 +1,4 @@
 using System.Collections;
-using IxdeZo.Network;
 using FensaVel.UI;
 using XLua;
 

@@ -1,10 +1,7 @@
-using MM4Gear.Newbie;
-using MM4Gear.WindowController;
 using FensaVel.UI;
 using FensaVel.UI.MMUIExtend;
 
 using UnityEngine;
-using MM4Gear.GTInput;
 namespace IxdeZo.UI
 {
     /// <summary>

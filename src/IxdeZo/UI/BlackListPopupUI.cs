@@ -1,11 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using MM4Gear.WindowController;
 using FensaVel.UI;
 using FensaVel.UI.MMUIExtend;
 using System;
-using MM4Gear.GTInput;
 namespace IxdeZo.UI
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using FensaVel.UI;
-using DG.Tweening;
 using FensaVel.UI.MMUIExtend;
 
 namespace IxdeZo.UI

@@ -1,5 +1,3 @@
-using CurvedUI;
-using DG.Tweening;
 using IxdeZo.Data;
 using IxdeZo.Fashion;
 using FensaVel.UI;
@@ -7,7 +5,6 @@ using FensaVel.UI.MMUIExtend;
 using System.Collections;
 using UI.UIScripts;
 using UnityEngine;
-using MM4Gear.GTInput;
 namespace IxdeZo.UI
 {
     /// <summary>
@@ -52,7 +49,7 @@ namespace IxdeZo.UI
             UIEventListener.Get(btn_start).onClick = (GameObject a) =>
             {
                 if(!enterGame)
-                    AccountManager.Instance.CheckWaitingStatus();
+                    AccountManager.Instance.CheckWaitingStatus(false);
             };
             RegisterEvent();
         }

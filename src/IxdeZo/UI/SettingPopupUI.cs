@@ -1,11 +1,5 @@
 using BestHTTP;
-using DG.Tweening;
 using IxdeZo.Data;
-using MM4Gear.Control;
-using MM4Gear.GTInput;
-using MM4Gear.Newbie;
-using MM4Gear.RedPoint;
-using MM4Gear.WindowController;
 using FensaVel;
 using FensaVel.Helper;
 using FensaVel.UI;

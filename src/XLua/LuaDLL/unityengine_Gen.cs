@@ -26,7 +26,7 @@ namespace XLua
 	[XLua.HotfixDelegateAttribute]
 	public delegate UnityEngine.Transform __Gen_Hotfix_Delegate6();
 	[XLua.HotfixDelegateAttribute]
-	public delegate System.Collections.Generic.Dictionary<string, MMGame.UI.MMUIWindowInfo> __Gen_Hotfix_Delegate7(object p0);
+	public delegate System.Collections.Generic.Dictionary<string, FensaVel.UI.MMUIWindowInfo> __Gen_Hotfix_Delegate7(object p0);
 	[XLua.HotfixDelegateAttribute]
 	public delegate bool __Gen_Hotfix_Delegate8(object p0);
 	[XLua.HotfixDelegateAttribute]

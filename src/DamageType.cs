@@ -1,0 +1,8 @@
+/// <summary>
+/// 伤害类型
+/// </summary>
+public enum DamageType
+{
+    PhysicalDamage,
+    MagicDamage,
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace IxdeZo.Data
+{
+    /// <summary>
+    /// 古物存档. The upload renames Id/Level to ArtifactId/ArtifactLevel.
+    /// </summary>
+    [Serializable]
+    public class ArtifactSaveData
+    {
+        public int Id;
+        public int Level;
+        public bool IsActivateAttri1;
+        public bool IsActivateAttri2;
+        public bool IsActivateAttri3;
+        public bool IsActivateAttri4;
+        public bool IsDoubleAttri1;
+        public bool IsDoubleAttri2;
+        public bool IsDoubleAttri3;
+        public bool IsDoubleAttri4;
+    }
+}

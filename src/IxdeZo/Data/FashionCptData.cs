@@ -1,0 +1,9 @@
+namespace IxdeZo.Data
+{
+    /// <summary>
+    /// Named only by the xLua hotfix delegates.
+    /// </summary>
+    public class FashionCptData
+    {
+    }
+}

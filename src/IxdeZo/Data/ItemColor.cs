@@ -1,0 +1,14 @@
+namespace IxdeZo.Data
+{
+    /// <summary>
+    /// 道具颜色 (ItemData.IColor)
+    /// </summary>
+    public enum ItemColor
+    {
+        White,
+        Green,
+        Blue,
+        Purple,
+        Gold,
+    }
+}

@@ -1,0 +1,11 @@
+namespace IxdeZo.Data
+{
+    /// <summary>
+    /// 进阶类型
+    /// </summary>
+    public enum UpgradeType
+    {
+        Upgrade,
+        Reborn,
+    }
+}

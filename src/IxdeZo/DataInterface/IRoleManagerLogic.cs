@@ -1,0 +1,9 @@
+namespace IxdeZo.DataInterface
+{
+    /// <summary>
+    /// Named only by the xLua hotfix delegates.
+    /// </summary>
+    public interface IRoleManagerLogic
+    {
+    }
+}
