@@ -21,6 +21,12 @@ public static class RandomHelper
         List<T> result = new List<T>();
         for (int i = 0; i < count; i++)
         {
+            if (totalWeight == 0)
+            {
+                // 权重都为 0（例如没填权重的一项）时等概率抽
+                result.Add(list[random.Next(list.Count)]);
+                continue;
+            }
             int roll = random.Next(totalWeight);
             foreach (T item in list)
             {

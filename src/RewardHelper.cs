@@ -84,7 +84,8 @@ public static class RewardHelper
                 jewelManager.SaveBagJewel();
                 break;
             case CommonRewardType.Pet:
-                PetInfo pet = reward.Pet;
+                // 商店和奖励里的宠物可能是副本，获得的是宠物管理器里的那只
+                PetInfo pet = Singleton<PetManager>.Instance.AllPetList[reward.RewardID];
                 if (pet.CurrentStar < 1)
                 {
                     pet.CurrentStar = 1;

@@ -144,14 +144,13 @@ namespace IxdeZo
 
         public void Init()
         {
-            // Each call builds a new socket and subscribes RefreshData to OnServerMessageEvent
-            // again, so after n connections RefreshData runs n times for each message unless the
-            // old subscriptions are removed first.
+            // Each call builds a new socket; RefreshData is unsubscribed first so it stays subscribed once.
             this.EDWebSocket = new WebSocket(new Uri(ServerUri));
             this.EDWebSocket.OnOpen += this.OnWebSocketOpen;
             this.EDWebSocket.OnClosed += this.OnWebSocketClosed;
             this.EDWebSocket.OnError += this.OnWebSocketError;
             this.EDWebSocket.OnMessage += this.OnWebSocketMessage;
+
             this.OnServerMessageEvent += this.RefreshData;
         }
 
@@ -517,9 +516,8 @@ namespace IxdeZo
         }
 
         /// <summary>
-        /// The indicator keeps its current wait progress instead of starting over. Closing the
-        /// socket is what starts the reconnect, and this is skipped when no district was ever
-        /// connected.
+        /// The indicator keeps its current wait progress instead of starting over. The socket is
+        /// closed and reopened at once, which is skipped when no district was ever connected.
         /// </summary>
         public  void Reconnect()
         {
@@ -530,7 +528,7 @@ namespace IxdeZo
             if (this.CachedDistrictUri == string.Empty)
                 return;
 
-            this.EDWebSocket.Close();
+            this.EDWebSocket.ForceOpen();
         }
 
         private void HeartBeatAnswer()

@@ -169,8 +169,8 @@ namespace GameServer
 
         /// <summary>
         /// The "recoveryData" of selectHero: each stored save under the name its loader reads. happySeven is read back as
-        /// happySevenData, saveBlackListData.blackList as blackListData (the JSON text itself), and petDrawing/petEgg/petGift
-        /// inside petData (a list never saved there is "[]"). The refine, artifact and dungeon arrays default to [].
+        /// happySevenData, saveBlackListData.blackList as blackListData (the JSON text itself), and petFrag/petSlot/petDrawing/
+        /// petEgg/petGift inside petData (a list never saved there is "[]"). The refine, artifact and dungeon arrays default to [].
         /// </summary>
         public JsonObject Recovery(string heroUUID)
         {
@@ -190,7 +190,7 @@ namespace GameServer
             foreach (string key in new[] { "heroRefineData", "heroArtifactData", "heroDungeonData" })
                 if (r[key] == null) r[key] = new JsonArray();
             var pet = J.Clone(Up(heroUUID, "petData")) as JsonObject ?? new JsonObject();
-            foreach (var p in new[] { ("petData", "PetData"), ("petDrawing", "PetDrawingData"), ("petEgg", "PetEggData"), ("petGift", "PetGiftData") })
+            foreach (var p in new[] { ("petData", "PetData"), ("petFrag", "PetFragData"), ("petSlot", "PetSlotData"), ("petDrawing", "PetDrawingData"), ("petEgg", "PetEggData"), ("petGift", "PetGiftData") })
                 pet[p.Item2] = J.Clone(Up(heroUUID, p.Item1)?[p.Item2]) ?? "[]";
             r["petData"] = pet;
             return r;

@@ -15,9 +15,13 @@ public static class SDKRecorder
         Calls.Add(call + "(" + string.Join(", ", args) + ")");
     }
 
+    /// <summary>Settings the host gives in place of those of Resources/Settings.json.</summary>
+    public static readonly Dictionary<string, string> SettingOverrides = new Dictionary<string, string>();
+
     /// <summary>A value of Resources/Settings.json as text, or the fallback when absent.</summary>
     internal static string Setting(string key, string fallback)
     {
+        if (SettingOverrides.TryGetValue(key, out var given)) return given;
         var asset = Resources.Load<TextAsset>("Settings");
         if (asset == null) return fallback;
         using (var doc = JsonDocument.Parse(asset.text))

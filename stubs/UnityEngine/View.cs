@@ -3,7 +3,8 @@
 //     "components": [ { "type": "UILabel", "fields": { "text": "Hello" } } ],
 //     "children": [ ... ] }
 // A field value is a string, number, bool, array, or { "ref": "child/path" } naming an object of the
-// same view (a GameObject field gets the object, a component field its component of that type).
+// same view (a GameObject field gets the object, a component field its component of that type), or
+// { "prefab": "Resources/path" } naming another view, as an inspector field holding a prefab asset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -105,7 +106,12 @@ namespace UnityEngine
                 pending.Add(root => set(Resolve(root, path.GetString(), type)));
                 return;
             }
-            if (value.ValueKind == JsonValueKind.Array && type != typeof(string))
+            if (value.ValueKind == JsonValueKind.Object && value.TryGetProperty("prefab", out var asset))
+            {
+                set(Resources.Load(asset.GetString(), type));
+                return;
+            }
+            if (value.ValueKind == JsonValueKind.Array && type != typeof(string) && type != typeof(Vector3))
             {
                 var elementType = type.IsArray ? type.GetElementType() : type.GetGenericArguments().FirstOrDefault() ?? typeof(object);
                 var items = value.EnumerateArray().ToList();

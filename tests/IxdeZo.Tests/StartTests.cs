@@ -1,5 +1,6 @@
-using System;
-using System.IO;
+using System.Linq;
+using FensaVel.UI;
+using IxdeZo.Data;
 using UnityEngine;
 using Xunit;
 
@@ -8,24 +9,20 @@ namespace IxdeZo.Tests
     public class StartTests
     {
         [Fact]
-        public void HostStartsGameManagerThroughThePlayerLoop()
+        public void StartInitialisesTheManagersSignsInAndLogsIn()
         {
-            var log = new StringWriter();
-            var stdout = Console.Out;
-            Console.SetOut(log);
-            try
+            using (var game = new Game())
             {
-                var go = Game.Boot();
-                Game.Frames(2);
-                Assert.Same(go.GetComponent<GameManager>(), GameManager.Instance);
-                Assert.Contains("GameManager init", log.ToString());
-                Assert.Contains("GameManager start", log.ToString());
-                Assert.Empty(PlayerLoop.Errors);
-            }
-            finally
-            {
-                Console.SetOut(stdout);
+                game.Start("alice");
+                Assert.True(GameManager.Instance.isActiveAndEnabled);
+                Assert.NotEmpty(LocalData.Instance.SkillDataList);
+                Assert.NotNull(LuaBehaviourEnv());
+                Assert.Contains("SDKBridge.Login()", SDKRecorder.Calls);
+                Assert.False(string.IsNullOrEmpty(User.Me.UserId));
+                Assert.Empty(User.Me.HeroBaseList);
             }
         }
+
+        private static object LuaBehaviourEnv() { return IxdeZo.Lua.LuaBehavManager.Instance.SharedLuaEnv; }
     }
 }

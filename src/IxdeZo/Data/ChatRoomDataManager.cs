@@ -216,10 +216,6 @@ namespace IxdeZo.Data
 				CachedChatMsgList.Clear();
 				foreach (ChatLineData guildLine in CurrentGuildChatLineDataList)
 				{
-					if (guildLine.iscached)
-					{
-						CachedChatMsgList.Add(guildLine);
-					}
 					List<ChatLineData> removeList = new List<ChatLineData>();
 					foreach (ChatLineData cachedLine in CachedChatMsgList)
 					{
@@ -231,6 +227,10 @@ namespace IxdeZo.Data
 					foreach (ChatLineData removeLine in removeList)
 					{
 						CachedChatMsgList.Remove(removeLine);
+					}
+					if (guildLine.iscached)
+					{
+						CachedChatMsgList.Add(guildLine);
 					}
 				}
 				// Only the room line list is cleared here. The guild line list keeps its lines for

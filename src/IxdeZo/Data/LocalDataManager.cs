@@ -72,6 +72,7 @@ namespace IxdeZo.Data
             UpgradeManager.Instance.Save();
             SignUpManager.Instance.SaveSignUpManagerData();
             PrivilegeManager.Instance.Save();
+            MagicCardManager.Instance.Save();
             GameSetting.Instance.Save();
             DailyDataManager.Instance.Save();
             EDActivityManager.Instance.Save();
@@ -88,6 +89,7 @@ namespace IxdeZo.Data
             PetManager.Instance.SavePetSlotData();
             PetDrawingManager.Instance.SavePetDrawingData();
             PetDrawingManager.Instance.SavePetEggData();
+            PetDrawingManager.Instance.SavePetGiftData();
             PurchaseActivityManager.Instance.Save();
             PurchaseActivityManager.Instance.SaveSevenDayData();
             TimeLimitedGiftManager.Instance.Save();
@@ -137,6 +139,7 @@ namespace IxdeZo.Data
             PetManager.Instance.LoadPetSlotSaveData();
             PetDrawingManager.Instance.LoadPetDrawingData();
             PetDrawingManager.Instance.LoadPetEggData();
+            PetDrawingManager.Instance.LoadPetGiftData();
             PurchaseActivityManager.Instance.Load();
             TimeLimitedGiftManager.Instance.Load();
             DevelopFundManager.Instance.Load();

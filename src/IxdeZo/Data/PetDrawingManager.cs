@@ -304,9 +304,8 @@ namespace IxdeZo.Data
 
             CommonRewardData commonReward = Singleton<PetDropManager>.Instance.GetRandomDrop(id).TheReward;
             rewardData.Add(commonReward);
-            // The index passed is the egg count rather than the gift count.
             PetEggInfo petEgg = new PetEggInfo(rewardData,
-                CurrentPetEggList.Count);
+                CurrentPetGiftList.Count);
             CurrentPetGiftList.Add(petEgg);
 
             Singleton<MessageManager>.Instance.CastEvent("Data", "AddPetGift");

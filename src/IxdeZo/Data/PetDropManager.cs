@@ -41,9 +41,8 @@ namespace IxdeZo.Data
         /// <returns></returns>
         public PetDropInfo GetRandomDrop(int ssId)
         {
-            // Find returns null for an unknown ssId, which then throws here; -1 comes only from an
-            // event with no groups.
-            int groupId = AllDropEvent.Find(t => { return t.SSId == ssId; }).GetGroupID();
+            // An unknown ssId, like an event with no groups, gives -1: no drop.
+            int groupId = AllDropEvent.Find(t => { return t.SSId == ssId; })?.GetGroupID() ?? -1;
             if (groupId == -1)
             {
                 Debug.LogError("没有指定的随机列表: 关卡" + ssId);
