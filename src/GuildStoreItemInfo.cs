@@ -50,6 +50,7 @@ public class GuildStoreItemInfo : StoreItemInfo
         {
             //装备
             case CommonRewardType.Equip:
+                Equip = Singleton<EquipManager>.Instance.CreateEquipMatchCurHero(User.Me.CurHero.CurLevel, (EquipColor)(int)Value);
                 TheItemReward = new CommonRewardData(CommonRewardType.Equip, Equip);
                 break;
             //天赋

@@ -455,6 +455,7 @@ public class PetActivityManager : Singleton<PetActivityManager>
 		//保存免费数据
 		var petData = new PetActivitySaveData();
 		petData.IsDrawingFree = IsDrawingFree;
+		petData.PetActivityVersion = PetActivityVersion;
 		SerializeSingleton<LocalSaveDataManager>.Instance.SaveHeroData("PetActivityData", petData);
 	}
 
@@ -478,6 +479,7 @@ public class PetActivityManager : Singleton<PetActivityManager>
 		var petData = SerializeSingleton<LocalSaveDataManager>.Instance.LoadHeroData<PetActivitySaveData>("PetActivityData");
 		// petData is dereferenced without a check, so a missing save must still yield an object.
 		IsDrawingFree = petData.IsDrawingFree;
+		PetActivityVersion = petData.PetActivityVersion;
 	}
 }
 }

@@ -1,7 +1,9 @@
 /// <summary>
-/// Stored locally under "PetActivityData"; only the free-draw flag survives a restart.
+/// Stored locally under "PetActivityData": the free-draw flag and the activity version.
 /// </summary>
 public class PetActivitySaveData
 {
 	public bool IsDrawingFree;
+
+	public int PetActivityVersion;
 }

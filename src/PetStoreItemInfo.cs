@@ -20,7 +20,7 @@ public class PetStoreItemInfo : StoreItemInfo
         switch (RewardType)
         {
             case CommonRewardType.Equip:
-                // No equipment object is resolved for Equip rewards.
+                // The equipment is made when sold (SoldThisItem).
                 break;
             case CommonRewardType.GeniusFrag:
                 // RewardID is 1-based here while the genius list is 0-based, so RewardID 1 gives
@@ -53,6 +53,8 @@ public class PetStoreItemInfo : StoreItemInfo
         switch (RewardType)
         {
             case CommonRewardType.Equip:
+                // A new piece for the hero's level each sale; Value is its EquipColor.
+                Equip = Singleton<EquipManager>.Instance.CreateEquipMatchCurHero(User.Me.CurHero.CurLevel, (EquipColor)(int)Value);
                 TheItemReward = new CommonRewardData(CommonRewardType.Equip, Equip);
                 break;
             case CommonRewardType.GeniusFrag:

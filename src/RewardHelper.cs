@@ -69,6 +69,8 @@ public static class RewardHelper
                 }
                 else
                 {
+                    // GainNewGenius unlocks the talent with its fragments, so a won talent brings them.
+                    hero.GainGeniusFrag(reward.RewardID, reward.Genius.unlockNextLevelHonour);
                     hero.GainNewGenius(reward.Genius);
                     hero.SaveGeniusData();
                 }

@@ -150,7 +150,7 @@ namespace IxdeZo
             this.EDWebSocket.OnClosed += this.OnWebSocketClosed;
             this.EDWebSocket.OnError += this.OnWebSocketError;
             this.EDWebSocket.OnMessage += this.OnWebSocketMessage;
-
+            this.OnServerMessageEvent -= this.RefreshData;
             this.OnServerMessageEvent += this.RefreshData;
         }
 

@@ -53,7 +53,8 @@ namespace GameServer
                 hero.LastTime = Store.UnixNow;
         }
 
-        /// <summary>At a new game day (05:00) the heroes in play get needRefreshCommonData and needRefreshSignUp.</summary>
+        /// <summary>At a new game day (05:00) the heroes in play get needRefreshCommonData (with the event schedule, when one
+        /// is set) and needRefreshSignUp.</summary>
         public void NewDay()
         {
             foreach (var s in host.Sessions)
@@ -62,7 +63,10 @@ namespace GameServer
                 if (hero == null || hero.RefreshDay >= Store.GameDay)
                     continue;
                 hero.RefreshDay = Store.GameDay;
-                s.Send("needRefreshCommonData", new JsonObject());
+                var common = new JsonObject();
+                if (Store.LoginExtras["activityKey"] != null)
+                    common["activityKey"] = J.Clone(Store.LoginExtras["activityKey"]);
+                s.Send("needRefreshCommonData", common);
                 s.Send("needRefreshSignUp", new JsonObject());
             }
         }

@@ -119,11 +119,11 @@ return H";
         }
 
         // A module that require finds before the loaders (package.preload); initer pushes the module and returns 1.
-        public void AddBuildin(string name, Delegate initer)
+        public void AddBuildin(string name, LuaDLL.lua_CSFunction initer)
         {
             L.GetGlobal("package");
             L.GetField(-1, "preload");
-            Translator.PushFunction(L, Utils.ToFunction(initer));
+            Translator.PushFunction(L, initer.Invoke);
             L.SetField(-2, name);
             L.Pop(2);
         }

@@ -4,8 +4,6 @@
 // at the given index, End*Register builds __index/__newindex over them and pops them. Objects of
 // the type pushed afterwards get this metatable instead of the reflection one; the class table is
 // CS.<full type name>.
-// The functions are typed Delegate (they receive XLua.LuaDLL.lua_CSFunction, int (IntPtr L)) so that
-// this file does not depend on unityengine_Gen.cs, which declares that delegate.
 using System;
 using KeraLua;
 using KLua = KeraLua.Lua;
@@ -19,11 +17,6 @@ namespace XLua
         public const int SETTER_IDX = -1;
         public const int CLS_IDX = -4;
 
-        internal static Func<IntPtr, int> ToFunction(Delegate f)
-        {
-            return f as Func<IntPtr, int> ?? (Func<IntPtr, int>)Delegate.CreateDelegate(typeof(Func<IntPtr, int>), f.Target, f.Method);
-        }
-
         public static void BeginObjectRegister(Type type, IntPtr L, ObjectTranslator translator, int meta_count, int method_count,
             int getter_count, int setter_count, int type_id = -1)
         {
@@ -34,17 +27,17 @@ namespace XLua
             lua.CreateTable(0, setter_count);
         }
 
-        public static void RegisterFunc(IntPtr L, int idx, string name, Delegate func)
+        public static void RegisterFunc(IntPtr L, int idx, string name, LuaDLL.lua_CSFunction func)
         {
             KLua lua = KLua.FromIntPtr(L);
             idx = lua.AbsIndex(idx);
-            ObjectTranslatorPool.Instance.Find(L).PushFunction(lua, ToFunction(func));
+            ObjectTranslatorPool.Instance.Find(L).PushFunction(lua, func.Invoke);
             lua.SetField(idx, name);
         }
 
         // The wrap passes no fallback indexers (null): only the registered members are reachable.
-        public static void EndObjectRegister(Type type, IntPtr L, ObjectTranslator translator, Delegate csIndexer,
-            Delegate csNewIndexer, Type base_type, Delegate arrayIndexer, Delegate arrayNewIndexer)
+        public static void EndObjectRegister(Type type, IntPtr L, ObjectTranslator translator, LuaDLL.lua_CSFunction csIndexer,
+            LuaDLL.lua_CSFunction csNewIndexer, Type base_type, LuaDLL.lua_CSFunction arrayIndexer, LuaDLL.lua_CSFunction arrayNewIndexer)
         {
             KLua lua = KLua.FromIntPtr(L);
             int top = lua.GetTop();
@@ -59,7 +52,7 @@ namespace XLua
             lua.SetTop(top - 4);
         }
 
-        public static void BeginClassRegister(Type type, IntPtr L, Delegate creator, int class_field_count,
+        public static void BeginClassRegister(Type type, IntPtr L, LuaDLL.lua_CSFunction creator, int class_field_count,
             int static_getter_count, int static_setter_count)
         {
             KLua lua = KLua.FromIntPtr(L);
@@ -67,7 +60,7 @@ namespace XLua
             lua.CreateTable(0, 2);
             if (creator != null)
             {
-                ObjectTranslatorPool.Instance.Find(L).PushFunction(lua, ToFunction(creator));
+                ObjectTranslatorPool.Instance.Find(L).PushFunction(lua, creator.Invoke);
                 lua.SetField(-2, "__call");
             }
             lua.CreateTable(0, static_getter_count);

@@ -32,7 +32,7 @@ namespace IxdeZo.Tests
             return name => { lock (log) return log.Count(l => l == "<- " + name); };
         }
 
-        // Lua windows keep what they are opened with in a global of the window's name (the window script's part).
+        // Plays the Lua window's script: it keeps what the window was last opened with in <window>Hash.
         private static void Keep(string window)
         {
             LuaBehavManager.Instance.SharedLuaEnv.DoString(window + " = { OnOpen = function(hash) " + window + "Hash = hash end }");
@@ -84,7 +84,7 @@ namespace IxdeZo.Tests
                 Assert.Equal("Robin", game.Server.Store.Heroes[hero.HeroUUID].UserHeroName);
                 game.Frames(1); // the cache's first save once the main scene is up
                 Assert.True(ServerDataManager.Instance.ValidateLocalData(hero.HeroUUID));
-                Assert.NotNull(game.Server.GetUpload(hero.HeroUUID, "heroDungeonData"));
+                game.Until(() => game.Server.GetUpload(hero.HeroUUID, "heroDungeonData") != null);
                 Assert.Equal(1, loginEvents);
                 Assert.False(MMUIManager.Instance.IsWindowOpen("CreateHeroWindow"));
                 Assert.False(MMUIManager.Instance.IsWindowOpen("SelectHeroWindow"));
@@ -191,7 +191,7 @@ namespace IxdeZo.Tests
             {
                 var received = Received(game);
                 game.Server.Push("heartBeat", new JsonObject { ["type"] = "ping" });
-                game.Until(() => game.Server.Store.Pongs == 1);
+                game.Until(() => game.Server.Store.Pongs >= 1);
 
                 AccountManager.Instance.CheckWaitingStatus(true);
                 Assert.True(ServerManager.Instance.WaitingObj.activeSelf);

@@ -300,8 +300,11 @@ namespace IxdeZo.Tests
             using (var game = new Game())
             {
                 game.Start("select");
-                game.CreateHero(HeroType.Mage, "mage");
-                game.Frames(1, 10f);
+                string uuid = game.CreateHero(HeroType.Mage, "mage").HeroUUID;
+                ServerDataManager.Instance.SaveHeroTotalAttri(); // the six stats the login's hero list carries
+                game.Frames(1, 10f); // the upload batch goes out
+                game.Until(() => game.Server.GetUpload(uuid, "heroTotalAttri") != null);
+                lock (game.Server.Store) game.Server.Store.Up(uuid, "heroTotalAttri")["Strength"] = 3; // 3 / 5.635 at level 1
                 var again = Restart(game, "select");
                 var data = User.Me.HeroBaseList.Single();
                 var banner = Child("SelectHeroWindow", "banner1");
@@ -314,7 +317,7 @@ namespace IxdeZo.Tests
                 Assert.Equal(new Vector3(0, -180, 0), model.transform.localEulerAngles);
                 Assert.Same(model, Child("SelectHeroWindow", "modelBg").GetComponent<Wellavia.DragModel>().DragedModel);
                 Assert.Equal(data.UserHeroPower, Text("SelectHeroWindow", "label_power"));
-                Assert.True(data.Strength > 0, "str " + data.Strength + " lv " + data.UserHeroLevel);
+                Assert.Equal(3f, data.Strength);
                 int level = int.Parse(data.UserHeroLevel);
                 float value = data.Strength / (0.19f * level * level + 1.445f * level + 4);
                 var vertex = Child("SelectHeroWindow", "six_str").GetComponent<SixValueUI>();

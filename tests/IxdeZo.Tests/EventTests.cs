@@ -26,31 +26,31 @@ namespace IxdeZo.Tests
             first.Server.Push("needRefreshSignUp");
             first.Until(() => ed.ActivityDay == 1);
             var pvpReward = new JsonObject { ["activityType"] = "pvpActivity", ["secondId"] = 2, ["reward"] = "[{\"Type\":\"Honor\",\"Value\":1500.9}]" };
-            Extra(first, "activityKey", ActivityKey(new JsonArray(pvpReward),
-                "btn_melten,-1,2,0.8,0", "btn_petTence,1,3,0.6,0", "btn_dungeonDouble,-1,1,1,0", "btn_sevenDay,-1,6,1,1"));
-            using (var game = Restart(first, false))
-            {
-                ed = EDActivityManager.Instance;
-                Assert.Equal(new[] { "btn_melten", "btn_dungeonDouble", "btn_sevenDay" }, ed.ActivityKeyList);
-                Assert.Equal(0.8f, (float)ed.MakeDiscount);
-                Assert.True(ed.IsDungeonRewardDouble && !ed.IsInPetActivity);
-                Assert.Equal(0.5f, (float)ed.PetDiscount);
-                var reward = EDTotalRankManager.Instance.PvpDamageRewardInfo.Find(t => t.ID == 2).theReward;
-                Assert.Equal(CommonRewardType.Honour, reward.RewardType);
-                Assert.Equal(1500, (int)reward.RewardNum);
-                Assert.Equal(0, (int)ed.ActivityDay); // the newer seven-day version started the event again
+            Extra(first, "activityKey", ActivityKey(new JsonArray(pvpReward), "btn_melten,-1,2,0.8,0", "btn_petTence,1,3,0.6,0",
+                "btn_dungeonDouble,-1,1,1,0", "btn_geniusTence,-1,1,0.7,0", "btn_sevenDay,-1,6,1,1"));
+            var game = Restart(first, false);
+            ed = EDActivityManager.Instance;
+            Assert.Equal(new[] { "btn_melten", "btn_dungeonDouble", "btn_geniusTence", "btn_sevenDay" }, ed.ActivityKeyList);
+            Assert.Equal(new[] { 0.8f, 0.5f, 0.7f }, new float[] { ed.MakeDiscount, ed.PetDiscount, ed.GeniusDiscount });
+            Assert.True(ed.IsDungeonRewardDouble && ed.IsInGeniusActivity && !ed.IsInPetActivity);
+            var reward = EDTotalRankManager.Instance.PvpDamageRewardInfo.Find(t => t.ID == 2).theReward;
+            Assert.Equal(CommonRewardType.Honour, reward.RewardType);
+            Assert.Equal(1500, (int)reward.RewardNum);
+            Assert.Equal(0, (int)ed.ActivityDay); // the newer seven-day version started the event again
 
-                Extra(game, "activityKey", ActivityKey(null, "btn_pvpDouble,-1,1,1,0"));
-                game.Server.Push("isAlive", new JsonObject { ["isSuccess"] = true }); // the client answers with "refresh"
-                game.Until(() => ed.IsPvpRewardDouble);
-                Assert.Equal(new[] { "btn_pvpDouble" }, ed.ActivityKeyList);
+            Extra(game, "activityKey", ActivityKey(null, "btn_pvpDouble,-1,1,1,0", "btn_sevenDay,-1,6,1,1"));
+            game.Server.Push("isAlive", new JsonObject { ["isSuccess"] = true }); // the client answers with "refresh"
+            game.Until(() => ed.IsPvpRewardDouble);
+            Assert.Equal(new[] { "btn_pvpDouble", "btn_sevenDay" }, ed.ActivityKeyList);
 
-                game.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = ActivityKey(null, "btn_petTence,-1,1,0.6,0", "btn_melten,-3,-1,0.9,0") });
-                game.Until(() => ed.IsInPetActivity);
-                Assert.Equal(0.6f, (float)ed.PetDiscount);
-                Assert.False(ed.IsMakeEquipActivity);
-                Assert.Equal(new[] { "btn_petTence" }, ed.GetShowActivity().Select(a => a.ButtonName));
-            }
+            Extra(game, "activityKey", ActivityKey(null, "btn_petTence,-2,3,0.6,0", "btn_melten,-3,-1,0.9,0", "btn_sevenDay,-2,6,1,1"));
+            NextDay(game); // needRefreshCommonData with the schedule, and needRefreshSignUp
+            game.Until(() => ed.IsInPetActivity && ed.ActivityDay == 1);
+            Assert.Equal(0.6f, (float)ed.PetDiscount);
+            Assert.False(ed.IsMakeEquipActivity);
+            Assert.Equal(new[] { "btn_petTence", "btn_sevenDay" }, ed.GetShowActivity().Select(a => a.ButtonName));
+            using (Restart(game, false))
+                Assert.Equal(1, (int)EDActivityManager.Instance.ActivityDay); // the same version again resets nothing
         }
 
         [Fact]
@@ -137,6 +137,9 @@ namespace IxdeZo.Tests
             Assert.Equal(new[] { "getPowerRank" }, cast);
             first.Frames(10);
             lock (asked) Assert.Single(asked, "<- getPowerRank");
+            first.Frames(3001); // a minute on, it asks again
+            rank.GetPowerRank();
+            first.Until(() => { lock (asked) return asked.Count(a => a == "<- getPowerRank") == 2; });
 
             MessageManager.Instance.CastEvent("Data", "FinalAttriChange");
             Assert.True(rank.HasPowerRankPrice);
@@ -168,8 +171,10 @@ namespace IxdeZo.Tests
             var voucher = ItemManager.Instance.AllItemDic[21];
             hero.AddNewItem(voucher, 1);
             hero.Diamond = 1000;
+            var cast = Listen();
             Buy(PurchaseTimesType.Dungeon); // the voucher goes first
             Assert.Equal(new[] { 4, 0, 1000, 2 }, new int[] { daily.LeftDungeonStageRushTime, hero.ItemInfoList[voucher], hero.Diamond, daily.LeftDungeonStageRushBuyTime });
+            Assert.Contains("purchaseTimeSuccess", cast);
             Buy(PurchaseTimesType.Dungeon);
             Buy(PurchaseTimesType.Dungeon);
             Assert.Equal(new[] { 6, 850, 0 }, new int[] { daily.LeftDungeonStageRushTime, hero.Diamond, daily.LeftDungeonStageRushBuyTime });
@@ -181,7 +186,7 @@ namespace IxdeZo.Tests
             Assert.Equal(new[] { 6, 6, 750 }, new int[] { daily.LeftStageRushTime, daily.LeftPvpRushTime, hero.Diamond });
 
             daily.LeftStageRushTime = 0; // the day's sweeps are used
-            server.Push("needRefreshCommonData");
+            NextDay(first);
             first.Until(() => daily.LeftStageRushTime == 5);
             Assert.Equal(new[] { 3, 2, 3, 6 }, new int[] { daily.LeftStageRushBuyTime, daily.LeftDungeonStageRushBuyTime, daily.LeftPvpBuyTime, daily.LeftDungeonStageRushTime });
             first.Until(() => UploadText(first, hero, "dailyResetData", "DailyResetData").Contains("\"LeftStageRushTime\":5"));
@@ -309,6 +314,13 @@ namespace IxdeZo.Tests
             var again = new Game(game.Server, newFolder ? null : game.DataFolder).Start(Account);
             again.SelectHero();
             return again;
+        }
+
+        /// <summary>Moves the server's clock a day on; its next heartbeat brings the new day's pushes.</summary>
+        private static void NextDay(Game game)
+        {
+            lock (game.Server.Store) game.Server.Store.Clock = () => DateTimeOffset.Now.AddDays(1);
+            game.Server.HeartBeatPeriod = TimeSpan.FromMilliseconds(50);
         }
 
         private static void Extra(Game game, string key, JsonNode value)

@@ -14,6 +14,12 @@ namespace IxdeZo.Tests
 
         private static JsonNode Upload(Game game, string eventName) { return game.Server.GetUpload(Hero.HeroUUID, eventName); }
 
+        private static int Count(Game game, string eventName, string key)
+        {
+            var up = Upload(game, eventName);
+            return up == null ? -1 : JsonNode.Parse((string)up[key]).AsArray().Count;
+        }
+
         private static int Items(int id) { return ItemManager.Instance.GetItemNumById(id); }
 
         private static JsonArray Rows(params string[] rows) { return (JsonArray)JsonNode.Parse("[" + string.Join(",", rows) + "]"); }
@@ -70,7 +76,7 @@ namespace IxdeZo.Tests
         }
 
         [Fact]
-        public void PetActivityRefusesShortDiamondsGivesTheDailyFreeDrawAndResetsOnANewVersion()
+        public void PetActivityRefusesShortDiamondsAndGivesTheDailyFreeDraw()
         {
             using (var game = new Game())
             {
@@ -92,14 +98,51 @@ namespace IxdeZo.Tests
                 game.Until(() => Upload(game, "recordPetActivity") != null);
                 Assert.True((bool)Upload(game, "recordPetActivity")["IsFree"]);
                 Assert.False(LocalSaveDataManager.Instance.LoadHeroData<PetActivitySaveData>("PetActivityData").IsDrawingFree);
-
-                pam.AllPetChestInfo[1].GetReward();
-                Assert.True(pam.AllPetChestInfo[1].IsReceived);
-                string key = "[{\"ButtonName\":\"btn_petActivity\",\"ActivityName\":\"宠物活动\",\"BeginDate\":\"2000-01-01 00:00:00\",\"EndDate\":\"2100-01-01 00:00:00\",\"DiscountValue\":1,\"ActivityVersion\":2}]";
-                game.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = new JsonObject { ["activityKey"] = key, ["activityReward"] = new JsonArray() } }, Hero.HeroUUID);
-                game.Until(() => pam.PetActivityVersion == 2);
-                Assert.False(pam.AllPetChestInfo[1].IsReceived);
             }
+        }
+
+        [Fact]
+        public void PetActivityChestsResetOnlyOnANewerVersionAlsoAfterARestart()
+        {
+            using (var game = new Game())
+            {
+                game.Server.Store.LoginExtras["activityKey"] = ActivityKey(1);
+                game.Start("ver");
+                game.CreateHero(HeroType.Warrior, "ver");
+                game.Server.Push("needRefreshCommonData", ActivityKey(1), Hero.HeroUUID);
+                game.Until(() => PetActivityManager.Instance.PetActivityVersion == 1);
+                Hero.Diamond = 100;
+                PetActivityManager.Instance.PurchaseOnce();
+                PetActivityManager.Instance.AllPetChestInfo[1].GetReward();
+                PetActivityManager.Instance.Save();
+
+                Quit();
+                using (var again = new Game(game.Server, game.DataFolder))
+                {
+                    again.Start("ver");
+                    again.SelectHero();
+                    var pam = PetActivityManager.Instance;
+                    Assert.True(pam.AllPetChestInfo[1].IsReceived);
+                    again.Server.Push("needRefreshCommonData", ActivityKey(2), Hero.HeroUUID);
+                    again.Until(() => pam.PetActivityVersion == 2);
+                    Assert.False(pam.AllPetChestInfo[1].IsReceived);
+                }
+            }
+        }
+
+        private static JsonObject ActivityKey(int version)
+        {
+            string key = "[{\"ButtonName\":\"btn_petActivity\",\"ActivityName\":\"宠物活动\",\"BeginDate\":\"2000-01-01 00:00:00\"," +
+                         "\"EndDate\":\"2100-01-01 00:00:00\",\"DiscountValue\":1,\"ActivityVersion\":" + version + "}]";
+            return new JsonObject { ["activityKey"] = new JsonObject { ["activityKey"] = key, ["activityReward"] = new JsonArray() } };
+        }
+
+        /// <summary>Quits as the app does: saves written, the link closed.</summary>
+        private static void Quit()
+        {
+            LocalCacheDataManager.Instance.SaveImmediately();
+            UnityEngine.PlayerPrefs.Save();
+            ServerManager.Instance.Close();
         }
 
         [Fact]
@@ -154,11 +197,10 @@ namespace IxdeZo.Tests
                 Assert.Equal(1, (int)PetManager.Instance.AllPetList[first.RewardID].CurrentStar);
                 var gift = pdm.CurrentPetGiftList[0];
                 Assert.Same(gift.RewardList, pdm.UsePetGift());
-                game.Until(() => Upload(game, "petEgg") != null && Upload(game, "petGift") != null);
-                Assert.Single(JsonNode.Parse((string)Upload(game, "petEgg")["PetEggData"]).AsArray());
-                Assert.Single(JsonNode.Parse((string)Upload(game, "petGift")["PetGiftData"]).AsArray());
+                game.Until(() => Count(game, "petEgg", "PetEggData") == 1 && Count(game, "petGift", "PetGiftData") == 1);
                 string egg = pdm.CurrentPetEggList[0].RewardList[0].ToString(), left = pdm.CurrentPetGiftList[0].RewardList[0].ToString();
 
+                Quit();
                 using (var again = new Game(game.Server, game.DataFolder))
                 {
                     again.Start("egg");
@@ -290,8 +332,7 @@ namespace IxdeZo.Tests
                 GuildStoreManager.Instance.GuildStoreItemList[2].SoldThisItem();
                 Assert.Equal(bag + 2, Hero.BagEquipList.Count);
                 GuildStoreManager.Instance.Save();
-                game.Until(() => Upload(game, "guildStoreData") != null);
-                Assert.Contains("{\"ID\":1,\"CurrentPurchaseTimes\":2}", (string)Upload(game, "guildStoreData")["GuildStoreData"]);
+                game.Until(() => ((string)Upload(game, "guildStoreData")["GuildStoreData"]).Contains("{\"ID\":1,\"CurrentPurchaseTimes\":2}"));
             }
         }
 

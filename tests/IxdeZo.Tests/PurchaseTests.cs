@@ -5,7 +5,6 @@ using System.Text.Json.Nodes;
 using FensaVel.UI;
 using GameServer;
 using IxdeZo.Data;
-using MMGame.Guider;
 using Xunit;
 
 namespace IxdeZo.Tests
@@ -29,6 +28,7 @@ namespace IxdeZo.Tests
                 Assert.Same(product, SDKPayMentManager.Instance.AllPurchaseList[P6]);
                 int diamonds = hero.Diamond;
 
+                MMUIManager.Instance.CloseWindow("ShortPopUpWindow");
                 SDKPayMentManager.Instance.StartPurchase(product);
                 string order = PlayerPrefsX.GetString(hero.BaseKey + "_CurrentOrderId", "");
                 Assert.Matches("^[0-9]{14}" + hero.HeroUUID + "diamond60000$", order);
@@ -45,37 +45,38 @@ namespace IxdeZo.Tests
                 Assert.Equal(1, (int)product.PurchaseTimes);
                 Assert.Equal(66, (int)product.TotalValue);
                 Assert.Equal("", PlayerPrefsX.GetString(hero.BaseKey + "_CurrentOrderId", "x"));
-                Assert.Equal(0, OnServer(game, s => s.Hero(hero.HeroUUID).Mails.Count));
+                Assert.Equal(0, OnServer(game, s => PurchaseMails(s, hero)));
             }
         }
 
         [Fact]
-        public void CachedOrderIsQueriedAndAfterAReconnectThePurchaseMailAndTheLostRequestAreDealt()
+        public void LostRequestIsResentAfterAReconnectAndAPaidCachedOrderIsDeliveredThenClaimedOnRefresh()
         {
             using (var game = new Game())
             {
                 game.Start("cache");
                 var hero = game.CreateHero(HeroType.Mage, "cache");
                 var events = Listen();
+                lock (game.Server.Store) game.Server.Store.GiftCodes["GIFT8"] = GameStore.Reward("Gold", 800);
+                Reconnect(game, () => EDActivityManager.Instance.SendChangeCode("GIFT8"));   // sent while the link is down
+                game.Until(() => OnServer(game, s => s.Hero(hero.HeroUUID).UsedGiftCodes.Contains("GIFT8")));
+
                 int diamonds = hero.Diamond;
+                MMUIManager.Instance.CloseWindow("ShortPopUpWindow");
                 SDKPayMentManager.Instance.StartPurchase(PurchaseManager.Instance.ProductDic[P6]);
                 game.Until(() => MMUIManager.Instance.IsWindowOpen("ShortPopUpWindow"));
                 string order = PlayerPrefsX.GetString(hero.BaseKey + "_CurrentOrderId", "");
-
                 new CachedOrder(User.Me.UserId, order, hero.HeroUUID).CacheToLocalData();
-                GameManager.Instance.TryResendCachedOrder();           // unpaid at the server: nothing delivered
+                GameManager.Instance.TryResendCachedOrder();           // "queryOrder": unpaid, nothing delivered
                 game.Until(() => !ServerManager.Instance.IsWaiting);
-                Assert.Equal(0, OnServer(game, s => s.Hero(hero.HeroUUID).Mails.Count));
+                Assert.Equal(0, OnServer(game, s => PurchaseMails(s, hero)));
                 game.Server.PayOrder(order, P6);                        // the test marks the order paid
                 ServerManager.Instance.CacheOrder.Send();
-                game.Until(() => OnServer(game, s => s.Hero(hero.HeroUUID).Mails.Count) == 1);
+                game.Until(() => OnServer(game, s => PurchaseMails(s, hero)) == 1);
+                Assert.Equal(diamonds, (int)hero.Diamond);
 
-                lock (game.Server.Store) game.Server.Store.GiftCodes["GIFT8"] = GameStore.Reward("Gold", 800);
-                ServerManager.Instance.Close();
-                game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
-                EDActivityManager.Instance.SendChangeCode("GIFT8");     // lost with the link, kept to resend
-                ServerManager.Instance.OutReconnect();
-                game.Until(() => events.Contains("purchaseDiamond") && OnServer(game, s => s.Hero(hero.HeroUUID).UsedGiftCodes.Contains("GIFT8")));
+                Reconnect(game, null);                                  // the refresh claims the purchase mail of the pending order
+                game.Until(() => events.Contains("purchaseDiamond"));
                 Assert.Equal(diamonds + 120, (int)hero.Diamond);
                 Assert.Equal("", PlayerPrefsX.GetString(hero.BaseKey + "_CurrentOrderId", "x"));
                 game.Frames(30);
@@ -147,7 +148,7 @@ namespace IxdeZo.Tests
                 Assert.Equal(gold + 10000, (float)hero.Gold);
                 Assert.False(pam.HasNewSumUp);
                 game.Until(() => Uploaded(game, "purchaseActivityData", "SumUpDiamond").Contains("{\"ID\":1,\"IsReceived\":true}"));
-                Assert.Equal(8, JsonNode.Parse(Uploaded(game, "purchaseSevenDaily", "PurchaseSevenDaily")).AsArray().Count);
+                Assert.Equal(7, JsonNode.Parse(Uploaded(game, "purchaseSevenDaily", "PurchaseSevenDaily")).AsArray().Count);
 
                 game.Server.Push("needRefreshSignUp");                  // the server's new day
                 game.Until(() => pam.DailyPurchaseSumValue == 0);
@@ -172,32 +173,30 @@ namespace IxdeZo.Tests
                 game.Start("limited");
                 var hero = game.CreateHero(HeroType.Warrior, "limited");
                 var tlm = TimeLimitedGiftManager.Instance;
+                hero.Diamond = 50;
                 foreach (var button in new[] { "btn_priGift", "btn_totalLogin", "btn_totalCost", "btn_purchaseBack", "btn_pvpAccount", "btn_powerRank" })
                     Assert.Contains(button, EDActivityManager.Instance.AllActivityDic.Keys);
                 Events(game, "btn_priGift:1", "btn_totalLogin:1", "btn_totalCost:1", "btn_purchaseBack:1");
                 game.Server.Push("needRefreshSignUp");
                 game.Until(() => tlm.TotalLoginDays == 1);
                 Assert.True(tlm.HasNewTotalLogin);
-                Buy(game, P6);
-                Assert.Equal(6, (int)tlm.TotalMoney);
-                Assert.True(tlm.HasNewTotalPurchase);
-
                 var gift = tlm.AllTimeLimitedGiftDic[1];
-                hero.Diamond = 50;
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(gift), "NormalMessagePopup"));  // VIP 0 < 1
                 PrivilegeManager.Instance.UserPrivilege = 1;
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(gift), "NormalMessagePopup"));  // 50 < 100 diamonds
                 Assert.Equal(0, (int)gift.CurrentPurchaseNum);
-                hero.Diamond = 500;
+                Buy(game, P6);                                          // 170 diamonds
+                Assert.Equal(6, (int)tlm.TotalMoney);
+                Assert.True(tlm.HasNewTotalPurchase);
                 float gold = hero.Gold;
                 EDActivityManager.Instance.GetReward(gift);
-                Assert.Equal(400, (int)hero.Diamond);
+                Assert.Equal(70, (int)hero.Diamond);
                 Assert.Equal(gold + 50000, (float)hero.Gold);
                 Assert.Equal(100, (int)tlm.TotalCostDiamond);
                 Assert.True(tlm.HasNewTotalConsume);
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(gift)));   // no purchases left
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(tlm.AllTimeLimitedGiftDic[2]), "NormalMessagePopup"));  // no month card
-                Assert.Equal(400, (int)hero.Diamond);
+                Assert.Equal(70, (int)hero.Diamond);
 
                 Events(game, "btn_priGift:2", "btn_totalLogin:1", "btn_totalCost:1", "btn_purchaseBack:1");
                 Assert.Equal(0, (int)gift.CurrentPurchaseNum);
@@ -213,14 +212,13 @@ namespace IxdeZo.Tests
             var created = new DateTime(2030, 3, 10, 4, 0, 0);           // before 05:00: still the 9th's game day
             using (var game = new Game())
             {
-                var task = TakeCarnivalTask(game, created);
-                var hs = HappySevenDayManager.Instance;
-                Assert.True(Refused(hs.GetAllReward));
-                game.Until(() => Uploaded(game, "happySeven", "HappySevenData").Contains("\"IsReceived\":true"));
+                TakeCarnivalTask(game, created);
+                Assert.True(Refused(HappySevenDayManager.Instance.GetAllReward));
 
                 At(game, created.AddDays(7).AddHours(1.5));            // the 17th 05:30: day 9
                 var again = new Game(game.Server, Game.NewDataFolder()).Start("carnival");
                 var hero = again.SelectHero();
+                var hs = HappySevenDayManager.Instance;
                 Assert.Equal(9, (int)hs.OpenDay);
                 Assert.True(hs.IsActivityClose);
                 Assert.Equal(1, (int)hs.TaskReceiveNum);
@@ -240,8 +238,7 @@ namespace IxdeZo.Tests
             {
                 TakeCarnivalTask(game, created);
                 At(game, created.AddDays(10).AddHours(1));             // day 11
-                try { new Game(game.Server, game.DataFolder).Start("carnival").SelectHero(); }
-                finally { System.IO.File.WriteAllText("/tmp/purchase-probe.txt", string.Join("\n----\n", UnityEngine.PlayerLoop.Errors.Select(e => e.ToString()))); }
+                new Game(game.Server, game.DataFolder).Start("carnival").SelectHero();
                 game.Until(() => game.Server.GetUpload(User.Me.CurHero.HeroUUID, "happySevenReward") != null);
                 var asked = game.Server.GetUpload(User.Me.CurHero.HeroUUID, "happySevenReward");
                 Assert.Equal(6, (int)asked["Id"]);
@@ -313,7 +310,7 @@ namespace IxdeZo.Tests
         }
 
         /// <summary>A carnival hero created at the server time given, who buys gold once and takes the day-1 task.</summary>
-        static BaseTaskInfo TakeCarnivalTask(Game game, DateTime created)
+        static void TakeCarnivalTask(Game game, DateTime created)
         {
             At(game, created);
             game.Start("carnival");
@@ -329,7 +326,7 @@ namespace IxdeZo.Tests
             hs.ReceiveTask(task);
             hs.ReceiveTask(task);
             Assert.Equal(gold + 5000, (float)hero.Gold);
-            return task;
+            game.Until(() => Uploaded(game, "happySeven", "HappySevenData").Contains("{\"Id\":1,\"IsReceived\":true}"));
         }
 
         /// <summary>Buys a product: the billing stand-in answers unpaid, then the test hands the paid answer.</summary>
@@ -353,8 +350,23 @@ namespace IxdeZo.Tests
                 ["ActivityVersion"] = int.Parse(b.Split(':')[1]),
             }).ToArray());
             game.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = new JsonObject { ["activityKey"] = list.ToJsonString(), ["activityReward"] = new JsonArray() } });
-            game.Until(() => buttons.All(b => EDActivityManager.Instance.ActivityKeyList.Contains(b.Split(':')[0])));
+            game.Until(() => buttons.All(b => EDActivityManager.Instance.ActivityKeyList.Contains(b.Split(':')[0])
+                && EDActivityManager.Instance.AllActivityDic[b.Split(':')[0]].ActivityVersion == int.Parse(b.Split(':')[1])));
             game.Frames(2);
+        }
+
+        /// <summary>The link drops; while it is down the action runs; then the game opens it again.</summary>
+        static void Reconnect(Game game, Action whileDown)
+        {
+            ServerManager.Instance.Close();
+            game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
+            if (whileDown != null) whileDown();
+            ServerManager.Instance.OutReconnect();
+        }
+
+        static int PurchaseMails(GameStore store, HeroInfo hero)
+        {
+            return store.Hero(hero.HeroUUID).Mails.Count(m => J.S(m, "Tag") == "Purchase");
         }
 
         static void At(Game game, DateTime time)

@@ -1,9 +1,13 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using FensaVel.Helper;
+using FensaVel.UI;
 using GameServer;
 using IxdeZo.Data;
+using IxdeZo.Lua;
 using LitJson;
 using UnityEngine;
 using Xunit;
@@ -72,8 +76,7 @@ namespace IxdeZo.Tests
                 PlayerPrefs.Save();
                 var game = new Game(server, folder).Start("checker");
                 var needAll = NeedAllDataOfNextSelect();
-                try { game.SelectHero(); } catch { System.IO.File.WriteAllText("/tmp/save/err.txt", i + "\n" + string.Join("\n\n", PlayerLoop.Errors)); throw; }
-                System.IO.File.AppendAllText("/tmp/save/dbg.txt", i + " const=" + LocalCacheDataManager.Instance.IsConstant + " keys=" + LocalSaveDataManager.Instance.DataKeyList.Count(k => k.StartsWith(uuid)) + " flag=" + PlayerPrefsX.GetBool(uuid + "_needServerData") + " ticks=" + string.Join(",", LocalCacheDataManager.Instance.KeyList.Select(k => PlayerPrefsX.GetString(uuid + k + "_SaveTime", "-")).Distinct()) + "\n");
+                game.SelectHero();
                 Assert.Equal(expected[i], needAll());
                 Quit(game);
             }
@@ -90,15 +93,16 @@ namespace IxdeZo.Tests
                 game.Start("uploader");
                 var hero = game.CreateHero(HeroType.Warrior, "uploader");
                 game.Frames(1, 5.1f);
-                game.Until(() => game.Server.GetUpload(hero.HeroUUID, "heroCommonData") != null);
+                game.Until(() => game.Server.GetUpload(hero.HeroUUID, "heroCommonData") != null && game.Server.GetUpload(hero.HeroUUID, "heroItemData") != null);
                 lock (received) received.Clear();
                 hero.Gold = 500;
                 hero.Gold = 600;
                 hero.AddNewItem(ItemManager.Instance.AllItemDic[17], 2);
+                MagicCardManager.Instance.MagicCardList.Add(new MagicCardSaveData { ID = 3, EndTime = "1800000000" });
                 MagicCardManager.Instance.Save();
                 game.Until(() => game.Server.GetUpload(hero.HeroUUID, "magicCardData") != null && Count(received, "magicCardData") == 1);
                 Assert.Equal(0, Count(received, "heroCommonData"));
-                Assert.Equal("[]", J.S(game.Server.GetUpload(hero.HeroUUID, "magicCardData"), "MagicCardData"));
+                Assert.Equal(3, (int)JsonMapper.ToObject(J.S(game.Server.GetUpload(hero.HeroUUID, "magicCardData"), "MagicCardData"))[0]["ID"]);
 
                 game.Frames(1, 5.1f);
                 game.Until(() => Count(received, "heroItemData") == 1);
@@ -106,8 +110,7 @@ namespace IxdeZo.Tests
                 Assert.Equal(1, Count(received, "heroCommonData"));
                 Assert.Equal(600, J.I(commonUp, "Gold"));
                 Assert.Equal(hero.HeroUUID, J.S(commonUp, "HeroUUID"));
-                var items = JsonMapper.ToObject(J.S(game.Server.GetUpload(hero.HeroUUID, "heroItemData"), "ItemData"));
-                Assert.Contains(Enumerable.Range(0, items.Count).Select(i => items[i].ToJson()), s => s.Contains("17") && s.Contains("2"));
+                Assert.Contains("17#2", J.S(game.Server.GetUpload(hero.HeroUUID, "heroItemData"), "ItemData"));
             }
         }
 
@@ -131,8 +134,41 @@ namespace IxdeZo.Tests
                 var recovered = game.SelectHero();
                 Assert.True(needAll());
                 Assert.Equal(saved, Snapshot(recovered));
+                game.Frames(1);
                 Assert.True(ServerDataManager.Instance.ValidateLocalData(recovered.HeroUUID));
                 Assert.Contains("1234", Stored(recovered, "_CommonSaveData"));
+            }
+        }
+
+        [Fact]
+        public void LocalLogButtonPostsTheDecodedSaveAndToastsTheAnswer()
+        {
+            using (var game = new Game())
+            {
+                game.Start("logger");
+                var env = LuaBehavManager.Instance.SharedLuaEnv;
+                env.DoString("ShortPopUpWindow = { OnOpen = function(h) ShortPopUpWindow.Hash = h end }");
+                Func<string> toast = () => { var h = env.Global.GetInPath<Hashtable>("ShortPopUpWindow.Hash"); return h == null ? null : ((List<string>)h["MessageList"])[0]; };
+                var hero = game.CreateHero(HeroType.Warrior, "logger");
+                game.Frames(1);
+                ServerManager.MainServerUri = "http://127.0.0.1:" + game.Server.Port + "/";
+                MMUIManager.Instance.OpenWindow("SettingPopup");
+                var button = MMUIHelper.FindDeepChild(GameObject.Find("UIRoot/SettingPopup"), "btn_localLog").gameObject;
+                UIEventListener.Get(button).OnClick();
+                game.Until(() => toast() != null);
+                Assert.Equal("提交日志成功，技术人员会尽快为您处理", toast());
+                JsonObject log;
+                lock (game.Server.Store) log = game.Server.Store.LastLocalLog;
+                Assert.Equal(new[] { "logger", hero.HeroUUID, "logger" }, new[] { "sdkUserName", "userUUID", "userHeroName" }.Select(k => J.S(log, k)));
+                string localData = J.S(log, "localData");
+                Assert.Contains(hero.HeroUUID + "_CommonSaveData%" + Stored(hero, "_CommonSaveData") + "$", localData);
+                Assert.Equal(UniData.Instance.LocalKeyNum, localData.Split('$').Count(e => e.StartsWith(hero.HeroUUID)));
+
+                env.DoString("ShortPopUpWindow.Hash = nil");
+                ServerManager.MainServerUri = "http://127.0.0.1:" + game.Server.Port + "/missing/";
+                UIEventListener.Get(button).OnClick();
+                game.Until(() => toast() != null);
+                Assert.Equal("提交日志失败", toast());
             }
         }
 
@@ -183,6 +219,7 @@ namespace IxdeZo.Tests
         /// <summary>What ending the program does here: the socket closes and PlayerPrefs go to disk.</summary>
         private static void Quit(Game game)
         {
+            game.Frames(1);
             ServerManager.Instance.Close();
             PlayerPrefs.Save();
             game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);

@@ -426,11 +426,12 @@ namespace IxdeZo.Data
                     }
 
                     // A higher server version wipes the entry's progress once. Equal or lower
-                    // versions leave it alone.
+                    // versions leave it alone. The version is set first, so the reset's own save
+                    // keeps it.
                     if (AllActivityDic[key.ButtonName].ActivityVersion < key.ActivityVersion)
                     {
-                        AllActivityDic[key.ButtonName].ResetData();
                         AllActivityDic[key.ButtonName].ActivityVersion = key.ActivityVersion;
+                        AllActivityDic[key.ButtonName].ResetData();
                     }
                     ActivityKeyList.Add(keys[i].ButtonName);
                 }

@@ -177,9 +177,8 @@ namespace IxdeZo.Data
 			EquipInfo einfo = null;
 			float chance = NewEquipChanceDic[baseEquip.EquipColor];
 			int randomValue = UnityEngine.Random.Range(1, 101);
-			// Strict less-than on a 1..100 roll: a chance of 0.3 succeeds on rolls 1..29, i.e. 29
-			// percent.
-			if (randomValue < (int)(chance * 100))
+			// A 1..100 roll: a chance of 0.3 succeeds on rolls 1..30, i.e. 30 percent.
+			if (randomValue <= (int)(chance * 100))
 			{
 				einfo = CreateNewEquipWhenMelt(baseEquip);
 			}

@@ -1293,10 +1293,9 @@ namespace IxdeZo.Data
                 }
             }
 
-            // If gold exceeds every matching row, the last row of the whole table is used, not the
-            // last row for this rebirth level.
-            int rateCount = LocalData.Instance.RebornExchangeRateData.Count;
-            return LocalData.Instance.RebornExchangeRateData[rateCount - 1].DiamondNum;
+            // If gold exceeds every matching row, the last row for this rebirth level is used.
+            int rateCount = rebornRateList.Count;
+            return rebornRateList[rateCount - 1].DiamondNum;
         }
         #endregion
 
@@ -1474,6 +1473,9 @@ namespace IxdeZo.Data
         public void ResetUserAttri()
         {
             this.userBaseFLAttribute.Clear();
+            // Pending points go back into the pool too, so they are not counted twice.
+            this.unSavedAttriNum = 0;
+            this.unSavedAttri.Clear();
             // This rebuilds the full point pool from level and rebirths. At level 10 with
             // ReBornLevel 2 the pool is 9 * 5 + 2 * 100 = 245.
             this.leftAttribute = ((this.CurLevel - 1) * 5) + (Singleton<UpgradeManager>.Instance.ReBornLevel * 100);
@@ -1541,6 +1543,8 @@ namespace IxdeZo.Data
             this.Diamond -= Singleton<CommonData>.Instance.EnlargeBagCost[this.BagCapacity];
             ChuJianDataLog.LogConsumeMoney(ChuJianDataLog.MoneyType.Diamond, (int)Singleton<CommonData>.Instance.EnlargeBagCost[this.BagCapacity], (int)User.Me.CurHero.Diamond, ChuJianDataLog.ConsumeChangeType.EnlargeBag, "0");
             this.BagCapacity = (int)this.BagCapacity + 10;
+            // The Diamond setter saved before the capacity grew, so the new capacity is saved here.
+            this.SaveCommonData();
             Singleton<MessageManager>.Instance.CastEvent("Data", "EnlargeBagCap");
         }
 

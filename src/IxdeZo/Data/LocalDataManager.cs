@@ -90,6 +90,7 @@ namespace IxdeZo.Data
             PetDrawingManager.Instance.SavePetDrawingData();
             PetDrawingManager.Instance.SavePetEggData();
             PetDrawingManager.Instance.SavePetGiftData();
+            PetActivityManager.Instance.Save();
             PurchaseActivityManager.Instance.Save();
             PurchaseActivityManager.Instance.SaveSevenDayData();
             TimeLimitedGiftManager.Instance.Save();
@@ -140,6 +141,7 @@ namespace IxdeZo.Data
             PetDrawingManager.Instance.LoadPetDrawingData();
             PetDrawingManager.Instance.LoadPetEggData();
             PetDrawingManager.Instance.LoadPetGiftData();
+            PetActivityManager.Instance.Load();
             PurchaseActivityManager.Instance.Load();
             TimeLimitedGiftManager.Instance.Load();
             DevelopFundManager.Instance.Load();

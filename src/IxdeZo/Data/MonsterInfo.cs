@@ -660,12 +660,12 @@ namespace IxdeZo.Data
 		#region 怪物不同属性处理
 		public void SetAttribute(FLAttribute attri, float hpScale, float phyAttackScale, float magAttackScale, HeroType heroType)
 		{
-			// Strength, agility, spirit, intelligence and luck are all scaled by phyAttackScale.
-			// The magAttackScale argument is not read here. Only stamina uses hpScale.
+			// Strength, agility and luck are scaled by phyAttackScale, spirit and intelligence (the
+			// magic main attributes) by magAttackScale. Only stamina uses hpScale.
 			this.flAttribute.SetAttriValue (FLAttri.Strength, attri.Strength * phyAttackScale);
 			this.flAttribute.SetAttriValue (FLAttri.Agility, attri.Agility * phyAttackScale);
-			this.flAttribute.SetAttriValue (FLAttri.Spirit, attri.Spirit * phyAttackScale);
-			this.flAttribute.SetAttriValue (FLAttri.Intelligence, attri.Intelligence * phyAttackScale);
+			this.flAttribute.SetAttriValue (FLAttri.Spirit, attri.Spirit * magAttackScale);
+			this.flAttribute.SetAttriValue (FLAttri.Intelligence, attri.Intelligence * magAttackScale);
 			this.flAttribute.SetAttriValue (FLAttri.Luck, attri.Luck * phyAttackScale);
 
 			this.flAttribute.SetAttriValue (FLAttri.Stamina, attri.Stamina * hpScale);
@@ -677,10 +677,12 @@ namespace IxdeZo.Data
 
 		public MonsterInfo GetCopy()
 		{
-			// MemberwiseClone is shallow. The copy shares the skill, genius, jewel and pet lists,
-			// the drop chance dictionary and flAttribute with this instance, so changing one of
-			// them in the copy also changes the original.
-			return (MonsterInfo)(this.MemberwiseClone ());
+			// MemberwiseClone is shallow: the copy shares the genius, jewel and pet lists and the
+			// drop chance dictionary with this instance. The monster skills are copied, so SetLevel
+			// on the copy leaves the original's skills alone.
+			MonsterInfo copy = (MonsterInfo)(this.MemberwiseClone ());
+			copy.mSkillList = this.mSkillList.ConvertAll (s => s is MonsterSkillInfo ? (s as MonsterSkillInfo).GetCopy () : s);
+			return copy;
 		}
 
 		public void AddMSkill(int id)

@@ -18,7 +18,7 @@ namespace IxdeZo.Data
         {
             get
             {
-                double effectiveNum = (int)Singleton<GameStatisticsData>.Instance.PurchaseGoldNum >= 120.0 ? 120.0 : (this.BaseMin + (int)Singleton<GameStatisticsData>.Instance.PurchaseGoldNum);
+                double effectiveNum = (int)Singleton<GameStatisticsData>.Instance.PurchaseGoldNum >= 120.0 ? 120.0 : (int)Singleton<GameStatisticsData>.Instance.PurchaseGoldNum;
                 OfflineBonusInfo offlineBonus = Singleton<OfflineBonusManager>.Instance.GetOfflineBonus(this.BaseMin + effectiveNum);
                 return offlineBonus.Gold;
             }

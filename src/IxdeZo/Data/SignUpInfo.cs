@@ -389,11 +389,6 @@ namespace IxdeZo.Data
 
             RewardHelper.ShowCommonRewardPopup(rewardList, 0, 0);
 
-            foreach(var temp in rewardList)
-            {
-                RewardHelper.GetReward(temp, RewardSourceType.Other);
-            }
-
             CurrentTotalSignUpPositionID++;
             SaveSignUpManagerData();
 

@@ -97,11 +97,6 @@ namespace IxdeZo.Data
                 DateTime createdTime = DateTime.Parse(data["createdTime"].ToString());
                 RegisterTime = createdTime;
             }
-            // This check uses the sign-up time just received, or the previous one if the message
-            // has none. It runs before RefreshHappySeven so that a finished event does not send
-            // the reward request again.
-            if (ServerManager.Instance.CurrentServerTime > EndReceiveTime)
-                IsSevenDayClose = true;
             RefreshHappySeven();
         }
 

@@ -13,7 +13,7 @@ namespace IxdeZo.Data
         /// 一次完整存档（LocalDataManager.SaveAllData）写下的 key 数量，每个 SaveHeroData 的 key 一个；
         /// 校验本地存档时比较。
         /// </summary>
-        public int LocalKeyNum = 69;
+        public int LocalKeyNum = 71;
 
         /// <summary>金币十连没出超级天赋时，幸运值每次增加的量。</summary>
         public float GoldTenceLuckWeightDelta = 10f;
