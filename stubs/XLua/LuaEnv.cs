@@ -87,6 +87,7 @@ function H.setup(searcher, findcls)
     end })
   end
   CS = ns(nil)
+  function typeof(cls) return cls.UnderlyingSystemType end
 end
 return H";
 

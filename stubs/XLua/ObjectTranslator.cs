@@ -370,6 +370,8 @@ namespace XLua
             if (!ClassTables.TryGetValue(t, out reference))
             {
                 L.NewTable();
+                Push(L.Handle, t);  // as the wraps register it, for typeof(CS.X)
+                L.SetField(-2, "UnderlyingSystemType");
                 L.NewTable();
                 PushFunction(L, l => Invoke(l, t.GetConstructors(), 2, false, t + " constructor"));
                 L.SetField(-2, "__call");

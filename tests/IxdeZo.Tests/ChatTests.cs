@@ -59,15 +59,18 @@ namespace IxdeZo.Tests
             using (var game = new Game())
             {
                 game.Start("rooms");
+                game.Server.Store.Rooms[0].Cache.Add(Line("u-a", "first"));
                 game.CreateHero();
-                game.Until(() => Chat.CurrentRoomData != null);
+                game.Until(() => Chat.CurrentChatLineDataList.Count == 1);
                 Assert.Equal("聊天室1", Chat.CurrentRoomData.RoomName);
                 Assert.False(Chat.isInGuildRoom);
+                Assert.Equal("first", Chat.CurrentChatLineDataList[0].Content);
 
+                game.Server.Store.Rooms[0].Capacity = 1; // full with this hero
                 Chat.GetRoomListDataFromServer();
                 Assert.False(Chat.isInChatRoom);
                 game.Until(() => Chat.CurrentChatRoomDataList.Count == 3);
-                Assert.Equal(ChatRoomStatus.low, Chat.CurrentChatRoomDataList[1].RoomStatus);
+                Assert.Equal(new[] { ChatRoomStatus.high, ChatRoomStatus.low }, Chat.CurrentChatRoomDataList.Take(2).Select(r => r.RoomStatus));
 
                 game.Server.Store.Rooms[1].Cache.Add(Line("u-b", "old"));
                 Chat.waitingRoomData = Chat.CurrentChatRoomDataList[1];
@@ -93,8 +96,8 @@ namespace IxdeZo.Tests
 
                 game.Server.Store.Rooms[0].Cache.Add(Line("u-c", "cached"));
                 Chat.GetNormalRoomChatCache(1);
-                game.Until(() => Chat.CurrentChatLineDataList.Count == 1);
-                Assert.True(Chat.CurrentChatLineDataList[0].iscached);
+                game.Until(() => Chat.CurrentChatLineDataList.Count == 2);
+                Assert.True(Chat.CurrentChatLineDataList.All(l => l.iscached));
             }
         }
 
@@ -292,6 +295,7 @@ namespace IxdeZo.Tests
                 Assert.False(MMUIManager.Instance.IsWindowOpen("SettingPopup"));
                 Assert.Contains("SDKBridge.Logout()", SDKRecorder.Calls);
                 Assert.Equal("", MMSDKBrige.SDKUserName);
+                game.Until(() => !GameManager.IsGameStart && MMUIManager.Instance.IsWindowOpen("SelectHeroWindow"));
             }
         }
         [Fact]

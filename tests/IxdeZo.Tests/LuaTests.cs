@@ -48,22 +48,23 @@ namespace IxdeZo.Tests
                 "function LuaData.LoadFromServer(s) Calls[#Calls + 1] = 'Server:' .. type(require('rapidjson').decode(s).petData) end");
             var server = GameServerHost.Start();
             var first = new Game(server).Start("keeper");
-            first.CreateHero(HeroType.Warrior, "keeper");
-            LocalDataManager.Instance.Refresh();
+            string uuid = first.CreateHero(HeroType.Warrior, "keeper").HeroUUID;
             Assert.Equal("Reset,Init,Save,Refresh", Calls());
+            first.Frames(1, 5.1f);
+            first.Until(() => server.GetUpload(uuid, "heroCommonData") != null);
             Quit(first);
 
             string folder = Game.NewDataFolder();
             var second = new Game(server, folder).Start("keeper");
             second.SelectHero();
-            Assert.Equal("Reset,Server:table,Save", Calls());
+            Assert.Equal("Reset,Server:table,Save,Refresh", Calls());
             Quit(second);
 
             using (var game = new Game(server, folder))
             {
                 game.Start("keeper");
                 game.SelectHero();
-                Assert.Equal("Reset,Load", Calls());
+                Assert.Equal("Reset,Load,Refresh", Calls());
             }
         }
 
@@ -75,7 +76,6 @@ namespace IxdeZo.Tests
             {
                 game.Start("blank");
                 game.CreateHero(HeroType.Warrior, "blank");
-                LocalDataManager.Instance.SaveAllData();
                 LuaBehavManager.Instance.SharedLuaEnv.DoString("LuaData = { Refresh = function() Calls = 'Refresh' end }");
                 LocalDataManager.Instance.SaveAllData();
                 LocalDataManager.Instance.Refresh();

@@ -109,7 +109,7 @@ namespace IxdeZo.Tests
                 game.Server.Store.LoginExtras["activityKey"] = ActivityKey(1);
                 game.Start("ver");
                 game.CreateHero(HeroType.Warrior, "ver");
-                game.Server.Push("needRefreshCommonData", ActivityKey(1), Hero.HeroUUID);
+                game.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = ActivityKey(1) }, Hero.HeroUUID);
                 game.Until(() => PetActivityManager.Instance.PetActivityVersion == 1);
                 Hero.Diamond = 100;
                 PetActivityManager.Instance.PurchaseOnce();
@@ -122,8 +122,9 @@ namespace IxdeZo.Tests
                     again.Start("ver");
                     again.SelectHero();
                     var pam = PetActivityManager.Instance;
+                    Assert.Equal(1, pam.PetActivityVersion);
                     Assert.True(pam.AllPetChestInfo[1].IsReceived);
-                    again.Server.Push("needRefreshCommonData", ActivityKey(2), Hero.HeroUUID);
+                    again.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = ActivityKey(2) }, Hero.HeroUUID);
                     again.Until(() => pam.PetActivityVersion == 2);
                     Assert.False(pam.AllPetChestInfo[1].IsReceived);
                 }
@@ -134,7 +135,7 @@ namespace IxdeZo.Tests
         {
             string key = "[{\"ButtonName\":\"btn_petActivity\",\"ActivityName\":\"宠物活动\",\"BeginDate\":\"2000-01-01 00:00:00\"," +
                          "\"EndDate\":\"2100-01-01 00:00:00\",\"DiscountValue\":1,\"ActivityVersion\":" + version + "}]";
-            return new JsonObject { ["activityKey"] = new JsonObject { ["activityKey"] = key, ["activityReward"] = new JsonArray() } };
+            return new JsonObject { ["activityKey"] = key, ["activityReward"] = new JsonArray() };
         }
 
         /// <summary>Quits as the app does: saves written, the link closed.</summary>
