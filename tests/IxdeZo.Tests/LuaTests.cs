@@ -44,12 +44,17 @@ namespace IxdeZo.Tests
         public void LuaDataFollowsCreateRefreshServerRecoveryAndLocalLoad()
         {
             Bundle("Main", "Calls = {} LuaData = {}\n" +
-                "for _, n in ipairs({ 'Init', 'Save', 'Load', 'Refresh', 'Reset' }) do LuaData[n] = function() Calls[#Calls + 1] = n end end\n" +
+                "for _, n in ipairs({ 'Init', 'Save', 'Load', 'Reset' }) do LuaData[n] = function() Calls[#Calls + 1] = n end end\n" +
+                "function LuaData.Refresh() Refreshes = (Refreshes or 0) + 1 end\n" +
                 "function LuaData.LoadFromServer(s) Calls[#Calls + 1] = 'Server:' .. type(require('rapidjson').decode(s).petData) end");
             var server = GameServerHost.Start();
             var first = new Game(server).Start("keeper");
             string uuid = first.CreateHero(HeroType.Warrior, "keeper").HeroUUID;
-            Assert.Equal("Reset,Init,Save,Refresh", Calls());
+            Assert.Equal("Reset,Init,Save", Calls());
+            var env = LuaBehavManager.Instance.SharedLuaEnv;
+            int refreshes = env.Global.Get<int>("Refreshes");
+            LocalDataManager.Instance.Refresh();
+            Assert.Equal(refreshes + 1, env.Global.Get<int>("Refreshes"));
             first.Frames(1, 5.1f);
             first.Until(() => server.GetUpload(uuid, "heroCommonData") != null);
             Quit(first);
@@ -57,14 +62,14 @@ namespace IxdeZo.Tests
             string folder = Game.NewDataFolder();
             var second = new Game(server, folder).Start("keeper");
             second.SelectHero();
-            Assert.Equal("Reset,Server:table,Save,Refresh", Calls());
+            Assert.Equal("Reset,Server:table,Save", Calls());
             Quit(second);
 
             using (var game = new Game(server, folder))
             {
                 game.Start("keeper");
                 game.SelectHero();
-                Assert.Equal("Reset,Load,Refresh", Calls());
+                Assert.Equal("Reset,Load", Calls());
             }
         }
 

@@ -258,7 +258,7 @@ namespace IxdeZo.Tests
                 pet.AddExp(4000);
                 Assert.Equal(heroLevel, (int)pet.CurrentLevel);
                 Assert.Equal(PetManager.Instance.GetLevelUpNum(heroLevel), (int)pet.CurExp);
-                // 20 + 5 × (2 + 1 × 10) at star 2; 200 + 5 × (20 + 100).
+                // Init + level × (delta + (star 2 − 1) × star delta): 20 + L × (2 + 10), 200 + L × (20 + 100).
                 Assert.Equal(20 + heroLevel * 12f, (float)pet.FinalAttack);
                 Assert.Equal(200 + heroLevel * 120f, (float)pet.FinalHp);
                 Assert.Equal(200 + pet.AssistAttriInfoSlot[1].PetAttriPower + EquipManager.Instance.GetPoint(pet.GetAttribute()), (int)pet.FightPower);
@@ -277,7 +277,7 @@ namespace IxdeZo.Tests
         }
 
         [Fact]
-        public void PetSkillValueGrowsByStarWithItTwentyFive()
+        public void PetSkillValueAndDescriptionGrowByStarUpWithItemTwentyFive()
         {
             using (var game = new Game())
             {
