@@ -42,8 +42,9 @@ public class GameManager : MonoSingleton<GameManager>
         // Lua
         LuaBehavManager.Instance.RunLua();
 
-        // 界面根节点要在连接之前建好，等待图标挂在它下面
+        // 界面根节点要在连接之前建好，等待图标挂在它下面；弹窗管理器处理点击遮罩和返回键
         MMUIManager.Instance.ToString();
+        PopupManager.Instance.Init();
         ServerManager.Instance.ConnectCurServer();
         Login();
     }
@@ -136,7 +137,7 @@ public class GameManager : MonoSingleton<GameManager>
 
     /// <summary>
     /// 载入主场景（在 LoadingPopup 之后），载入完成后关闭开始场景的界面并回调。
-    /// 进入主场景后开始定时存档。
+    /// 进入主场景后开始定时存档，并刷新各系统的派生数据。
     /// </summary>
     public void StartLoadMainScene(Action onLoaded)
     {
@@ -148,6 +149,7 @@ public class GameManager : MonoSingleton<GameManager>
         yield return null;
         IsGameStart = true;
         LocalCacheDataManager.Instance.EnableCacheSaving();
+        LocalDataManager.Instance.Refresh();
         MMUIManager.Instance.CloseWindow("SelectHeroWindow");
         MMUIManager.Instance.CloseWindow("LoadingPopup");
         if (onLoaded != null)

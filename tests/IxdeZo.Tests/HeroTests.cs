@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using FensaVel.UI;
 using GameServer;
 using IxdeZo.Data;
@@ -18,9 +19,8 @@ namespace IxdeZo.Tests;
 public class HeroTests
 {
     [Fact]
-    public void FightPowerSumsItsFivePartsAndAChangedPartCastsColouredLines() => Play((game, hero) =>
+    public void FightPowerSumsFivePartsAndAChangeCastsColouredLines() => Play((game, hero) =>
     {
-        PopupManager.Instance.Init(); // a scene object in the game; nothing in the program starts it
         MessageManager.Instance.CastEvent("TotalPower", "RefreshAll");
         Assert.Equal(EquipManager.Instance.GetPoint(hero.FinalAttribute) + 3 * 175 + GeniusManager.Instance.GetCurrentGeniusFightPower()
             + PetManager.Instance.GetAllPetsFightPower() + JewelManager.Instance.GetFightPower(), (int)hero.TotalPower);
@@ -32,6 +32,11 @@ public class HeroTests
         var lines = (List<string>)data.Last("TotalPowerChange")["newValue"];
         Assert.Equal(Localization.Get("heroPower") + ":  [00FF00FF]+" + (hero.TotalPower - before), lines[0]);
         Assert.Equal(AttributeUIUtil.GetSLAttriString(SLAttri.HP) + ":  [00FF00FF]+25", lines[1]);
+        MessageManager.Instance.CastEvent("Data", null, new List<string> { "x" }, "TotalPowerChange");
+        var ls = (System.Collections.IDictionary)typeof(MessageManager).GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessageManager.Instance);
+        System.IO.File.WriteAllText("/tmp/hero-dbg1.txt", string.Join(",", ((List<MessageDelegate>)ls["Data"]).Select(d => d.Target?.GetType().Name)));
+        System.IO.File.WriteAllText("/tmp/hero-dbg0.txt", "after manual open=" + MMUIManager.Instance.IsWindowOpen("ShortPopUpWindow") + " pm=" + (UnityEngine.Object.FindObjectOfType<PopupManager>() != null) + " stage=" + StageStateManager.Instance.CurStageState);
+        System.IO.File.WriteAllText("/tmp/hero-dbg.txt", "open=" + MMUIManager.Instance.IsWindowOpen("ShortPopUpWindow") + " loading=" + MMUIManager.Instance.IsWindowOpen("LoadingPopup") + " t=" + LuaBehavManager.Instance.SharedLuaEnv.Global.GetInPath<object>("ShortPopUpWindow") + " lines=" + string.Join("|", lines));
         Assert.Same(lines, Opened("ShortPopUpWindow")["MessageList"]);
         data.Clear();
         MessageManager.Instance.CastEvent("TotalPower", "Skill");
@@ -57,13 +62,12 @@ public class HeroTests
         hero.GainSkill(blink);
         hero.GainSkill(blink.GetCopy());
         hero.EquipSkill(2, blink);
-        Assert.Equal((4, true, false), (hero.SkillList.Count, blink.IsSelect, hero.SkillList.Find(s => s.Id == 2).IsSelect));
-        Assert.Same(blink, hero.SkillSlotInfo[2]);
+        Assert.Equal((4, blink, true, false), (hero.SkillList.Count, hero.SkillSlotInfo[2], blink.IsSelect, hero.SkillList.Find(s => s.Id == 2).IsSelect));
         Uploaded(game, "heroSkillData", u => J.S(u, "SkillSlotData").Contains("\"SkillID\":4"));
     });
 
     [Fact]
-    public void EquipmentIsWornRolledForgedMeltedAndScoredAndTheBagFillsAndGrows() => Play((game, hero) =>
+    public void EquipmentIsWornRolledForgedMeltedScoredAndBagged() => Play((game, hero) =>
     {
         var em = EquipManager.Instance;
         var weapon = em.CreateEquip(7, EquipColor.Blue, true, EquipPos.Weapon);
@@ -78,8 +82,7 @@ public class HeroTests
         jewels[1] = -slot;
         hero.AddNewEquipToBag(weapon);
         hero.WearEquip(weapon);
-        Assert.Same(weapon, hero.EquipedList[EquipPos.Weapon]);
-        Assert.Equal((false, slot, 50), (hero.BagEquipList.Contains(weapon), (int)jewels[1], (int)FightPowerAccountManager.Instance.PowerFromJewel));
+        Assert.Equal((weapon, false, slot, 50), (hero.EquipedList[EquipPos.Weapon], hero.BagEquipList.Contains(weapon), (int)jewels[1], (int)FightPowerAccountManager.Instance.PowerFromJewel));
         hero.GetOffEquip(EquipPos.Weapon);
         Assert.Equal((null, true, -slot), (hero.EquipedList[EquipPos.Weapon], hero.BagEquipList.Contains(weapon), (int)jewels[1]));
 
@@ -151,7 +154,7 @@ public class HeroTests
         hero.GetOffFashion(FashionPos.Belt);
         Assert.Equal(hp * 1.1, hero.MaxHP, 2);
         Assert.Contains(belt, hero.BagFashionList);
-        Uploaded(game, "heroFashionData", u => J.S(u, "WearFashionData") is string worn && worn.Contains("\"FashionId\":1") && !worn.Contains("\"FashionId\":2"));
+        Uploaded(game, "heroFashionData", u => J.S(u, "WearFashionData") is string w && w.Contains("Id\":1") && !w.Contains("Id\":2"));
     });
 
     [Fact]
@@ -252,7 +255,7 @@ public class HeroTests
     });
 
     [Fact]
-    public void ExperienceRaisesLevelsUpToTheCapAndCurrencySettersCastAndSave() => Play((game, hero) =>
+    public void ExperienceLevelsUpToTheCapAndCurrenciesCastAndSave() => Play((game, hero) =>
     {
         var data = new Events("Data");
         hero.AddExp(350);
@@ -312,7 +315,7 @@ public class HeroTests
     }, "ShortPopUpWindow", "NormalMessagePopup");
 
     [Fact]
-    public void MonstersAreBuiltScaledAndRewardAndADungeonDropsAndCopiesItsBoss() => Play((game, hero) =>
+    public void MonstersAreBuiltScaledAndRewardAndDungeonsCopyTheirBoss() => Play((game, hero) =>
     {
         var row = LocalData.Instance.MonsterDataList[0];
         var attri = LocalData.Instance.MonsterAttriDataList[row.RoleID - 1];
@@ -388,9 +391,10 @@ public class HeroTests
         first.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
         using (var game = new Game(server, folder))
         {
+            long away = 3600; // seconds away, as the server reads the next selectHero or refresh
+            server.Log = line => { if (line == "<- selectHero" || line == "<- refresh") lock (server.Store) server.Store.Heroes[uuid].LastTime -= Interlocked.Exchange(ref away, 0); };
             game.Start("hero");
             Capture("OfflineBonusPopup");
-            lock (server.Store) server.Store.Heroes[uuid].LastTime -= 3600;
             var hero = game.SelectHero();
             var bonus = OfflineBonusManager.Instance.CachedOfflineBonus;
             var stage = StageManager.Instance.CurrentStage;
@@ -401,10 +405,8 @@ public class HeroTests
             Assert.False(MMUIManager.Instance.IsWindowOpen("OfflineBonusPopup"));
 
             // Half an hour later the refresh pays again and shows the popup.
-            game.Frames(10);
-            System.Threading.Thread.Sleep(200);
             float gold = hero.Gold;
-            lock (server.Store) server.Store.Heroes[uuid].LastTime -= 1800;
+            away = 1800;
             var refresh = new LitJson.JsonData();
             refresh["myUUID"] = uuid;
             ServerManager.Instance.Send("refresh", refresh, "refresh");

@@ -8,7 +8,7 @@ namespace FensaVel.UI
     /// <summary>
     /// UI 管理器：按窗口名打开、关闭窗口。窗口界面是 Resources/UI/&lt;窗口名&gt;.prefab，
     /// 没有界面文件的窗口由 Lua 实现（UILuaBehavior，UIKeyName 即窗口名）。
-    /// 所有窗口和等待提示都挂在场景物体 "UIRoot" 下。
+    /// 所有窗口和等待提示都挂在场景物体 "UIRoot"（Resources/UIRoot.prefab，带 UICamera）下。
     /// </summary>
     [XLua.LuaCallCSharp(XLua.GenFlag.No)]
     public class MMUIManager : Singleton<MMUIManager>
@@ -35,7 +35,7 @@ namespace FensaVel.UI
                 if (uiRoot == null)
                 {
                     var root = GameObject.Find("UIRoot");
-                    uiRoot = (root != null ? root : new GameObject("UIRoot")).transform;
+                    uiRoot = (root != null ? root : Object.Instantiate(Resources.Load<GameObject>("UIRoot"))).transform;
                 }
                 return uiRoot;
             }
