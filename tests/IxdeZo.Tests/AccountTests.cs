@@ -14,16 +14,6 @@ namespace IxdeZo.Tests
     /// <summary>Account and link jobs: login, hero creation and selection, rename, queue, heartbeat, batching, reconnect, pushes.</summary>
     public class AccountTests
     {
-        // Game.cs has no restart that keeps the server (Dispose stops it): the first run's link is
-        // closed and its saves written as a quitting process does, then the game boots again.
-        private static Game Restart(Game run, string user, string dataFolder = null)
-        {
-            ServerManager.Instance.Close();
-            run.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
-            PlayerPrefs.Save();
-            return new Game(run.Server, dataFolder ?? run.DataFolder).Start(user);
-        }
-
         // The events the server received, by name.
         private static Func<string, int> Received(Game game)
         {
@@ -58,7 +48,7 @@ namespace IxdeZo.Tests
             string userId = User.Me.UserId;
             var hero = first.CreateHero(HeroType.Mage, "Anna");
 
-            using (var game = Restart(first, "ann"))
+            using (var game = first.Restart("ann"))
             {
                 Assert.Equal(userId, User.Me.UserId);
                 Assert.Contains("SDKBridge.MiStatistics_Login(" + userId + ", 1)", SDKRecorder.Calls);
@@ -123,7 +113,7 @@ namespace IxdeZo.Tests
             LocalDataManager.Instance.SaveAllData();
             LocalCacheDataManager.Instance.SaveImmediately();
 
-            var local = Restart(first, "sel");
+            var local = first.Restart("sel");
             var received = Received(local);
             Click("SelectHeroWindow", "startButton");
             local.Until(() => MMUIManager.Instance.IsWindowOpen("FightWindow") && received("confirmRefresh") == 1);
@@ -133,7 +123,7 @@ namespace IxdeZo.Tests
             Assert.Equal(1500, (int)User.Me.CurHero.Diamond);
             Assert.NotEqual(DateTime.MinValue, OfflineBonusManager.Instance.LastQuitTime);
 
-            using (var fresh = Restart(local, "sel", Game.NewDataFolder()))
+            using (var fresh = local.Restart("sel", Game.NewDataFolder()))
             {
                 Click("SelectHeroWindow", "startButton");
                 fresh.Until(() => MMUIManager.Instance.IsWindowOpen("FightWindow"));
@@ -170,7 +160,7 @@ namespace IxdeZo.Tests
         {
             var first = new Game().Start("queue");
             first.CreateHero(HeroType.Mage, "Patient");
-            using (var game = Restart(first, "queue"))
+            using (var game = first.Restart("queue"))
             {
                 game.Server.SetQueue(3);
                 Click("SelectHeroWindow", "startButton");

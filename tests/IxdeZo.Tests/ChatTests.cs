@@ -38,15 +38,6 @@ namespace IxdeZo.Tests
             game.Server.Push(eventName, data, User.Me.CurHero.HeroUUID);
         }
 
-        // As a quitting process: the link closes and the saves are written, then the game boots again (the server is kept).
-        static Game Restart(Game run, string user, string dataFolder = null)
-        {
-            ServerManager.Instance.Close();
-            run.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
-            PlayerPrefs.Save();
-            return new Game(run.Server, dataFolder ?? run.DataFolder).Start(user);
-        }
-
         static GameObject Child(string window, string name) { return MMUIHelper.FindDeepChild(GameObject.Find(window), name).gameObject; }
 
         static void Click(GameObject go) { UIEventListener.Get(go).OnClick(); }
@@ -237,7 +228,7 @@ namespace IxdeZo.Tests
                 // a new device: the list comes back from the server's blackListData
                 game.Frames(1, 10f);
                 game.Until(() => game.Server.GetUpload(me, "heroCommonData") != null);
-                Restart(game, "block", Game.NewDataFolder()).SelectHero(0);
+                game.Restart("block", Game.NewDataFolder()).SelectHero(0);
                 Assert.Equal("Ben", Chat.MyBlackList.Single().HeroName);
             }
         }
@@ -309,7 +300,7 @@ namespace IxdeZo.Tests
                 game.Frames(1, 10f); // the upload batch goes out
                 game.Until(() => game.Server.GetUpload(uuid, "heroTotalAttri") != null);
                 lock (game.Server.Store) game.Server.Store.Up(uuid, "heroTotalAttri")["Strength"] = 3; // 3 / 5.635 at level 1
-                var again = Restart(game, "select");
+                var again = game.Restart("select");
                 var data = User.Me.HeroBaseList.Single();
                 var banner = Child("SelectHeroWindow", "banner1");
                 Assert.Same(data, banner.GetComponent<global::UI.UIScripts.HeroBanner>().ThisHeroBaseData);

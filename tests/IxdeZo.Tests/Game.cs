@@ -92,6 +92,15 @@ namespace IxdeZo.Tests
             return User.Me.CurHero;
         }
 
+        /// <summary>Quits as a process does (the link closed, PlayerPrefs written) and boots again on the same server.</summary>
+        public Game Restart(string user, string dataFolder = null)
+        {
+            ServerManager.Instance.Close();
+            Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
+            PlayerPrefs.Save();
+            return new Game(Server, dataFolder ?? DataFolder).Start(user);
+        }
+
         public void Dispose()
         {
             PlayerLoop.Reset();

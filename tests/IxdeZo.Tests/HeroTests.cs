@@ -32,11 +32,6 @@ public class HeroTests
         var lines = (List<string>)data.Last("TotalPowerChange")["newValue"];
         Assert.Equal(Localization.Get("heroPower") + ":  [00FF00FF]+" + (hero.TotalPower - before), lines[0]);
         Assert.Equal(AttributeUIUtil.GetSLAttriString(SLAttri.HP) + ":  [00FF00FF]+25", lines[1]);
-        MessageManager.Instance.CastEvent("Data", null, new List<string> { "x" }, "TotalPowerChange");
-        var ls = (System.Collections.IDictionary)typeof(MessageManager).GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessageManager.Instance);
-        System.IO.File.WriteAllText("/tmp/hero-dbg1.txt", string.Join(",", ((List<MessageDelegate>)ls["Data"]).Select(d => d.Target?.GetType().Name)));
-        System.IO.File.WriteAllText("/tmp/hero-dbg0.txt", "after manual open=" + MMUIManager.Instance.IsWindowOpen("ShortPopUpWindow") + " pm=" + (UnityEngine.Object.FindObjectOfType<PopupManager>() != null) + " stage=" + StageStateManager.Instance.CurStageState);
-        System.IO.File.WriteAllText("/tmp/hero-dbg.txt", "open=" + MMUIManager.Instance.IsWindowOpen("ShortPopUpWindow") + " loading=" + MMUIManager.Instance.IsWindowOpen("LoadingPopup") + " t=" + LuaBehavManager.Instance.SharedLuaEnv.Global.GetInPath<object>("ShortPopUpWindow") + " lines=" + string.Join("|", lines));
         Assert.Same(lines, Opened("ShortPopUpWindow")["MessageList"]);
         data.Clear();
         MessageManager.Instance.CastEvent("TotalPower", "Skill");
