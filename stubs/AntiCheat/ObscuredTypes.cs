@@ -23,8 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.Value; }
-        public static ObscuredInt operator ++(ObscuredInt a) { return new ObscuredInt(a.Value + 1); }
-        public static ObscuredInt operator --(ObscuredInt a) { return new ObscuredInt(a.Value - 1); }
 
         public bool Equals(ObscuredInt other) { return Value == other.Value; }
         public override bool Equals(object obj) { return obj is ObscuredInt o ? Equals(o) : obj is int i && i == Value; }
@@ -52,8 +50,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredFloat(float value) { return new ObscuredFloat(value); }
         public static implicit operator float(ObscuredFloat value) { return value.Value; }
-        public static ObscuredFloat operator ++(ObscuredFloat a) { return new ObscuredFloat(a.Value + 1); }
-        public static ObscuredFloat operator --(ObscuredFloat a) { return new ObscuredFloat(a.Value - 1); }
 
         public bool Equals(ObscuredFloat other) { return Value.Equals(other.Value); }
         public override bool Equals(object obj) { return obj is ObscuredFloat o ? Equals(o) : obj is float f && f.Equals(Value); }

@@ -12,12 +12,7 @@ namespace BestHTTP
 {
     public enum HTTPMethods
     {
-        Get,
-        Head,
         Post,
-        Put,
-        Delete,
-        Patch,
     }
 
     public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);

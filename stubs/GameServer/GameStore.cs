@@ -14,7 +14,6 @@ namespace GameServer
     public class UserRecord
     {
         public string UserId;
-        public string UserName;
         public List<string> Heroes = new List<string>();
     }
 
@@ -113,7 +112,7 @@ namespace GameServer
 
         public UserRecord NewUser(string userName)
         {
-            var user = new UserRecord { UserId = (++lastUserId).ToString(), UserName = userName };
+            var user = new UserRecord { UserId = (++lastUserId).ToString() };
             Users[userName] = user;
             return user;
         }

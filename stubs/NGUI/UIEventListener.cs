@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIEventListener: the component that Get adds to an object, through which a
 // click on that object reaches the window's handler. NGUI calls OnClick when the object is
-// clicked; here the host clicks by calling OnClick (or SendMessage("OnClick")).
+// clicked; here the host clicks by calling OnClick.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour

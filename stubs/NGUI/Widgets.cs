@@ -2,12 +2,7 @@
 // UIScrollView. Nothing is drawn here: each keeps the values that the game and its views give it.
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
-{
-    public Color color = Color.white;
-
-    public float alpha { get { return color.a; } set { color.a = value; } }
-}
+public class UIWidget : MonoBehaviour { }
 
 public class UILabel : UIWidget
 {
@@ -21,10 +16,7 @@ public class UISprite : UIWidget
 
 public class UITexture : UIWidget { }
 
-public class UIPanel : MonoBehaviour
-{
-    public float alpha { get; set; } = 1f;
-}
+public class UIPanel : MonoBehaviour { }
 
 public class UIButton : MonoBehaviour
 {

@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -43,19 +42,11 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return mouseFrame == Time.frameCount && mouseButton == button; }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin;
-        public Vector3 direction;
-
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
-    }
+    public struct Ray { }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component { }
@@ -64,8 +55,8 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        /// <summary>A ray from the screen point straight into the scene.</summary>
-        public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, new Vector3(0f, 0f, 1f)); }
+        /// <summary>A ray from the screen point into the scene; Physics.Raycast needs no more of it.</summary>
+        public Ray ScreenPointToRay(Vector3 position) { return new Ray(); }
     }
 
     public static class Physics

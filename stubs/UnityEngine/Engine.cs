@@ -9,26 +9,13 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float realtimeSinceStartup { get { return (float)(DateTime.Now - System.Diagnostics.Process.GetCurrentProcess().StartTime).TotalSeconds; } }
-        public static float timeScale { get; set; } = 1f;
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Console.Error.WriteLine("Exception: " + exception); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-    }
-
-    public enum RuntimePlatform
-    {
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
     }
 
     public static class Application
@@ -50,18 +37,6 @@ namespace UnityEngine
             set { persistentPath = value; PlayerPrefs.Reload(); }
         }
 
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
-
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-
-        public static bool isEditor { get { return false; } }
-
-        public static bool isMobilePlatform { get { return false; } }
-
-        public static string version { get { return "1.0.0"; } }
-
         public static bool isPlaying { get { return !isQuitting; } }
 
         public static void Quit() { isQuitting = true; }
@@ -75,7 +50,5 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-        public static string deviceModel { get { return "Stand-in"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
     }
 }

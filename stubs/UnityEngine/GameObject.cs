@@ -13,14 +13,7 @@ namespace UnityEngine
         private bool activeSelfFlag = true;
         internal ViewNode Source;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, true) { }
-
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool inScene)
         {
@@ -34,10 +27,6 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject gameObject { get { return this; } }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
 
         public bool activeSelf { get { return activeSelfFlag; } }
 
@@ -54,7 +43,7 @@ namespace UnityEngine
             NotifyActiveChange(before);
         }
 
-        private Dictionary<MonoBehaviour, bool> AllActiveStates()
+        internal Dictionary<MonoBehaviour, bool> AllActiveStates()
         {
             var states = new Dictionary<MonoBehaviour, bool>();
             foreach (var mb in GetComponentsInChildren<MonoBehaviour>(true))
@@ -62,7 +51,7 @@ namespace UnityEngine
             return states;
         }
 
-        private void NotifyActiveChange(Dictionary<MonoBehaviour, bool> before)
+        internal void NotifyActiveChange(Dictionary<MonoBehaviour, bool> before)
         {
             foreach (var pair in before)
             {
@@ -98,19 +87,6 @@ namespace UnityEngine
         {
             return components.FirstOrDefault(c => type.IsInstanceOfType(c));
         }
-
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => c.GetType().Name == type);
-        }
-
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
         /// <summary>The first component of the type on this object or the nearest active parent.</summary>
         public T GetComponentInParent<T>()
@@ -149,12 +125,6 @@ namespace UnityEngine
                 return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
             }
             return AllObjects.FirstOrDefault(g => !g.destroyed && g.name == name && g.activeInHierarchy);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
-                PlayerLoop.Call(mb, methodName, value);
         }
 
         internal void DestroyNow()

@@ -37,19 +37,7 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-
-        public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
-
-        public void StopCoroutine(Coroutine routine) { PlayerLoop.StopCoroutine(routine); }
-
-        public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public sealed class Coroutine
@@ -58,15 +46,4 @@ namespace UnityEngine
         internal IEnumerator Routine;
         internal bool Done;
     }
-
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float Seconds;
-
-        public WaitForSeconds(float seconds) { Seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 }

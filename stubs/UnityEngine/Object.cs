@@ -34,8 +34,6 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original) { return Instantiate(original, null); }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate(original, null); }
-
         public static Object Instantiate(Object original, Transform parent)
         {
             if (original is GameObject go)
@@ -49,17 +47,13 @@ namespace UnityEngine
             return o;
         }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;
             if (obj is GameObject go) go.DestroyNow();
             else if (obj is Component c) c.DestroyComponent();
             else obj.destroyed = true;
         }
-
-        public static void DestroyImmediate(Object obj) { Destroy(obj, 0f); }
 
         public static void DontDestroyOnLoad(Object target) { }
 

@@ -12,8 +12,6 @@ namespace UnityEngine
     {
         private readonly byte[] data;
 
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
-
         internal TextAsset(byte[] bytes) { data = bytes; }
 
         public byte[] bytes { get { return data; } }
@@ -64,12 +62,6 @@ namespace UnityEngine
             return Directory.Exists(path) ? new AssetBundle(path) : null;
         }
 
-        public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
-
-        public Object LoadAsset(string assetName, Type type) { return Resources.LoadFrom(folder, assetName, type); }
-
-        public bool Contains(string assetName) { return Resources.LoadFrom(folder, assetName, typeof(TextAsset)) != null; }
-
-        public void Unload(bool unloadAllLoadedObjects) { }
+        public T LoadAsset<T>(string assetName) where T : Object { return Resources.LoadFrom(folder, assetName, typeof(T)) as T; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-ins for xLua's code-generation attributes. They only mark types for xLua's generator and
-// hotfix injection, which do not run here, so they carry their arguments and nothing more.
+// hotfix injection, which do not run here, so they take their arguments and keep nothing.
 using System;
 
 namespace XLua
@@ -7,9 +7,7 @@ namespace XLua
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public class LuaCallCSharpAttribute : Attribute
     {
-        public GenFlag Flag { get; private set; }
-
-        public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No) { Flag = flag; }
+        public LuaCallCSharpAttribute(GenFlag flag = GenFlag.No) { }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
@@ -18,9 +16,7 @@ namespace XLua
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false)]
     public class HotfixAttribute : Attribute
     {
-        public HotfixFlag Flag { get; private set; }
-
-        public HotfixAttribute(HotfixFlag flag = HotfixFlag.Stateless) { Flag = flag; }
+        public HotfixAttribute(HotfixFlag flag = HotfixFlag.Stateless) { }
     }
 
     [AttributeUsage(AttributeTargets.Delegate)]
@@ -29,8 +25,6 @@ namespace XLua
     [AttributeUsage(AttributeTargets.Method)]
     public class MonoPInvokeCallbackAttribute : Attribute
     {
-        public Type DelegateType { get; private set; }
-
-        public MonoPInvokeCallbackAttribute(Type type) { DelegateType = type; }
+        public MonoPInvokeCallbackAttribute(Type type) { }
     }
 }

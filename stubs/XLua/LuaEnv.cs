@@ -152,19 +152,14 @@ return H";
             return 1;
         }
 
-        public object[] DoString(string chunk, string chunkName = "chunk", LuaTable env = null)
+        public object[] DoString(string chunk)
         {
             int top = BeginCall();
-            if (L.LoadString(chunk, chunkName) != LuaStatus.OK)
+            if (L.LoadString(chunk, "chunk") != LuaStatus.OK)
             {
                 string message = L.ToString(-1, false);
                 L.SetTop(top);
                 throw new LuaException(message);
-            }
-            if (env != null)
-            {
-                env.Push(L);
-                L.SetUpValue(-2, 1);
             }
             EndCall(top, 0, -1);
             return Results(top);

@@ -1,4 +1,3 @@
-using IxdeZo.Data;
 using LitJson;
 
 namespace IxdeZo.AntiCheat

@@ -13,7 +13,6 @@ namespace IxdeZo.Data
     {
         public int Id { get; private set; }
         public string FashionName { get; private set; }
-        public HeroType TheHeroType { get; private set; }
         public FashionPos FaPosition { get; private set; }
         public Dictionary<SLAttri, float> BonusDic { get; private set; }
 
@@ -21,7 +20,6 @@ namespace IxdeZo.Data
         {
             Id = data.ID;
             FashionName = data.Name;
-            TheHeroType = (HeroType)Enum.Parse(typeof(HeroType), data.HeroType);
             FaPosition = (FashionPos)Enum.Parse(typeof(FashionPos), data.Position);
             BonusDic = new Dictionary<SLAttri, float>();
             if (!string.IsNullOrEmpty(data.Bonus))

@@ -8,6 +8,5 @@ namespace IxdeZo.Data
         Drawing,
         Store,
         Activity,
-        Drop,
     }
 }

@@ -3,20 +3,18 @@ using System;
 namespace IxdeZo.Data
 {
     /// <summary>
-    /// 排名奖励的一行：名次段（原样保存的文本）和奖励。The server's activity rewards may replace
+    /// 排名奖励的一行的奖励。The server's activity rewards may replace
     /// theReward (EDActivityManager.SetRewardData).
     /// </summary>
     [XLua.LuaCallCSharp(XLua.GenFlag.No)]
     public class RankRewardInfo
     {
         public int ID;
-        public string Rank;
         public CommonRewardData theReward;
 
         public RankRewardInfo(RankRewardData data)
         {
             ID = data.ID;
-            Rank = data.Rank;
             theReward = RewardHelper.GetCommonReward((CommonRewardType)Enum.Parse(typeof(CommonRewardType), data.RewardType), data.RewardId, data.RewardNum);
         }
     }
