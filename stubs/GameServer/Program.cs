@@ -176,12 +176,6 @@ namespace GameServer
                 SetQueue(J.I(await Body(ctx), "length"));
                 await Reply(ctx, new JsonObject { ["length"] = Store.QueueLength });
             });
-            app.MapPost("/test/order", async ctx =>
-            {
-                var b = await Body(ctx);
-                PayOrder(J.S(b, "cpOrderId"), J.S(b, "productId"));
-                await Reply(ctx, new JsonObject { ["paid"] = J.S(b, "cpOrderId") });
-            });
             app.MapGet("/test/uploads", async ctx =>
             {
                 var up = GetUpload(ctx.Request.Query["hero"], ctx.Request.Query["event"]);
