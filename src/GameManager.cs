@@ -158,6 +158,15 @@ public class GameManager : MonoSingleton<GameManager>
         }
     }
 
+    /// <summary>结束游戏时强制存档，定时存档间隔内的改动也不丢。</summary>
+    private void OnApplicationQuit()
+    {
+        if (IsGameStart)
+        {
+            LocalCacheDataManager.Instance.SaveImmediately();
+        }
+    }
+
     /// <summary>登出角色后重新开始：重置数据和界面，回到登录。</summary>
     public void ReloadGame()
     {

@@ -228,8 +228,15 @@ namespace IxdeZo.Tests
                 // a new device: the list comes back from the server's blackListData
                 game.Frames(1, 10f);
                 game.Until(() => game.Server.GetUpload(me, "heroCommonData") != null);
-                game.Restart("block", Game.NewDataFolder()).SelectHero(0);
+                var device = game.Restart("block", Game.NewDataFolder());
+                device.SelectHero(0);
                 Assert.Equal("Ben", Chat.MyBlackList.Single().HeroName);
+
+                // emptied, the list reaches the server too
+                Chat.DeleteFromBlackList("u-2");
+                game.Until(() => !uploaded().Contains("Ben"));
+                device.Restart("block", Game.NewDataFolder()).SelectHero(0);
+                Assert.Empty(Chat.MyBlackList);
             }
         }
 

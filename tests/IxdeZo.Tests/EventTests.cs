@@ -308,7 +308,7 @@ namespace IxdeZo.Tests
                 game.Frames(260); // the cached uploads go out every 5 s
                 game.Until(() => game.Server.GetUpload(User.Me.CurHero.HeroUUID, "heroCommonData") != null);
             }
-            LocalCacheDataManager.Instance.SaveImmediately();
+            PlayerLoop.Quit();
             PlayerPrefs.Save();
             ServerManager.Instance.Close();
             var again = new Game(game.Server, newFolder ? null : game.DataFolder).Start(Account);

@@ -92,9 +92,10 @@ namespace IxdeZo.Tests
             return User.Me.CurHero;
         }
 
-        /// <summary>Quits as a process does (the link closed, PlayerPrefs written) and boots again on the same server.</summary>
+        /// <summary>Quits as a process does (OnApplicationQuit, the link closed, PlayerPrefs written) and boots again on the same server.</summary>
         public Game Restart(string user, string dataFolder = null)
         {
+            PlayerLoop.Quit();
             ServerManager.Instance.Close();
             Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
             PlayerPrefs.Save();

@@ -51,7 +51,10 @@ public class HeroTests
         Assert.Equal((3, 50, false), ((int)skill.CurrentLevel, (int)hero.CurrentHonour, skill.CanLevelUp));
         Uploaded(game, "heroSkillData", u => J.S(u, "SkillData").Contains("\"CurrentLevel\":3"));
         hero.ResetAllSkill();
-        Assert.Equal((1, 200), ((int)skill.CurrentLevel, (int)hero.CurrentHonour));
+        Assert.Equal((1, 200, 3 * 175), ((int)skill.CurrentLevel, (int)hero.CurrentHonour, (int)FightPowerAccountManager.Instance.PowerFromSkill));
+        Uploaded(game, "heroSkillData", u => !J.S(u, "SkillData").Contains("\"CurrentLevel\":3"));
+        hero = game.Restart("hero", Game.NewDataFolder()).SelectHero();
+        Assert.Equal((1, 200), ((int)hero.SkillSlotInfo[1].CurrentLevel, (int)hero.CurrentHonour));
 
         var blink = SkillManager.Instance.AllSkillList.Find(s => s.Id == 4).GetCopy();
         hero.GainSkill(blink);
@@ -240,13 +243,19 @@ public class HeroTests
         Assert.Equal(recommended, hero.UserBaseFLAttribute);
         Assert.Equal((0, recommended.Strength), ((int)hero.UnSavedAttriNum, LocalSaveDataManager.Instance.LoadHeroData<UserAttriSaveData>("_UserAttriSaveData").Strength));
         Uploaded(game, "heroAttriData", u => N(u, "Strength") == recommended.Strength);
+        Uploaded(game, "heroCommonData", u => J.S(u, "LeftAttribute") == "0");
+        var device = game.Restart("hero", Game.NewDataFolder());            // a new device: the server's copy
+        hero = device.SelectHero();
+        Assert.Equal((recommended, 0), (hero.UserBaseFLAttribute, (int)hero.LeftAttribute));
 
-        // The reset card with a point still pending gives the level's pool once.
+        // The reset card with a point still pending gives the level's pool once, and is saved.
         hero.AddExp(300);
         hero.AddAttri(FLAttri.Luck, 1);
         ItemManager.Instance.AddItemByID(17, 1);
         ItemManager.Instance.UseItem(17, 1);
         Assert.Equal((15, 0f), ((int)hero.LeftAttribute + (int)hero.UnSavedAttriNum, hero.UserBaseFLAttribute.CountTotal() + hero.UnSavedAttribute.CountTotal()));
+        hero = device.Restart("hero").SelectHero();
+        Assert.Equal((15, 0f, 0), ((int)hero.LeftAttribute, hero.UserBaseFLAttribute.CountTotal(), ItemManager.Instance.GetItemNumById(17)));
     });
 
     [Fact]

@@ -149,6 +149,10 @@ namespace IxdeZo.Tests
                 Assert.False(pam.HasNewSumUp);
                 game.Until(() => Uploaded(game, "purchaseActivityData", "SumUpDiamond").Contains("{\"ID\":1,\"IsReceived\":true}"));
                 Assert.Equal(7, JsonNode.Parse(Uploaded(game, "purchaseSevenDaily", "PurchaseSevenDaily")).AsArray().Count);
+                game.Until(() => Uploaded(game, "heroCommonData", "Diamond") == hero.Diamond.ToString());
+                game.Restart("topup", Game.NewDataFolder()).SelectHero();   // a new device: the server's copy
+                pam = PurchaseActivityManager.Instance;
+                Assert.True(pam.DailyDiamondList[1].IsCompleted);
 
                 game.Server.Push("needRefreshSignUp");                  // the server's new day
                 game.Until(() => pam.DailyPurchaseSumValue == 0);

@@ -35,12 +35,11 @@ namespace IxdeZo.Tests
             Assert.Contains("1234", Stored(hero, "_CommonSaveData"));
             string tick = PlayerPrefsX.GetString(hero.HeroUUID + "_CommonSaveData_SaveTime", "");
             first.Until(() => J.S(server.GetUpload(hero.HeroUUID, "setDataTick"), "tick") == tick);
-            // SaveImmediately writes at once.
+            // Ending the game writes at once what the cache holds.
             hero.Diamond = hero.Diamond + 7;
             saved = Snapshot(hero);
-            LocalCacheDataManager.Instance.SaveImmediately();
-            Assert.False(common.IsDirty);
             Quit(first);
+            Assert.False(common.IsDirty);
 
             using (var game = new Game(server, folder))
             {
@@ -216,10 +215,11 @@ namespace IxdeZo.Tests
             return () => need;
         }
 
-        /// <summary>What ending the program does here: the socket closes and PlayerPrefs go to disk.</summary>
+        /// <summary>What ending the program does here: OnApplicationQuit, the socket closes and PlayerPrefs go to disk.</summary>
         private static void Quit(Game game)
         {
             game.Frames(1);
+            PlayerLoop.Quit();
             ServerManager.Instance.Close();
             PlayerPrefs.Save();
             game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);

@@ -963,12 +963,8 @@ namespace IxdeZo.Data
 				saveData.BlackList.Add(copy);
 			}
 			SerializeSingleton<LocalSaveDataManager>.Instance.SaveHeroData("_BlackListData", saveData);
-			// The list is always saved locally, but it is sent to the server only when it holds at
-			// least one entry. Emptying the list therefore reaches local storage only.
-			if (saveData.BlackList.Count > 0)
-			{
-				Singleton<ServerDataManager>.Instance.SaveBlackListData(saveData);
-			}
+			// The list is saved locally and sent to the server, an empty one too.
+			Singleton<ServerDataManager>.Instance.SaveBlackListData(saveData);
 		}
 
 		public void LoadBlackListFromServer(JsonData data)
@@ -979,8 +975,7 @@ namespace IxdeZo.Data
 				return;
 			}
 			// Without a blackListData key the current list stays unchanged. With one, the list is
-			// replaced and saved again, which also sends it back to the server when it is
-			// non-empty.
+			// replaced and saved again, which also sends it back to the server.
 			if (((IDictionary)data).Contains("blackListData"))
 			{
 				string json = data["blackListData"].ToString();

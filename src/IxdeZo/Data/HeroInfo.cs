@@ -1007,6 +1007,8 @@ namespace IxdeZo.Data
             {
                 s.Reset();
             }
+            Singleton<MessageManager>.Instance.CastEvent("TotalPower", "Skill");
+            this.SaveSkillData();
             Singleton<MessageManager>.Instance.CastEvent("Data", "ResetSkill");
         }
         #endregion
@@ -1334,6 +1336,7 @@ namespace IxdeZo.Data
 
             Singleton<MessageManager>.Instance.CastEvent("TotalPower", "Attri");
             this.SaveAttriData();
+            this.SaveCommonData();
             Singleton<MessageManager>.Instance.CastEvent("Data", "ConfirmUnsavedAttri");
         }
 
@@ -1480,6 +1483,8 @@ namespace IxdeZo.Data
             // ReBornLevel 2 the pool is 9 * 5 + 2 * 100 = 245.
             this.leftAttribute = ((this.CurLevel - 1) * 5) + (Singleton<UpgradeManager>.Instance.ReBornLevel * 100);
             Singleton<MessageManager>.Instance.CastEvent("TotalPower", "Attri");
+            this.SaveAttriData();
+            this.SaveCommonData();
             Singleton<MessageManager>.Instance.CastEvent("Data", "ResetUserAttri");
         }
 

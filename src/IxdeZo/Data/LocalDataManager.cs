@@ -173,6 +173,7 @@ namespace IxdeZo.Data
             // its fraction.
             EDActivityManager.Instance.SetActivityValue((int)EDActivityManager.Instance.ActivityDay);
             PurchaseActivityManager.Instance.SetSumUpValue((int)PurchaseActivityManager.Instance.PurchaseActivitySumValue);
+            PurchaseActivityManager.Instance.SetDailySumUpValue((int)PurchaseActivityManager.Instance.DailyPurchaseSumValue);
             HappySevenDayManager.Instance.RefreshData();
             PetManager.Instance.RefreshPetSlot();
             NewLogicManager.Instance.Refresh();
