@@ -220,10 +220,6 @@ public class PetActivityManager : Singleton<PetActivityManager>
 		// exactly 1.
 		var beforeScore = GetScore();
 
-		// Replaces both pools with a single test entry, discarding the server pools before every
-		// draw.
-		testReward();
-
 		// The flag is cleared before drawing and saved at the end, so a free draw is consumed even
 		// if the draw itself fails.
 		if (IsDrawingFree) //免费抽卡
@@ -276,8 +272,6 @@ public class PetActivityManager : Singleton<PetActivityManager>
 	//十连抽
 	public void PurchaseTence()
 	{
-		testReward();
-
 		var beforeDiamond = User.Me.CurHero.Diamond;
 
 		var beforeScore = GetScore();

@@ -95,8 +95,8 @@ namespace GameServer
         public List<ChatRoom> Rooms = Enumerable.Range(1, 3).Select(i => new ChatRoom { Id = i, Name = "聊天室" + i }).ToList();
         public List<JsonObject> GuildChat = new List<JsonObject>();
         public Dictionary<int, RedPack> RedPacks = new Dictionary<int, RedPack>();
-        /// <summary>The "petActivityData" reply: chest and rank rewards and the two draw pools.</summary>
-        public JsonObject PetActivity = new JsonObject { ["chestReward"] = new JsonArray(), ["rankReward"] = new JsonArray(), ["rewardList"] = new JsonArray(), ["superList"] = new JsonArray() };
+        /// <summary>The "petActivityData" reply: chest and rank rewards and the two draw pools (PetActivity.json).</summary>
+        public JsonObject PetActivity = (JsonObject)JsonNode.Parse(typeof(GameStore).Assembly.GetManifestResourceStream("GameServer.PetActivity.json"));
         /// <summary>Keys added to the createHero/selectHero/refresh replies (e.g. "activityKey").</summary>
         public JsonObject LoginExtras = new JsonObject();
         /// <summary>Sent as "announcement" with selectHero when not empty.</summary>

@@ -166,11 +166,13 @@ namespace IxdeZo.Tests
                 Click("SelectHeroWindow", "startButton");
                 game.Until(() => MMUIManager.Instance.IsWindowOpen("WaitingPopup"));
                 Assert.Equal(3, IxdeZo.UI.WaitingPopupUI.CurWaitingData.WaitingNum);
+                Assert.Equal("前方排队人数：3", MMUIHelper.FindDeepChild<UILabel>(GameObject.Find("WaitingPopup"), "label_num").text);
                 game.Frames(20);
                 Assert.False(GameManager.IsGameStart);
 
                 game.Server.SetQueue(0);
                 game.Until(() => MMUIManager.Instance.IsWindowOpen("FightWindow"));
+                Assert.False(MMUIManager.Instance.IsWindowOpen("WaitingPopup"));
             }
         }
 

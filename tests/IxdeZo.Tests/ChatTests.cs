@@ -149,6 +149,8 @@ namespace IxdeZo.Tests
                 game.Server.Store.GuildChat.Add(Line("u-2", "b", true));
                 Chat.EnterGuildRoom();
                 game.Until(() => Chat.CurrentGuildChatLineDataList.Count == 2);
+                Push(game, "roomChat", new JsonObject { ["isSuccess"] = true, ["chatLineData"] = Line("u-3", "c", true) });   // a plain line
+                game.Until(() => Chat.CurrentGuildChatLineDataList.Count == 3);
                 ServerManager.Instance.Send("exitGuildRoom", new LitJson.JsonData { ["HeroUUID"] = User.Me.CurHero.HeroUUID });
                 game.Until(() => !Chat.isInGuildRoom);
 

@@ -141,7 +141,10 @@ namespace IxdeZo.Tests
             rank.GetPowerRank();
             first.Until(() => { lock (asked) return asked.Count(a => a == "<- getPowerRank") == 2; });
 
-            MessageManager.Instance.CastEvent("Data", "FinalAttriChange");
+            hero.AddExp(300);
+            hero.AddAttri(FLAttri.Strength, 5);
+            hero.ConfirmUnsavedAttri();                     // the chests follow the new power
+            Assert.Equal((int)hero.TotalPower, (int)rank.AllRankChestInfo[1].CurrentValue);
             Assert.True(rank.HasPowerRankPrice);
             int diamond = hero.Diamond;
             rank.GetChestReward(rank.AllRankChestInfo[1]);

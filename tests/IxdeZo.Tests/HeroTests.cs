@@ -183,6 +183,7 @@ public class HeroTests
         var talent = store.CurrentRewardList.Single();
         Assert.Equal((CommonRewardType.Genius, false, 11), (talent.RewardType, (bool)store.IsTodayFree, (int)store.GoldOnceTimes));
         Assert.True(hero.GeniusList.Exists(g => g.Id == talent.RewardID && g.IsUnlocked));
+        Assert.False(gm.AllGeniusList.Find(t => t.Id == talent.RewardID).IsUnlocked);    // the table keeps its own
         Assert.All(hero.GeniusFragList.Values, n => Assert.True(n >= 0));
         game.Until(() => J.S(game.Server.GetUpload(hero.HeroUUID, "recordDrawing"), "DrawingKey") == "GoldOnce");
         // The first two ten-draws hold a super talent; later ones move the luck weight.
@@ -293,6 +294,8 @@ public class HeroTests
         um.currentLevel = 0;
         um.GoUpgrade();
         Assert.Equal((Localization.Get("unfinishTask"), 0), (Message(), (int)um.currentLevel));
+        // The window's rows for the next level: nickname, labels and the reward skill of the hero's type.
+        Assert.Equal(("勇士", 3, 4, "大魔导师"), (um.CurrentHeroNickName, um.RewardLabelList.Count, um.CurrentRewardSkill.Id, um.GetHeroNickName(HeroType.Mage, 9)));
 
         hero.CurMaxStage = 10;
         hero.AddExp(19000);

@@ -161,11 +161,13 @@ namespace IxdeZo.Tests
                 game.Start("petter");
                 var hero = game.CreateHero(HeroType.Warrior, "petter");
                 hero.Diamond = 500;
+                PetActivityManager.Instance.AskForActivityData();
+                game.Until(() => PetActivityManager.Instance.PetRewardList.Count > 0);
                 var panel = LuaBehavManager.Instance.SharedLuaEnv.Global.Get<Func<PetActivityManager, string>>("PetPanel");
                 // Only the wrapper's members are there: ToString (found by reflection elsewhere) is not.
                 Assert.Equal("100,1000,0,1,false,nil", panel(PetActivityManager.Instance));
                 Assert.Equal(7, (int)PetActivityManager.Instance.PurchaseTimes);
-                Assert.Equal(410, (int)hero.Diamond);
+                Assert.Equal(400, (int)hero.Diamond);
             }
         }
 

@@ -22,6 +22,18 @@ namespace IxdeZo.Tests
 
         private static int Items(int id) { return ItemManager.Instance.GetItemNumById(id); }
 
+        /// <summary>Asks for the activity's pools, as its window does, and waits for the server's.</summary>
+        private static void Pools(Game game)
+        {
+            PetActivityManager.Instance.AskForActivityData();
+            game.Until(() => PetActivityManager.Instance.PetRewardList.Count > 0);
+        }
+
+        private static string[] Drawn(JsonNode record)
+        {
+            return JsonNode.Parse((string)record["Result"]).AsArray().Select(r => r["Type"] + ":" + r["ID"] + ":" + r["Value"]).ToArray();
+        }
+
         private static JsonArray Rows(params string[] rows) { return (JsonArray)JsonNode.Parse("[" + string.Join(",", rows) + "]"); }
 
         [Fact]
@@ -51,8 +63,7 @@ namespace IxdeZo.Tests
 
                 Hero.Diamond = 1150;
                 pam.PurchaseOnce();
-                // The draw code fills both pools with its test entry (10 diamonds) before drawing.
-                Assert.Equal(1150 - 100 + 10, (int)Hero.Diamond);
+                Assert.Equal(1150 - 100, (int)Hero.Diamond);
                 Assert.Equal(1, (int)pam.AllScore);
                 Assert.True(pam.AllPetChestInfo[1].IsCompleted);
                 Assert.True(MMUIManager.Instance.IsWindowOpen("PetDrawingPopUp"));
@@ -60,13 +71,17 @@ namespace IxdeZo.Tests
                 var once = Upload(game, "recordPetActivity");
                 Assert.Equal("PetActivityOnce", (string)once["DrawingKey"]);
                 Assert.Equal(new[] { 0, 1, 1150, 1050 }, new[] { "BeforeScore", "AfterScore", "BeforeDiamond", "AfterDiamond" }.Select(k => (int)once[k]));
+                var pool = new[] { "Gold:0:50", "Item:30:2" };
+                Assert.Contains(Drawn(once).Single(), pool);
 
                 pam.PurchaseTence();
-                Assert.Equal(1060 - 1000 + 100, (int)Hero.Diamond);
+                Assert.Equal(1050 - 1000, (int)Hero.Diamond);
                 Assert.Equal(11, (int)pam.AllScore);
                 Assert.True(pam.AllPetChestInfo[9].IsCompleted);
                 game.Until(() => (string)Upload(game, "recordPetActivity")["DrawingKey"] == "PetActivityTence");
-                Assert.Equal(10, JsonNode.Parse((string)Upload(game, "recordPetActivity")["Result"]).AsArray().Count);
+                var ten = Drawn(Upload(game, "recordPetActivity"));
+                Assert.All(ten.Take(9), r => Assert.Contains(r, pool));
+                Assert.Equal("PetFrag:2:5", ten[9]);
 
                 pam.AllPetChestInfo[1].GetReward();
                 pam.Save();
@@ -92,9 +107,10 @@ namespace IxdeZo.Tests
                 game.Server.Store.Clock = () => DateTimeOffset.Now.AddDays(1);
                 game.Server.Push("isAlive", new JsonObject { ["isSuccess"] = true }, Hero.HeroUUID);
                 game.Until(() => pam.IsDrawingFree);
+                Pools(game);
                 pam.PurchaseOnce();
                 Assert.False(pam.IsDrawingFree);
-                Assert.Equal(109, (int)Hero.Diamond);
+                Assert.Equal(99, (int)Hero.Diamond);
                 game.Until(() => Upload(game, "recordPetActivity") != null);
                 Assert.True((bool)Upload(game, "recordPetActivity")["IsFree"]);
                 Assert.False(LocalSaveDataManager.Instance.LoadHeroData<PetActivitySaveData>("PetActivityData").IsDrawingFree);
@@ -112,6 +128,7 @@ namespace IxdeZo.Tests
                 game.Server.Push("needRefreshCommonData", new JsonObject { ["activityKey"] = ActivityKey(1) }, Hero.HeroUUID);
                 game.Until(() => PetActivityManager.Instance.PetActivityVersion == 1);
                 Hero.Diamond = 100;
+                Pools(game);
                 PetActivityManager.Instance.PurchaseOnce();
                 PetActivityManager.Instance.AllPetChestInfo[1].GetReward();
                 PetActivityManager.Instance.Save();

@@ -207,6 +207,10 @@ namespace IxdeZo.Tests
                 Assert.Equal(1, (int)tlm.TotalLoginDays);
                 game.Until(() => Uploaded(game, "timeLimitedGift", "CommonTimeLimitedActivity").Contains("\"PrivilegeGiftVersion\":2"));
                 Assert.Contains("\"TotalMoney\":6", Uploaded(game, "timeLimitedGift", "CommonTimeLimitedActivity"));
+
+                Events(game, "btn_priGift:2");                          // the total-purchase event is off: not counted
+                Buy(game, P6);
+                Assert.Equal(6, (int)tlm.TotalMoney);
             }
         }
 

@@ -216,20 +216,20 @@ namespace IxdeZo.Data
 				CachedChatMsgList.Clear();
 				foreach (ChatLineData guildLine in CurrentGuildChatLineDataList)
 				{
-					List<ChatLineData> removeList = new List<ChatLineData>();
-					foreach (ChatLineData cachedLine in CachedChatMsgList)
-					{
-						if (cachedLine.iscached)
-						{
-							removeList.Add(cachedLine);
-						}
-					}
-					foreach (ChatLineData removeLine in removeList)
-					{
-						CachedChatMsgList.Remove(removeLine);
-					}
 					if (guildLine.iscached)
 					{
+						List<ChatLineData> removeList = new List<ChatLineData>();
+						foreach (ChatLineData cachedLine in CachedChatMsgList)
+						{
+							if (cachedLine.iscached)
+							{
+								removeList.Add(cachedLine);
+							}
+						}
+						foreach (ChatLineData removeLine in removeList)
+						{
+							CachedChatMsgList.Remove(removeLine);
+						}
 						CachedChatMsgList.Add(guildLine);
 					}
 				}

@@ -152,6 +152,7 @@ namespace IxdeZo.Data
             PowerFromJewel = Singleton<JewelManager>.Instance.GetFightPower();
 
             hero.TotalPower = PowerFromAttri + PowerFromSkill + PowerFromGenius + PowerFromPet + PowerFromJewel;
+            Singleton<MessageManager>.Instance.CastEvent("Data", "FinalAttriChange");
         }
 
         public void TriggerRefreshPower(PowerChangeTriggerEnum type)
@@ -226,6 +227,7 @@ namespace IxdeZo.Data
             // The total is rebuilt from all five cached parts after every trigger, so the parts a
             // trigger did not touch must still hold their last computed values.
             User.Me.CurHero.TotalPower = PowerFromAttri + PowerFromSkill + PowerFromGenius + PowerFromPet + PowerFromJewel;
+            Singleton<MessageManager>.Instance.CastEvent("Data", "FinalAttriChange");
 
             if (result != null)
                 Singleton<MessageManager>.Instance.CastEvent("Data", null, result, "TotalPowerChange");

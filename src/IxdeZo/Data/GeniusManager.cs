@@ -105,6 +105,7 @@ namespace IxdeZo.Data
             return Pick(AllGeniusList.FindAll(t => MagicSuperGeniusId.Contains(t.Id)), 0);
         }
 
+        /// <summary>按权重抽一个，交出的是天赋表那一项的副本。</summary>
         private GeniusInfo Pick(List<GeniusInfo> list, int superBonus)
         {
             Func<GeniusInfo, int> weight = t => t.Weight + (PhysicalSuperGeniusId.Contains(t.Id) || MagicSuperGeniusId.Contains(t.Id) ? superBonus : 0);
@@ -116,10 +117,10 @@ namespace IxdeZo.Data
                 roll -= weight(info);
                 if (roll < 0)
                 {
-                    return info;
+                    return info.GetCopy();
                 }
             }
-            return list[list.Count - 1];
+            return list[list.Count - 1].GetCopy();
         }
     }
 }

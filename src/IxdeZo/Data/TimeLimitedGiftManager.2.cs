@@ -128,8 +128,8 @@ namespace IxdeZo.Data
                 SetTotalCostValue(TotalCostDiamond);
             }
             // hash["newValue"] must be a PurchaseBaseInfo, or the cast throws. Its Price is added
-            // whatever ActivityKeyList holds.
-            if (key == "purchaseMonthCard" || key == "purchaseUltraCard" || key == "purchaseDiamond")
+            // only while the total-purchase event is on.
+            if ((key == "purchaseMonthCard" || key == "purchaseUltraCard" || key == "purchaseDiamond") && IsInTotalPurchase)
             {
                 PurchaseBaseInfo newValue = (PurchaseBaseInfo)hash["newValue"];
                 TotalMoney = TotalMoney + newValue.Price;
