@@ -27,13 +27,15 @@ namespace BestHTTP.WebSocket
         public OnWebSocketErrorDelegate OnError;
 
         private ClientWebSocket socket;
+        // The connection whose OnOpen has been delivered: as in BestHTTP, the socket counts as open from that frame.
+        private ClientWebSocket opened;
         private Task sending = Task.CompletedTask;
 
         public WebSocket(Uri uri) { Uri = uri; }
 
         public Uri Uri { get; private set; }
 
-        public bool IsOpen { get { return socket != null && socket.State == WebSocketState.Open; } }
+        public bool IsOpen { get { return socket != null && socket == opened && socket.State == WebSocketState.Open; } }
 
         /// <summary>Connects; OnOpen follows, or OnError when the server cannot be reached.</summary>
         public void Open()
@@ -51,7 +53,7 @@ namespace BestHTTP.WebSocket
                     Raise(ws, () => { socket = null; if (OnError != null) OnError(this, e); });
                     return;
                 }
-                Raise(ws, () => { if (OnOpen != null) OnOpen(this); });
+                Raise(ws, () => { opened = ws; if (OnOpen != null) OnOpen(this); });
                 await Receive(ws);
             });
         }

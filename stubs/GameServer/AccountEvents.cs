@@ -41,8 +41,9 @@ namespace GameServer
                 handler(s, data);
             else if (name != null)
                 Store.Upload(UuidIn(data) ?? s.HeroUUID, name, data);
+            // Rebinding a link (reConnect) is not activity: the hero's last time stays as it was.
             var hero = Store.Hero(s.HeroUUID);
-            if (hero != null)
+            if (hero != null && name != "reConnect")
                 hero.LastTime = Store.UnixNow;
         }
 

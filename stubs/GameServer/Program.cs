@@ -135,6 +135,8 @@ namespace GameServer
         }
         #endregion
 
+        static readonly string[] PurchaseReplies = { "buy", "queryOrder", "queryIOSOrder", "queryGooglePlayOrder" };
+
         void MapRoutes(WebApplication app)
         {
             app.UseWebSockets();
@@ -159,14 +161,25 @@ namespace GameServer
                 await ctx.Response.WriteAsync("ok");
             });
 
+            // The purchase check stays in force: no route completes a purchase (a paid order comes only from PayOrder).
             app.MapPost("/test/push", async ctx =>
             {
                 var b = await Body(ctx);
+                if (PurchaseReplies.Contains(J.S(b, "eventName") ?? ""))
+                {
+                    ctx.Response.StatusCode = 403;
+                    return;
+                }
                 await Reply(ctx, new JsonObject { ["sent"] = Push(J.S(b, "eventName"), J.Clone(b["data"]), J.S(b, "heroUUID")) });
             });
             app.MapPost("/test/mail", async ctx =>
             {
                 var b = await Body(ctx);
+                if (J.S(b, "tag") == "Purchase")
+                {
+                    ctx.Response.StatusCode = 403;
+                    return;
+                }
                 int id = AddMail(J.S(b, "heroUUID"), J.S(b, "title") ?? "系统邮件", J.S(b, "text") ?? "", J.Clone(b["rewards"]) as JsonArray,
                     J.S(b, "tag") ?? "Normal", J.S(b, "sender") ?? "系统");
                 await Reply(ctx, new JsonObject { ["mailId"] = id });

@@ -52,13 +52,14 @@ namespace IxdeZo.Tests
         }
 
         /// <summary>Boots the game (GameManager on the player loop) and runs it until SelectHeroWindow is open.</summary>
-        public Game Start(string userName = "player")
+        public Game Start(string userName = "player", Action booted = null)
         {
             ResetStatics();
             Application.persistentDataPath = DataFolder;
             DistrictManager.CurDistrict = new DistrictData { DisId = 1, DisName = "test", DisUrl = "ws://127.0.0.1:" + Server.Port };
             SDKRecorder.SettingOverrides["sdkUserName"] = userName;
             Host.Boot();
+            booted?.Invoke();
             Until(() => MMUIManager.Instance.IsWindowOpen("SelectHeroWindow"));
             return this;
         }

@@ -398,8 +398,8 @@ public class HeroTests
         first.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
         using (var game = new Game(server, folder))
         {
-            long away = 3600; // seconds away, as the server reads the next selectHero or refresh
-            server.Log = line => { if (line == "<- selectHero" || line == "<- refresh") lock (server.Store) server.Store.Heroes[uuid].LastTime -= Interlocked.Exchange(ref away, 0); };
+            long away = 3600; // seconds away, as the server reads the next selectHero or reConnect
+            server.Log = line => { if (line == "<- selectHero" || line == "<- reConnect") lock (server.Store) server.Store.Heroes[uuid].LastTime -= Interlocked.Exchange(ref away, 0); };
             game.Start("hero");
             Capture("OfflineBonusPopup");
             var hero = game.SelectHero();
@@ -411,12 +411,12 @@ public class HeroTests
             Assert.Equal(Math.Min(bonus.EquipList.Count, 50), hero.BagEquipList.Count);
             Assert.False(MMUIManager.Instance.IsWindowOpen("OfflineBonusPopup"));
 
-            // Half an hour later the refresh pays again and shows the popup.
+            // The link drops; half an hour later the game reconnects, and its refresh pays again and shows the popup.
             float gold = hero.Gold;
+            ServerManager.Instance.Close();
+            game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
             away = 1800;
-            var refresh = new LitJson.JsonData();
-            refresh["myUUID"] = uuid;
-            ServerManager.Instance.Send("refresh", refresh, "refresh");
+            ServerManager.Instance.OutReconnect();
             game.Until(() => MMUIManager.Instance.IsWindowOpen("OfflineBonusPopup"));
             Assert.Same(OfflineBonusManager.Instance.CachedOfflineBonus, Opened("OfflineBonusPopup")["BonusData"]);
             Assert.Equal(Localization.Get("offlineBonus"), Opened("OfflineBonusPopup")["Title"]);
