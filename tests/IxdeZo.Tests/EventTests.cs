@@ -311,10 +311,7 @@ namespace IxdeZo.Tests
                 game.Frames(260); // the cached uploads go out every 5 s
                 game.Until(() => game.Server.GetUpload(User.Me.CurHero.HeroUUID, "heroCommonData") != null);
             }
-            PlayerLoop.Quit();
-            PlayerPrefs.Save();
-            ServerManager.Instance.Close();
-            var again = new Game(game.Server, newFolder ? null : game.DataFolder).Start(Account);
+            var again = game.Restart(Account, newFolder ? Game.NewDataFolder() : null);
             again.SelectHero();
             return again;
         }

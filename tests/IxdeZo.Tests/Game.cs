@@ -93,13 +93,20 @@ namespace IxdeZo.Tests
             return User.Me.CurHero;
         }
 
-        /// <summary>Quits as a process does (OnApplicationQuit, the link closed, PlayerPrefs written) and boots again on the same server.</summary>
-        public Game Restart(string user, string dataFolder = null)
+        /// <summary>Ends the program as a process does: OnApplicationQuit, the link closed, PlayerPrefs written.</summary>
+        public void Quit()
         {
+            Frames(1);
             PlayerLoop.Quit();
             ServerManager.Instance.Close();
             Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
             PlayerPrefs.Save();
+        }
+
+        /// <summary>Quits and boots again on the same server.</summary>
+        public Game Restart(string user, string dataFolder = null)
+        {
+            Quit();
             return new Game(Server, dataFolder ?? DataFolder).Start(user);
         }
 

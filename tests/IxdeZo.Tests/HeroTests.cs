@@ -392,10 +392,7 @@ public class HeroTests
         string folder = Game.NewDataFolder();
         var first = new Game(server, folder).Start("hero");
         string uuid = first.CreateHero(HeroType.Warrior, "hero").HeroUUID;
-        LocalCacheDataManager.Instance.SaveImmediately();
-        ServerManager.Instance.Close();
-        PlayerPrefs.Save();
-        first.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
+        first.Quit();
         using (var game = new Game(server, folder))
         {
             long away = 3600; // seconds away, as the server reads the next selectHero or reConnect

@@ -57,13 +57,13 @@ namespace IxdeZo.Tests
             Assert.Equal(refreshes + 1, env.Global.Get<int>("Refreshes"));
             first.Frames(1, 5.1f);
             first.Until(() => server.GetUpload(uuid, "heroCommonData") != null);
-            Quit(first);
+            first.Quit();
 
             string folder = Game.NewDataFolder();
             var second = new Game(server, folder).Start("keeper");
             second.SelectHero();
             Assert.Equal("Reset,Server:table,Save", Calls());
-            Quit(second);
+            second.Quit();
 
             using (var game = new Game(server, folder))
             {
@@ -205,15 +205,6 @@ namespace IxdeZo.Tests
         private static string Calls()
         {
             return (string)LuaBehavManager.Instance.SharedLuaEnv.DoString("return table.concat(Calls, ',')")[0];
-        }
-
-        /// <summary>What ending the program does here: the socket closes and PlayerPrefs go to disk.</summary>
-        private static void Quit(Game game)
-        {
-            game.Frames(1);
-            ServerManager.Instance.Close();
-            PlayerPrefs.Save();
-            game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
         }
     }
 }

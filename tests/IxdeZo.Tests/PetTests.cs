@@ -133,7 +133,7 @@ namespace IxdeZo.Tests
                 PetActivityManager.Instance.AllPetChestInfo[1].GetReward();
                 PetActivityManager.Instance.Save();
 
-                Quit();
+                game.Quit();
                 using (var again = new Game(game.Server, game.DataFolder))
                 {
                     again.Start("ver");
@@ -153,14 +153,6 @@ namespace IxdeZo.Tests
             string key = "[{\"ButtonName\":\"btn_petActivity\",\"ActivityName\":\"宠物活动\",\"BeginDate\":\"2000-01-01 00:00:00\"," +
                          "\"EndDate\":\"2100-01-01 00:00:00\",\"DiscountValue\":1,\"ActivityVersion\":" + version + "}]";
             return new JsonObject { ["activityKey"] = key, ["activityReward"] = new JsonArray() };
-        }
-
-        /// <summary>Quits as the app does: saves written, the link closed.</summary>
-        private static void Quit()
-        {
-            LocalCacheDataManager.Instance.SaveImmediately();
-            UnityEngine.PlayerPrefs.Save();
-            ServerManager.Instance.Close();
         }
 
         [Fact]
@@ -218,7 +210,7 @@ namespace IxdeZo.Tests
                 game.Until(() => Count(game, "petEgg", "PetEggData") == 1 && Count(game, "petGift", "PetGiftData") == 1);
                 string egg = pdm.CurrentPetEggList[0].RewardList[0].ToString(), left = pdm.CurrentPetGiftList[0].RewardList[0].ToString();
 
-                Quit();
+                game.Quit();
                 using (var again = new Game(game.Server, game.DataFolder))
                 {
                     again.Start("egg");

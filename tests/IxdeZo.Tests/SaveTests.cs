@@ -38,7 +38,7 @@ namespace IxdeZo.Tests
             // Ending the game writes at once what the cache holds.
             hero.Diamond = hero.Diamond + 7;
             saved = Snapshot(hero);
-            Quit(first);
+            first.Quit();
             Assert.False(common.IsDirty);
 
             using (var game = new Game(server, folder))
@@ -59,7 +59,7 @@ namespace IxdeZo.Tests
             var first = new Game(server, folder).Start("checker");
             string uuid = first.CreateHero(HeroType.Warrior, "checker").HeroUUID;
             first.Frames(1, UniData.Instance.CacheInterval);
-            Quit(first);
+            first.Quit();
             var tampers = new List<Action>
             {
                 () => { },
@@ -77,7 +77,7 @@ namespace IxdeZo.Tests
                 var needAll = NeedAllDataOfNextSelect();
                 game.SelectHero();
                 Assert.Equal(expected[i], needAll());
-                Quit(game);
+                game.Quit();
             }
             server.Stop();
         }
@@ -124,7 +124,7 @@ namespace IxdeZo.Tests
             string saved = Snapshot(hero);
             first.Frames(1, 5.1f);
             first.Until(() => J.I(server.GetUpload(hero.HeroUUID, "heroCommonData"), "Gold") == 1234);
-            Quit(first);
+            first.Quit();
 
             using (var game = new Game(server))
             {
@@ -213,16 +213,6 @@ namespace IxdeZo.Tests
             bool? need = null;
             ServerManager.Instance.OnServerMessageEvent += (name, data) => { if (name == "selectHero") need = (bool)data["NeedAllData"]; };
             return () => need;
-        }
-
-        /// <summary>What ending the program does here: OnApplicationQuit, the socket closes and PlayerPrefs go to disk.</summary>
-        private static void Quit(Game game)
-        {
-            game.Frames(1);
-            PlayerLoop.Quit();
-            ServerManager.Instance.Close();
-            PlayerPrefs.Save();
-            game.Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
         }
 
         private static int Count(List<string> received, string eventName)
