@@ -96,7 +96,6 @@ namespace IxdeZo.Tests
         /// <summary>Ends the program as a process does: OnApplicationQuit, the link closed, PlayerPrefs written.</summary>
         public void Quit()
         {
-            Frames(1);
             PlayerLoop.Quit();
             ServerManager.Instance.Close();
             Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
