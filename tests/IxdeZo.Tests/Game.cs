@@ -98,7 +98,8 @@ namespace IxdeZo.Tests
         {
             PlayerLoop.Quit();
             ServerManager.Instance.Close();
-            Until(() => !ServerManager.Instance.EDWebSocket.IsOpen);
+            // No frame runs after the loop stops: the close is awaited off the loop.
+            Assert.True(System.Threading.SpinWait.SpinUntil(() => !ServerManager.Instance.EDWebSocket.IsOpen, 10000));
             PlayerPrefs.Save();
         }
 
