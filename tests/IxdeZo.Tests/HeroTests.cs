@@ -103,6 +103,10 @@ public class HeroTests
         var costs = new[] { 1, 2, 3 }.Select(i => (int)hero.MakeEquipMeltCost[i]).ToList();
         Assert.All(costs, c => Assert.Contains(LocalData.Instance.MakeEquipDataList, m => m.MeltValue == c));
         Uploaded(game, "heroEquipData", u => J.S(u, "ForgeCostData") == string.Join(",", costs));
+        // Chances of 0.59 and 0.41 still cover a roll of 100.
+        em.MakeEquipInfoList = new List<MakeEquipDataInfo> { new MakeEquipDataInfo(1, 50, EquipColor.Blue, 0, 0.59f, 20), new MakeEquipDataInfo(2, 100, EquipColor.Purple, 0, 0.41f, 50) };
+        UnityEngine.Random.InitState(12); // the first roll is 100
+        Assert.Equal(EquipColor.Purple, em.CreateEquipToMake(1).EquipToMake.EquipColor);
 
         // At a chance of 1 every melted white piece gives a green copy.
         em.NewEquipChanceDic[EquipColor.White] = 1f;
@@ -369,6 +373,7 @@ public class HeroTests
         long count = GuildDataManager.Instance.FightDamageCount;
         Hit(true, 80);
         Hit(false, 50);
+        MessageManager.Instance.CastEvent("Stage", "NewCombatLog", MMUIHelper.Hash("newValue", new CombatLog(MonsterManager.Instance.MonsterList[0], null, 40)));
         Assert.Equal(count + 80, GuildDataManager.Instance.FightDamageCount);
         Assert.Single(data, e => e.Key == "PvpDamageAccount");
     });

@@ -30,6 +30,8 @@ namespace IxdeZo.Tests
                 var env = LuaBehavManager.Instance.SharedLuaEnv;
                 LuaBehavManager.Instance.RunLua();
                 Assert.Equal("1 part {\"a\":\"x\",\"b\":[1,2]}", env.DoString("return Boot.runs .. ' ' .. Boot.part .. ' ' .. Boot.json")[0]);
+                // A module the bundle lacks is left to the next searcher, and require reports it missing.
+                Assert.Contains("no such file 'Missing' in CustomLoaders!", (string)env.DoString("return select(2, pcall(require, 'Missing'))")[0]);
                 // A Lua table C# let go of stays referenced until the next frame's Tick releases it.
                 HoldAndDrop(env);
                 GC.Collect();

@@ -166,6 +166,11 @@ namespace IxdeZo.Tests
                 Assert.Equal(200, (int)pam.CurrentCost);
                 Assert.Equal(new[] { 400, 200000 }, pam.CurrentRewardInfoList.Select(r => (int)r.Reward.RewardNum));
                 Assert.False(pam.HasNewPrivilegePlate);
+
+                MMSDKBrige.Instance.LogoutCharacter(false);             // a new hero on the account starts at 0
+                game.Until(() => !GameManager.IsGameStart && MMUIManager.Instance.IsWindowOpen("SelectHeroWindow"));
+                game.CreateHero(HeroType.Mage, "topup2");
+                Assert.Equal(0, (int)pam.PurchaseActivitySumValue);
             }
         }
 
@@ -180,7 +185,8 @@ namespace IxdeZo.Tests
                 hero.Diamond = 50;
                 foreach (var button in new[] { "btn_priGift", "btn_totalLogin", "btn_totalCost", "btn_purchaseBack", "btn_pvpAccount", "btn_powerRank" })
                     Assert.Contains(button, EDActivityManager.Instance.AllActivityDic.Keys);
-                Events(game, "btn_priGift:1", "btn_totalLogin:1", "btn_totalCost:1", "btn_purchaseBack:1");
+                Events(game, "btn_priGift:1", "btn_totalLogin:1", "btn_totalCost:1", "btn_purchaseBack:1", "btn_pvpAccount:1");
+                Assert.True(tlm.IsInTotalPvpAccount);
                 game.Server.Push("needRefreshSignUp");
                 game.Until(() => tlm.TotalLoginDays == 1);
                 Assert.True(tlm.HasNewTotalLogin);
@@ -201,6 +207,9 @@ namespace IxdeZo.Tests
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(gift)));   // no purchases left
                 Assert.True(Refused(() => EDActivityManager.Instance.GetReward(tlm.AllTimeLimitedGiftDic[2]), "NormalMessagePopup"));  // no month card
                 Assert.Equal(70, (int)hero.Diamond);
+                gold = hero.Gold;
+                EDActivityManager.Instance.GetReward(tlm.AllPurchaseInfo[1]);  // two table rows of ID 1: both rewards
+                Assert.Equal((100, gold + 5000), ((int)hero.Diamond, (float)hero.Gold));
 
                 Events(game, "btn_priGift:2", "btn_totalLogin:1", "btn_totalCost:1", "btn_purchaseBack:1");
                 Assert.Equal(0, (int)gift.CurrentPurchaseNum);
@@ -314,6 +323,17 @@ namespace IxdeZo.Tests
                 Assert.True(Refused(sm.GetATotalSignUpPrize));             // the next chest needs 5
                 game.Until(() => Uploaded(game, "signUpSaveData", "SignUpSaveData").Contains("\"CurrentTotalSignUpPositionID\":1"));
                 Assert.Contains("\"TotalSignUpCount\":2", Uploaded(game, "signUpSaveData", "SignUpSaveData"));
+
+                // Day 30 draws a new prize list; the list holds its rows, also after a restart.
+                sm.CurrentSignUpPositionID = 29;
+                game.Server.Push("needRefreshSignUp");
+                game.Until(() => sm.isSignUpAvailable);
+                UnityEngine.Random.InitState(0);                           // draws list 4
+                sm.GetASignUpPrize();
+                Assert.Equal((4, 1400), (sm.CurrentPrizeListID, sm.SignUpPrizeList[0].prizeValue));
+                game.Until(() => Uploaded(game, "signUpSaveData", "SignUpSaveData").Contains("\"CurrentPrizeListID\":4"));
+                game.Restart("sign").SelectHero();
+                Assert.Equal(1400, SignUpManager.Instance.SignUpPrizeList[0].prizeValue);
             }
         }
 

@@ -28,6 +28,11 @@ namespace IxdeZo.Data
         {
             CombatLog log = value as CombatLog;
             Hero sourceRole = log.SourceRole as Hero;
+            // Only a hero's damage counts; a monster's or another role's log is left alone.
+            if (sourceRole == null)
+            {
+                return;
+            }
             if (sourceRole.IsMainHero && Singleton<StageShell>.Instance.m_FightingPVPEnemey)
             {
                 Singleton<MessageManager>.Instance.CastEvent("Data", "PvpDamageAccount", MMUIHelper.Hash(new object[] { 

@@ -63,8 +63,9 @@ namespace IxdeZo.Data
             ClearExp = duData.ClearExp;
 
 
-            // DropData is a comma list of "itemId#chance" pairs, for example "12#0.5,30#0.1".
-            string[] _dropdatas = duData.DropData.Split(',');
+            // DropData is a comma list of "itemId#chance" pairs, for example "12#0.5,30#0.1"; empty
+            // entries (no drops, a trailing comma) are skipped.
+            string[] _dropdatas = duData.DropData.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (string _str in _dropdatas)
             {
                 //每一个物品的信息有ID和掉落概率组成

@@ -32,12 +32,13 @@ namespace IxdeZo.Data
 		{
 			MakeEquipInfo makeInfo = null;
 			// Random.Range with int bounds excludes the upper bound, so this rolls 1..100. Each
-			// entry's Chance (a fraction) subtracts its percent; e.g. chances 0.6 and 0.4 pick the
-			// first entry for rolls 1..60 and the second for 61..100.
+			// entry's Chance (a fraction) subtracts its percent, rounded, since a float such as 0.59
+			// times 100 falls just below 59; e.g. chances 0.6 and 0.4 pick the first entry for
+			// rolls 1..60 and the second for 61..100.
 			int chanceValue = UnityEngine.Random.Range(1, 101);
 			foreach (MakeEquipDataInfo dataInfo in MakeEquipInfoList)
 			{
-				chanceValue -= (int)(dataInfo.Chance * 100);
+				chanceValue -= Mathf.RoundToInt(dataInfo.Chance * 100);
 				if (chanceValue <= 0)
 				{
 					makeInfo = CreateEquipToMakeByData(dataInfo);
@@ -62,7 +63,7 @@ namespace IxdeZo.Data
 			int chanceValue = UnityEngine.Random.Range(1, 101);
 			foreach (MakeEquipDataInfo dataInfo in MakeEquipInfoList)
 			{
-				chanceValue -= (int)(dataInfo.Chance * 100);
+				chanceValue -= Mathf.RoundToInt(dataInfo.Chance * 100);
 				if (chanceValue <= 0)
 				{
 					makeInfo = CreateEquipToMakeByData(dataInfo);
@@ -178,7 +179,7 @@ namespace IxdeZo.Data
 			float chance = NewEquipChanceDic[baseEquip.EquipColor];
 			int randomValue = UnityEngine.Random.Range(1, 101);
 			// A 1..100 roll: a chance of 0.3 succeeds on rolls 1..30, i.e. 30 percent.
-			if (randomValue <= (int)(chance * 100))
+			if (randomValue <= Mathf.RoundToInt(chance * 100))
 			{
 				einfo = CreateNewEquipWhenMelt(baseEquip);
 			}

@@ -72,7 +72,6 @@ namespace IxdeZo.Data
             UpgradeManager.Instance.Save();
             SignUpManager.Instance.SaveSignUpManagerData();
             PrivilegeManager.Instance.Save();
-            MagicCardManager.Instance.Save();
             GameSetting.Instance.Save();
             DailyDataManager.Instance.Save();
             EDActivityManager.Instance.Save();
@@ -80,7 +79,7 @@ namespace IxdeZo.Data
             OffLineRewardManager.Instance.Save();
             SecretStageManager.Instance.Save();
             DressStoreManager.Instance.Save();
-            OffLineRewardManager.Instance.Save();
+            MagicCardManager.Instance.Save();
             TurnPlateManager.Instance.Save();
             HappySevenDayManager.Instance.Save();
             EDStageChestManager.Instance.SaveStageChestData();

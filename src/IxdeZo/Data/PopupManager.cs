@@ -206,7 +206,7 @@ namespace IxdeZo.Data
 
 
 		/// <summary>
-		/// Attributes missing from cur are listed with their old value, positive; present ones that
+		/// Attributes missing from cur are listed with their old value, negated; present ones that
 		/// dropped by at least 1 are listed as a negative difference, e.g. 50 to 40 gives -10.
 		/// </summary>
 		private Dictionary<SLAttri, float> GetLoweredAttriList(Dictionary<SLAttri, float> last, Dictionary<SLAttri, float> cur) {
@@ -215,7 +215,7 @@ namespace IxdeZo.Data
 				var attri = item.Key;
 				var value = item.Value;
 				if (!cur.ContainsKey (attri)) {
-					LoweredAttriItem.Add (attri, value);
+					LoweredAttriItem.Add (attri, -value);
 				}
 				//排除差异小于1的属性
 				if (cur.ContainsKey(attri) && cur[attri] < value && value - cur[attri] >= 1) {

@@ -316,6 +316,7 @@ namespace IxdeZo.Data
             // AllRewardInfoDic is left as is because it holds only table data, not per-hero
             // progress.
             CurrentPlateTime = 0;
+            PurchaseActivitySumValue = 0;
             DailyPurchaseSumValue = 0;
 
             SumUpAcitvityList.Clear();

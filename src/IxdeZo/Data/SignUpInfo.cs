@@ -170,12 +170,13 @@ namespace IxdeZo.Data
 
         public override void InitNewHeroData()
         {
-            // Resets progress fields only; the prize list built in the constructor is kept.
+            // Resets progress fields and rebuilds the prize list for list 0.
             CurrentSignUpPositionID = 0;
             CurrentTotalSignUpPositionID = 0;
             TotalSignUpCount = 0;
             isSignUpAvailable = true;
             CurrentPrizeListID = 0;
+            InitClassData();
 
             isUIInitialized = false;
         }
@@ -206,6 +207,7 @@ namespace IxdeZo.Data
                 CurrentTotalSignUpPositionID = tempData.CurrentTotalSignUpPositionID;
                 TotalSignUpCount = tempData.TotalSignUpCount;
                 isSignUpAvailable = tempData.isSignUpAvailable;
+                InitClassData();
             }
             Debug.LogError("Load SignUp data in frame:" + Time.frameCount);
         }
@@ -226,14 +228,16 @@ namespace IxdeZo.Data
                 CurrentTotalSignUpPositionID = tempData.CurrentTotalSignUpPositionID;
                 TotalSignUpCount = tempData.TotalSignUpCount;
                 isSignUpAvailable = tempData.isSignUpAvailable;
+                InitClassData();
             }
             Debug.LogError("Load SignUp data from server in frame:" + Time.frameCount);
         }
 
         public override void InitClassData()
         {
-            // Runs from the constructor, before any saved CurrentPrizeListID is loaded, so the
-            // list is built from the value the field holds at that time.
+            // Runs from the constructor and again whenever CurrentPrizeListID is set, so the list
+            // is rebuilt from the value the field holds at that time.
+            SignUpPrizeList.Clear();
             for (int i = 0; i < 30; i++)
             {
                 SignUpPrize tempPrize = new SignUpPrize();
@@ -347,8 +351,8 @@ namespace IxdeZo.Data
 
             Singleton<MessageManager>.Instance.CastEvent("Data", "GetASignUpPrize");
 
-            // After day 30 the position wraps to 0 and a new prize list ID is drawn;
-            // SignUpPrizeList itself is not rebuilt here.
+            // After day 30 the position wraps to 0 and a new prize list ID is drawn, from which
+            // ChangeANewPrizeLabel rebuilds SignUpPrizeList.
             if (CurrentSignUpPositionID == 30)
             {
                 CurrentSignUpPositionID = 0;
@@ -407,6 +411,7 @@ namespace IxdeZo.Data
             // The upper bound is exclusive for the int overload, so the ID is 0 to 5 and the prize
             // table needs 6 * 30 = 180 entries.
             CurrentPrizeListID = Random.Range(0, 6);
+            InitClassData();
             SaveSignUpManagerData();
         }
 

@@ -166,7 +166,7 @@ namespace IxdeZo.Data
         {
             get
             {
-                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_pvpDamageRank");
+                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_pvpAccount");
             }
         }
 
@@ -312,11 +312,9 @@ namespace IxdeZo.Data
             // 每次创建新账号刷新活动数据
             MonoSingleton<LocalData>.Instance.PrivilegeGiftList.ForEach(t => AddDataToDic(t , AllTimeLimitedGiftDic));
             MonoSingleton<LocalData>.Instance.TimeLimitedLoginData.ForEach(t => AddDataToDic(t , AllLoginInfo));
-            // Here each ID in TimeLimitedSumData and TimeLimitedPurchaseData must appear only
-            // once. Dictionary.Add throws on a repeat instead of merging rewards as AddDataToDic
-            // does.
-            MonoSingleton<LocalData>.Instance.TimeLimitedSumData.ForEach(t => AllConsumeInfo.Add(t.ID , new TimeLimitedConsumeInfo(t)));
-            MonoSingleton<LocalData>.Instance.TimeLimitedPurchaseData.ForEach(t => AllPurchaseInfo.Add(t.ID , new TimeLimitedPurchaseInfo(t)));
+            // Rows that share an ID are merged into one entry, as in InitNewHeroData.
+            MonoSingleton<LocalData>.Instance.TimeLimitedSumData.ForEach(t => AddDataToDic(t , AllConsumeInfo));
+            MonoSingleton<LocalData>.Instance.TimeLimitedPurchaseData.ForEach(t => AddDataToDic(t , AllPurchaseInfo));
         }
 
 

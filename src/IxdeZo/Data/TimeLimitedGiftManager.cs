@@ -98,6 +98,11 @@ namespace IxdeZo.Data
                 RegisterTime = createdTime;
             }
             RefreshHappySeven();
+            // This check uses the sign-up time just received, or the previous one if the message
+            // has none. It runs after RefreshHappySeven so that tasks claimed before the event
+            // finished are still paid through the server.
+            if (ServerManager.Instance.CurrentServerTime > EndReceiveTime)
+                IsSevenDayClose = true;
         }
 
         public void RefreshHappySeven()
@@ -107,8 +112,9 @@ namespace IxdeZo.Data
             //先看注册时间有没有过早上四点五十九
             DateTime date = new DateTime(RegisterTime.Year, RegisterTime.Month, RegisterTime.Day, 05, 00, 00);
             // Sign-ups before 05:00 belong to the previous game day, so the count starts from
-            // 04:59:59 on the day before.
-            if (RegisterTime < date)
+            // 04:59:59 on the day before. MinValue (no sign-up time yet) has no day before and
+            // counts from its own day, which gives a very large OpenDay.
+            if (RegisterTime < date && RegisterTime != DateTime.MinValue)
             {
                 currentDate = RegisterTime.AddDays(-1);
                 currentDate = new DateTime(currentDate.Year, currentDate.Month, currentDate.Day, 04, 59, 59);

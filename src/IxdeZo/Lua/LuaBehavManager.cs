@@ -64,10 +64,11 @@ namespace IxdeZo.Lua
 
         private byte[] ResourceLoader(ref string fileName)
         {
-            // The name passed to require is used as the asset name unchanged.
+            // The name passed to require is used as the asset name unchanged. A name with no asset
+            // gives null, so require goes on to the next loader.
             var asset = AssetBundleManager.Instance.AssetBundleData.LoadAsset<TextAsset>(fileName);
 
-            return asset.bytes;
+            return asset == null ? null : asset.bytes;
         }
     }
 }

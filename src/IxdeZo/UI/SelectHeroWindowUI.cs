@@ -60,8 +60,9 @@ namespace IxdeZo.UI
 
         public void DataEventHandler(string key, Hashtable hash)
         {
-            // StartGame ignores its button argument, so passing null is fine here.
-            if (key == "SelectHero") {
+            // StartGame ignores its button argument, so passing null is fine here. A second
+            // "SelectHero" after the start has begun is ignored, as a second click is.
+            if (key == "SelectHero" && !enterGame) {
                 StartGame(null);
             }
         }
