@@ -30,6 +30,8 @@ namespace XLua
         // References of LuaTable/LuaFunction objects collected by .NET, released by Tick.
         internal readonly ConcurrentQueue<int> RefsToRelease = new ConcurrentQueue<int>();
         private readonly List<CustomLoader> loaders = new List<CustomLoader>();
+        // Every delegate made from a Lua function, weakly held: Dispose refuses while one is still reachable.
+        internal readonly List<WeakReference> Delegates = new List<WeakReference>();
 
         public LuaTable Global { get; private set; }
 
@@ -198,9 +200,14 @@ return H";
             while (RefsToRelease.TryDequeue(out reference)) L.Unref(LuaRegistry.Index, reference);
         }
 
+        // Like xLua, refuses (and keeps the state open) while C# still holds a delegate of a Lua function.
         public void Dispose()
         {
             if (Disposed) return;
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            if (Delegates.Exists(d => d.IsAlive))
+                throw new InvalidOperationException("a delegate of a Lua function is still held; release it before disposing the LuaEnv");
             Disposed = true;
             IntPtr handle = L.Handle;
             L.Close();  // runs the __gc of the remaining userdata, which still need the translator

@@ -107,7 +107,9 @@ namespace XLua
 
         internal Delegate ToDelegate(Type delegateType)
         {
-            return factories.GetOrAdd(delegateType, MakeFactory)(this);
+            Delegate d = factories.GetOrAdd(delegateType, MakeFactory)(this);
+            env.Delegates.Add(new WeakReference(d));
+            return d;
         }
 
         // fn => (p0, p1, ...) => (R)fn.CallAs(new object[] { p0, p1, ... }, typeof(R))

@@ -72,6 +72,7 @@ namespace IxdeZo.Tests
                 game.Start("keeper");
                 game.SelectHero();
                 Assert.Equal("Reset,Load", Calls());
+                DestroyLua();
             }
         }
 
@@ -120,6 +121,7 @@ namespace IxdeZo.Tests
                 UnityEngine.Object.Destroy(GameObject.Find("UIRoot/LuaWin"));
                 Assert.Equal("v1:init,v1:open:a:LuaWin,v1:close,v2:init,v2:open:b:LuaWin,v2:destroy", env.DoString("return table.concat(Log, ',')")[0]);
                 Assert.Equal("2 1", env.DoString("return Updates.v1 .. ' ' .. Updates.v2")[0]);
+                DestroyLua();
             }
         }
 
@@ -146,6 +148,7 @@ namespace IxdeZo.Tests
                 MMUIManager.Instance.CloseWindow("HookWindow");
                 game.Frames(2);
                 Assert.Equal("x:30:nil,x:45:nil,destroyed", LuaBehavManager.Instance.SharedLuaEnv.DoString("return table.concat(Seen, ',')")[0]);
+                DestroyLua();
             }
         }
 
@@ -202,6 +205,13 @@ namespace IxdeZo.Tests
         {
             Assert.NotNull(env.DoString("Probe = { marker = true } return Probe")[0] as LuaTable);
             env.DoString("Probe = nil");
+        }
+
+        /// <summary>Destroys the Lua manager as Unity does at quit: the environment closes, no C# delegate of Lua left in it.</summary>
+        private static void DestroyLua()
+        {
+            UnityEngine.Object.Destroy(LuaBehavManager.Instance.gameObject);
+            Assert.Empty(PlayerLoop.Errors);
         }
 
         private static string Calls()

@@ -59,6 +59,10 @@ namespace IxdeZo.Lua
 
         private void OnDestroy()
         {
+            // The environment refuses to close while C# holds delegates of its functions, so the
+            // cached window and data delegates are released first.
+            MMUIManager.Instance.ClearAllLuaDelegate();
+            LuaDataManager.Instance.ClearLuaDelegate();
             SharedLuaEnv.Dispose();
         }
 

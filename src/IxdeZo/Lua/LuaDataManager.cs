@@ -73,6 +73,16 @@ namespace IxdeZo.Lua
         }
 
         /// <summary>
+        /// Releases the cached delegates (LuaBehavManager, before it disposes the environment); the
+        /// next call looks each one up again.
+        /// </summary>
+        public void ClearLuaDelegate()
+        {
+            _initLuaData = _saveLuaData = _loadLuaData = _refreshLuaData = _resetLuaData = null;
+            _loadLuaDataFromServer = null;
+        }
+
+        /// <summary>
         /// The cached delegates point at the current Lua functions; a reload that replaces
         /// LuaData.Reset is not picked up once one is cached.
         /// </summary>

@@ -32,6 +32,10 @@ namespace IxdeZo.Lua
             {
                 LuaOnDestroy();
             }
+
+            // Released, so the Lua environment can close while Lua still holds this object.
+            LuaOnUpdate = null;
+            LuaOnDestroy = null;
         }
     }
 }

@@ -113,6 +113,9 @@ namespace IxdeZo.Lua
             {
                 onDestroy();
             }
+
+            // A destroyed window is skipped by ClearAllLuaDelegate, so it releases its own.
+            ClearLuaDelegate();
         }
 
         /// <summary>
