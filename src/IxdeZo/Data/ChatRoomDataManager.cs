@@ -40,61 +40,61 @@ namespace IxdeZo.Data
 		public string p2chatline = string.Empty;
 		public string p1chatline = string.Empty;
 
-		static XLua.__Gen_Hotfix_Delegate2 _c__Hitfix0_ctor = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_LoadEmotions = null;
-		static XLua.__Gen_Hotfix_Delegate16 __Hitfix0_GetEmotion = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_InitEventListener = null;
-		static XLua.__Gen_Hotfix_Delegate5 __Hitfix0_OnServerMessage = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_GetRoomListDataFromServer = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_SendAChatMessage = null;
-		static XLua.__Gen_Hotfix_Delegate4 __Hitfix0_EnterARoom = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_EnterGuildRoom = null;
-		static XLua.__Gen_Hotfix_Delegate17 __Hitfix0_GetInitRoomChatCache = null;
-		static XLua.__Gen_Hotfix_Delegate4 __Hitfix0_GetNormalRoomChatCache = null;
-		static XLua.__Gen_Hotfix_Delegate18 __Hitfix0_SendRedPack = null;
-		static XLua.__Gen_Hotfix_Delegate18 __Hitfix0_SendGuildRedPack = null;
-		static XLua.__Gen_Hotfix_Delegate4 __Hitfix0_OpenRedPack = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_CheckRedPackRemain = null;
-		static XLua.__Gen_Hotfix_Delegate19 __Hitfix0_GetRedPackDiamond = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_EnterRoomSuccess = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_ResetCurrentChatLineData = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_AddANewChatLine = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealRedPackDetail = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealRedPackCheck = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_AddANewGuildChatLine = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_EnterAInitRoom = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealRoomChatCacheJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealGuildChatCacheJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealChatLineJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealRoomListJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealRoomJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DealInitRoomJsonArray = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_ResetChatRoomData = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_SaveGuildChatLastTime = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_LoadGuildChatLastTime = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_LoadBlackList = null;
-		static XLua.__Gen_Hotfix_Delegate20 __Hitfix0_AddToBlackList = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_DeleteFromBlackList = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_SaveBlackListData = null;
-		static XLua.__Gen_Hotfix_Delegate3 __Hitfix0_LoadBlackListFromServer = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_ResetBlackListData = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_ResetGuildChatLastTime = null;
-		static XLua.__Gen_Hotfix_Delegate21 __Hitfix0_CountEmotion = null;
-		static XLua.__Gen_Hotfix_Delegate2 __Hitfix0_InitNewHeroData = null;
+		static XLua.__Gen_Hotfix_Delegate2 _c__Hotfix0_ctor = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_LoadEmotions = null;
+		static XLua.__Gen_Hotfix_Delegate16 __Hotfix0_GetEmotion = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_InitEventListener = null;
+		static XLua.__Gen_Hotfix_Delegate5 __Hotfix0_OnServerMessage = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_GetRoomListDataFromServer = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_SendAChatMessage = null;
+		static XLua.__Gen_Hotfix_Delegate4 __Hotfix0_EnterARoom = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_EnterGuildRoom = null;
+		static XLua.__Gen_Hotfix_Delegate17 __Hotfix0_GetInitRoomChatCache = null;
+		static XLua.__Gen_Hotfix_Delegate4 __Hotfix0_GetNormalRoomChatCache = null;
+		static XLua.__Gen_Hotfix_Delegate18 __Hotfix0_SendRedPack = null;
+		static XLua.__Gen_Hotfix_Delegate18 __Hotfix0_SendGuildRedPack = null;
+		static XLua.__Gen_Hotfix_Delegate4 __Hotfix0_OpenRedPack = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_CheckRedPackRemain = null;
+		static XLua.__Gen_Hotfix_Delegate19 __Hotfix0_GetRedPackDiamond = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_EnterRoomSuccess = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_ResetCurrentChatLineData = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_AddANewChatLine = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealRedPackDetail = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealRedPackCheck = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_AddANewGuildChatLine = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_EnterAInitRoom = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealRoomChatCacheJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealGuildChatCacheJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealChatLineJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealRoomListJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealRoomJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DealInitRoomJsonArray = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_ResetChatRoomData = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_SaveGuildChatLastTime = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_LoadGuildChatLastTime = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_LoadBlackList = null;
+		static XLua.__Gen_Hotfix_Delegate20 __Hotfix0_AddToBlackList = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_DeleteFromBlackList = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_SaveBlackListData = null;
+		static XLua.__Gen_Hotfix_Delegate3 __Hotfix0_LoadBlackListFromServer = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_ResetBlackListData = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_ResetGuildChatLastTime = null;
+		static XLua.__Gen_Hotfix_Delegate21 __Hotfix0_CountEmotion = null;
+		static XLua.__Gen_Hotfix_Delegate2 __Hotfix0_InitNewHeroData = null;
 
 		public ChatRoomDataManager()
 		{
-			if (_c__Hitfix0_ctor != null)
+			if (_c__Hotfix0_ctor != null)
 			{
-				_c__Hitfix0_ctor.Invoke(this);
+				_c__Hotfix0_ctor.Invoke(this);
 			}
 		}
 
 		public void LoadEmotions()
 		{
-			if (__Hitfix0_LoadEmotions != null)
+			if (__Hotfix0_LoadEmotions != null)
 			{
-				__Hitfix0_LoadEmotions.Invoke(this);
+				__Hotfix0_LoadEmotions.Invoke(this);
 				return;
 			}
 			List<EmotionBaseInfo> emotionInfoList = MonoSingleton<LocalData>.Instance.EmotionInfoList;
@@ -117,9 +117,9 @@ namespace IxdeZo.Data
 
 		public GameObject GetEmotion(string findName)
 		{
-			if (__Hitfix0_GetEmotion != null)
+			if (__Hotfix0_GetEmotion != null)
 			{
-				return __Hitfix0_GetEmotion.Invoke(this, findName);
+				return __Hotfix0_GetEmotion.Invoke(this, findName);
 			}
 			// This returns null when no cached object has the name.
 			GameObject emotion = EmotionCacheList.Find(t => t.name == findName);
@@ -128,9 +128,9 @@ namespace IxdeZo.Data
 
 		public override void InitEventListener()
 		{
-			if (__Hitfix0_InitEventListener != null)
+			if (__Hotfix0_InitEventListener != null)
 			{
-				__Hitfix0_InitEventListener.Invoke(this);
+				__Hotfix0_InitEventListener.Invoke(this);
 				return;
 			}
 			// Subscriptions are added with no matching removal here, so calling this twice handles
@@ -144,9 +144,9 @@ namespace IxdeZo.Data
 
 		private void OnServerMessage(string eventName, JsonData data)
 		{
-			if (__Hitfix0_OnServerMessage != null)
+			if (__Hotfix0_OnServerMessage != null)
 			{
-				__Hitfix0_OnServerMessage.Invoke(this, eventName, data);
+				__Hotfix0_OnServerMessage.Invoke(this, eventName, data);
 				return;
 			}
 			// A reply goes through every check below. Only the branches whose event name matches
@@ -308,9 +308,9 @@ namespace IxdeZo.Data
 
 		public void GetRoomListDataFromServer()
 		{
-			if (__Hitfix0_GetRoomListDataFromServer != null)
+			if (__Hotfix0_GetRoomListDataFromServer != null)
 			{
-				__Hitfix0_GetRoomListDataFromServer.Invoke(this);
+				__Hotfix0_GetRoomListDataFromServer.Invoke(this);
 				return;
 			}
 			// While the room list is open the player counts as out of a chat room. A successful
@@ -323,9 +323,9 @@ namespace IxdeZo.Data
 
 		public void SendAChatMessage(ChatLineData newchatline)
 		{
-			if (__Hitfix0_SendAChatMessage != null)
+			if (__Hotfix0_SendAChatMessage != null)
 			{
-				__Hitfix0_SendAChatMessage.Invoke(this, newchatline);
+				__Hotfix0_SendAChatMessage.Invoke(this, newchatline);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -345,9 +345,9 @@ namespace IxdeZo.Data
 
 		public void EnterARoom(int ID)
 		{
-			if (__Hitfix0_EnterARoom != null)
+			if (__Hotfix0_EnterARoom != null)
 			{
-				__Hitfix0_EnterARoom.Invoke(this, ID);
+				__Hotfix0_EnterARoom.Invoke(this, ID);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -358,9 +358,9 @@ namespace IxdeZo.Data
 
 		public void EnterGuildRoom()
 		{
-			if (__Hitfix0_EnterGuildRoom != null)
+			if (__Hotfix0_EnterGuildRoom != null)
 			{
-				__Hitfix0_EnterGuildRoom.Invoke(this);
+				__Hotfix0_EnterGuildRoom.Invoke(this);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -370,9 +370,9 @@ namespace IxdeZo.Data
 
 		public void GetInitRoomChatCache(int ID, string name)
 		{
-			if (__Hitfix0_GetInitRoomChatCache != null)
+			if (__Hotfix0_GetInitRoomChatCache != null)
 			{
-				__Hitfix0_GetInitRoomChatCache.Invoke(this, ID, name);
+				__Hotfix0_GetInitRoomChatCache.Invoke(this, ID, name);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -382,9 +382,9 @@ namespace IxdeZo.Data
 
 		public void GetNormalRoomChatCache(int ID)
 		{
-			if (__Hitfix0_GetNormalRoomChatCache != null)
+			if (__Hotfix0_GetNormalRoomChatCache != null)
 			{
-				__Hitfix0_GetNormalRoomChatCache.Invoke(this, ID);
+				__Hotfix0_GetNormalRoomChatCache.Invoke(this, ID);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -395,9 +395,9 @@ namespace IxdeZo.Data
 
 		public void SendRedPack(string content, int totalNum, int diamond, RedPackTypeEnum type)
 		{
-			if (__Hitfix0_SendRedPack != null)
+			if (__Hotfix0_SendRedPack != null)
 			{
-				__Hitfix0_SendRedPack.Invoke(this, content, totalNum, diamond, type);
+				__Hotfix0_SendRedPack.Invoke(this, content, totalNum, diamond, type);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -411,9 +411,9 @@ namespace IxdeZo.Data
 
 		public void SendGuildRedPack(string content, int totalNum, int diamond, RedPackTypeEnum type)
 		{
-			if (__Hitfix0_SendGuildRedPack != null)
+			if (__Hotfix0_SendGuildRedPack != null)
 			{
-				__Hitfix0_SendGuildRedPack.Invoke(this, content, totalNum, diamond, type);
+				__Hotfix0_SendGuildRedPack.Invoke(this, content, totalNum, diamond, type);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -427,9 +427,9 @@ namespace IxdeZo.Data
 
 		public void OpenRedPack(int ID)
 		{
-			if (__Hitfix0_OpenRedPack != null)
+			if (__Hotfix0_OpenRedPack != null)
 			{
-				__Hitfix0_OpenRedPack.Invoke(this, ID);
+				__Hotfix0_OpenRedPack.Invoke(this, ID);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -440,9 +440,9 @@ namespace IxdeZo.Data
 
 		public void CheckRedPackRemain()
 		{
-			if (__Hitfix0_CheckRedPackRemain != null)
+			if (__Hotfix0_CheckRedPackRemain != null)
 			{
-				__Hitfix0_CheckRedPackRemain.Invoke(this);
+				__Hotfix0_CheckRedPackRemain.Invoke(this);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -452,9 +452,9 @@ namespace IxdeZo.Data
 
 		public void GetRedPackDiamond(int packID, int diamond)
 		{
-			if (__Hitfix0_GetRedPackDiamond != null)
+			if (__Hotfix0_GetRedPackDiamond != null)
 			{
-				__Hitfix0_GetRedPackDiamond.Invoke(this, packID, diamond);
+				__Hotfix0_GetRedPackDiamond.Invoke(this, packID, diamond);
 				return;
 			}
 			JsonData request = new JsonData();
@@ -466,9 +466,9 @@ namespace IxdeZo.Data
 
 		public void EnterRoomSuccess()
 		{
-			if (__Hitfix0_EnterRoomSuccess != null)
+			if (__Hotfix0_EnterRoomSuccess != null)
 			{
-				__Hitfix0_EnterRoomSuccess.Invoke(this);
+				__Hotfix0_EnterRoomSuccess.Invoke(this);
 				return;
 			}
 			// With no waiting room, the previous CurrentRoomData stays current.
@@ -487,9 +487,9 @@ namespace IxdeZo.Data
 
 		public void ResetCurrentChatLineData()
 		{
-			if (__Hitfix0_ResetCurrentChatLineData != null)
+			if (__Hotfix0_ResetCurrentChatLineData != null)
 			{
-				__Hitfix0_ResetCurrentChatLineData.Invoke(this);
+				__Hotfix0_ResetCurrentChatLineData.Invoke(this);
 				return;
 			}
 			CurrentChatLineDataList.Clear();
@@ -497,9 +497,9 @@ namespace IxdeZo.Data
 
 		public void AddANewChatLine(ChatLineData newChatLine)
 		{
-			if (__Hitfix0_AddANewChatLine != null)
+			if (__Hotfix0_AddANewChatLine != null)
 			{
-				__Hitfix0_AddANewChatLine.Invoke(this, newChatLine);
+				__Hotfix0_AddANewChatLine.Invoke(this, newChatLine);
 				return;
 			}
 			CurrentChatLineDataList.Add(newChatLine);
@@ -518,9 +518,9 @@ namespace IxdeZo.Data
 
 		private void DealRedPackDetail(JsonData data)
 		{
-			if (__Hitfix0_DealRedPackDetail != null)
+			if (__Hotfix0_DealRedPackDetail != null)
 			{
-				__Hitfix0_DealRedPackDetail.Invoke(this, data);
+				__Hotfix0_DealRedPackDetail.Invoke(this, data);
 				return;
 			}
 			// A fresh object replaces the previous pack, so its log list starts empty and holds
@@ -551,9 +551,9 @@ namespace IxdeZo.Data
 
 		private void DealRedPackCheck(JsonData data)
 		{
-			if (__Hitfix0_DealRedPackCheck != null)
+			if (__Hotfix0_DealRedPackCheck != null)
 			{
-				__Hitfix0_DealRedPackCheck.Invoke(this, data);
+				__Hotfix0_DealRedPackCheck.Invoke(this, data);
 				return;
 			}
 			// The check result replaces the previous list entirely.
@@ -586,9 +586,9 @@ namespace IxdeZo.Data
 
 		public void AddANewGuildChatLine(ChatLineData newGuildChatLine)
 		{
-			if (__Hitfix0_AddANewGuildChatLine != null)
+			if (__Hotfix0_AddANewGuildChatLine != null)
 			{
-				__Hitfix0_AddANewGuildChatLine.Invoke(this, newGuildChatLine);
+				__Hotfix0_AddANewGuildChatLine.Invoke(this, newGuildChatLine);
 				return;
 			}
 			CurrentGuildChatLineDataList.Add(newGuildChatLine);
@@ -606,9 +606,9 @@ namespace IxdeZo.Data
 
 		public void EnterAInitRoom()
 		{
-			if (__Hitfix0_EnterAInitRoom != null)
+			if (__Hotfix0_EnterAInitRoom != null)
 			{
-				__Hitfix0_EnterAInitRoom.Invoke(this);
+				__Hotfix0_EnterAInitRoom.Invoke(this);
 				return;
 			}
 			isInChatRoom = true;
@@ -617,9 +617,9 @@ namespace IxdeZo.Data
 
 		private void DealRoomChatCacheJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealRoomChatCacheJsonArray != null)
+			if (__Hotfix0_DealRoomChatCacheJsonArray != null)
 			{
-				__Hitfix0_DealRoomChatCacheJsonArray.Invoke(this, data);
+				__Hotfix0_DealRoomChatCacheJsonArray.Invoke(this, data);
 				return;
 			}
 			// An empty cache array keeps the lines already shown, and a non-empty one replaces
@@ -639,9 +639,9 @@ namespace IxdeZo.Data
 
 		private void DealGuildChatCacheJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealGuildChatCacheJsonArray != null)
+			if (__Hotfix0_DealGuildChatCacheJsonArray != null)
 			{
-				__Hitfix0_DealGuildChatCacheJsonArray.Invoke(this, data);
+				__Hotfix0_DealGuildChatCacheJsonArray.Invoke(this, data);
 				return;
 			}
 			// The guild list is cleared only for a non-empty cache. The lines then go to the room
@@ -660,9 +660,9 @@ namespace IxdeZo.Data
 
 		private void DealChatLineJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealChatLineJsonArray != null)
+			if (__Hotfix0_DealChatLineJsonArray != null)
 			{
-				__Hitfix0_DealChatLineJsonArray.Invoke(this, data);
+				__Hotfix0_DealChatLineJsonArray.Invoke(this, data);
 				return;
 			}
 			string senderName = data["senderName"].ToString();
@@ -741,9 +741,9 @@ namespace IxdeZo.Data
 
 		private void DealRoomListJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealRoomListJsonArray != null)
+			if (__Hotfix0_DealRoomListJsonArray != null)
 			{
-				__Hitfix0_DealRoomListJsonArray.Invoke(this, data);
+				__Hotfix0_DealRoomListJsonArray.Invoke(this, data);
 				return;
 			}
 			// The room list is rebuilt from scratch on each reply, and an empty reply leaves it
@@ -758,9 +758,9 @@ namespace IxdeZo.Data
 
 		private void DealRoomJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealRoomJsonArray != null)
+			if (__Hotfix0_DealRoomJsonArray != null)
 			{
-				__Hitfix0_DealRoomJsonArray.Invoke(this, data);
+				__Hotfix0_DealRoomJsonArray.Invoke(this, data);
 				return;
 			}
 			int roomId = int.Parse(data["RoomId"].ToString());
@@ -786,9 +786,9 @@ namespace IxdeZo.Data
 
 		private void DealInitRoomJsonArray(JsonData data)
 		{
-			if (__Hitfix0_DealInitRoomJsonArray != null)
+			if (__Hotfix0_DealInitRoomJsonArray != null)
 			{
-				__Hitfix0_DealInitRoomJsonArray.Invoke(this, data);
+				__Hotfix0_DealInitRoomJsonArray.Invoke(this, data);
 				return;
 			}
 			int roomId = int.Parse(data["RoomId"].ToString());
@@ -815,9 +815,9 @@ namespace IxdeZo.Data
 
 		public void ResetChatRoomData()
 		{
-			if (__Hitfix0_ResetChatRoomData != null)
+			if (__Hotfix0_ResetChatRoomData != null)
 			{
-				__Hitfix0_ResetChatRoomData.Invoke(this);
+				__Hotfix0_ResetChatRoomData.Invoke(this);
 				return;
 			}
 			// The guild line list and the block list are not cleared here. Being in a chat room is
@@ -830,9 +830,9 @@ namespace IxdeZo.Data
 
 		public void SaveGuildChatLastTime()
 		{
-			if (__Hitfix0_SaveGuildChatLastTime != null)
+			if (__Hotfix0_SaveGuildChatLastTime != null)
 			{
-				__Hitfix0_SaveGuildChatLastTime.Invoke(this);
+				__Hotfix0_SaveGuildChatLastTime.Invoke(this);
 				return;
 			}
 			GuildChatLastTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
@@ -844,9 +844,9 @@ namespace IxdeZo.Data
 
 		public void LoadGuildChatLastTime()
 		{
-			if (__Hitfix0_LoadGuildChatLastTime != null)
+			if (__Hotfix0_LoadGuildChatLastTime != null)
 			{
-				__Hitfix0_LoadGuildChatLastTime.Invoke(this);
+				__Hotfix0_LoadGuildChatLastTime.Invoke(this);
 				return;
 			}
 			string lastTime = SerializeSingleton<LocalSaveDataManager>.Instance.LoadHeroData<string>("_GuildChatLastTime");
@@ -862,9 +862,9 @@ namespace IxdeZo.Data
 
 		public void LoadBlackList()
 		{
-			if (__Hitfix0_LoadBlackList != null)
+			if (__Hotfix0_LoadBlackList != null)
 			{
-				__Hitfix0_LoadBlackList.Invoke(this);
+				__Hotfix0_LoadBlackList.Invoke(this);
 				return;
 			}
 			// With no saved key, MyBlackList is left as it is, not cleared.
@@ -888,9 +888,9 @@ namespace IxdeZo.Data
 
 		public void AddToBlackList(string UUID, string name, HeroType heroType)
 		{
-			if (__Hitfix0_AddToBlackList != null)
+			if (__Hotfix0_AddToBlackList != null)
 			{
-				__Hitfix0_AddToBlackList.Invoke(this, UUID, name, heroType);
+				__Hotfix0_AddToBlackList.Invoke(this, UUID, name, heroType);
 				return;
 			}
 			BannedUserInfo info = new BannedUserInfo();
@@ -921,9 +921,9 @@ namespace IxdeZo.Data
 
 		public void DeleteFromBlackList(string UUID)
 		{
-			if (__Hitfix0_DeleteFromBlackList != null)
+			if (__Hotfix0_DeleteFromBlackList != null)
 			{
-				__Hitfix0_DeleteFromBlackList.Invoke(this, UUID);
+				__Hotfix0_DeleteFromBlackList.Invoke(this, UUID);
 				return;
 			}
 			BannedUserInfo target = new BannedUserInfo();
@@ -947,9 +947,9 @@ namespace IxdeZo.Data
 
 		public void SaveBlackListData()
 		{
-			if (__Hitfix0_SaveBlackListData != null)
+			if (__Hotfix0_SaveBlackListData != null)
 			{
-				__Hitfix0_SaveBlackListData.Invoke(this);
+				__Hotfix0_SaveBlackListData.Invoke(this);
 				return;
 			}
 			BlackListSaveData saveData = new BlackListSaveData();
@@ -969,9 +969,9 @@ namespace IxdeZo.Data
 
 		public void LoadBlackListFromServer(JsonData data)
 		{
-			if (__Hitfix0_LoadBlackListFromServer != null)
+			if (__Hotfix0_LoadBlackListFromServer != null)
 			{
-				__Hitfix0_LoadBlackListFromServer.Invoke(this, data);
+				__Hotfix0_LoadBlackListFromServer.Invoke(this, data);
 				return;
 			}
 			// Without a blackListData key the current list stays unchanged. With one, the list is
@@ -995,9 +995,9 @@ namespace IxdeZo.Data
 
 		private void ResetBlackListData()
 		{
-			if (__Hitfix0_ResetBlackListData != null)
+			if (__Hotfix0_ResetBlackListData != null)
 			{
-				__Hitfix0_ResetBlackListData.Invoke(this);
+				__Hotfix0_ResetBlackListData.Invoke(this);
 				return;
 			}
 			MyBlackList.Clear();
@@ -1005,9 +1005,9 @@ namespace IxdeZo.Data
 
 		private void ResetGuildChatLastTime()
 		{
-			if (__Hitfix0_ResetGuildChatLastTime != null)
+			if (__Hotfix0_ResetGuildChatLastTime != null)
 			{
-				__Hitfix0_ResetGuildChatLastTime.Invoke(this);
+				__Hotfix0_ResetGuildChatLastTime.Invoke(this);
 				return;
 			}
 			GuildChatLastTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
@@ -1015,9 +1015,9 @@ namespace IxdeZo.Data
 
 		public int CountEmotion(string str)
 		{
-			if (__Hitfix0_CountEmotion != null)
+			if (__Hotfix0_CountEmotion != null)
 			{
-				return __Hitfix0_CountEmotion.Invoke(this, str);
+				return __Hotfix0_CountEmotion.Invoke(this, str);
 			}
 			List<EmotionBaseInfo> emotionInfoList = MonoSingleton<LocalData>.Instance.EmotionInfoList;
 			int count = 0;
@@ -1036,9 +1036,9 @@ namespace IxdeZo.Data
 
 		public void InitNewHeroData()
 		{
-			if (__Hitfix0_InitNewHeroData != null)
+			if (__Hotfix0_InitNewHeroData != null)
 			{
-				__Hitfix0_InitNewHeroData.Invoke(this);
+				__Hotfix0_InitNewHeroData.Invoke(this);
 				return;
 			}
 			// A new hero starts with the guild read time set to now and an empty block list.
