@@ -10,10 +10,10 @@ namespace IxdeZo.Data
 	[LuaCallCSharp]
 	public class EquipManager : Singleton<EquipManager>
 	{
-		private List<EquipInfo> WarriorEquipDic = new List<EquipInfo>();
-		private List<EquipInfo> KnightEquipDic = new List<EquipInfo>();
-		private List<EquipInfo> ArcherEquipDic = new List<EquipInfo>();
-		private List<EquipInfo> MageEquipDic = new List<EquipInfo>();
+		private List<EquipInfo> WarriorEquipList = new List<EquipInfo>();
+		private List<EquipInfo> KnightEquipList = new List<EquipInfo>();
+		private List<EquipInfo> ArcherEquipList = new List<EquipInfo>();
+		private List<EquipInfo> MageEquipList = new List<EquipInfo>();
 		public List<EquipInfo> EquipList = new List<EquipInfo>();
 
 		private Dictionary<int, FLAttribute> WarriorColorAttriDic = new Dictionary<int, FLAttribute>();
@@ -82,14 +82,14 @@ namespace IxdeZo.Data
 			// Candidates come from EquipList, so SetTableToUseBasedOnCurHero must have run first;
 			// an empty match makes Random.Range return 0 and the index throws.
 			int finalLevel = GetClosestLevel(level);
-			List<EquipInfo> findDic = EquipList.FindAll(equip => 
+			List<EquipInfo> findList = EquipList.FindAll(equip => 
 				{
 					return equip.QualityLevel == finalLevel
 						&& (equip.MatchCurHero || isAllHero);
 				});
-			int num = UnityEngine.Random.Range(0, findDic.Count);
+			int num = UnityEngine.Random.Range(0, findList.Count);
 			// A copy is taken so the color roll does not alter the shared table entry.
-			EquipInfo einfo = findDic[num].GetCopy();
+			EquipInfo einfo = findList[num].GetCopy();
 			einfo.CreateColorAttribute(color);
 			return einfo;
 		}
@@ -97,13 +97,13 @@ namespace IxdeZo.Data
 		public EquipInfo CreateEquip(int level, EquipColor color, bool isAllHero, EquipPos pos)
 		{
 			int finalLevel = GetClosestLevel(level);
-			List<EquipInfo> findDic = EquipList.FindAll(equip => 
+			List<EquipInfo> findList = EquipList.FindAll(equip => 
 				{
 					return equip.QualityLevel == finalLevel
 					&& (equip.MatchCurHero || isAllHero) && equip.EquipPosition == pos;
 				});
-			int num = UnityEngine.Random.Range(0, findDic.Count);
-			EquipInfo einfo = findDic[num].GetCopy();
+			int num = UnityEngine.Random.Range(0, findList.Count);
+			EquipInfo einfo = findList[num].GetCopy();
 			einfo.CreateColorAttribute(color);
 			return einfo;
 		}
@@ -111,13 +111,13 @@ namespace IxdeZo.Data
 		public EquipInfo CreateEquipMatchCurHero(int level, EquipColor color)
 		{
 			int finalLevel = GetClosestLevel(level);
-			List<EquipInfo> findDic = EquipList.FindAll(equip => 
+			List<EquipInfo> findList = EquipList.FindAll(equip => 
 			{
 				return equip.QualityLevel == finalLevel
 					&& equip.MatchCurHero;
 			});
-			int num = UnityEngine.Random.Range(0, findDic.Count);
-			EquipInfo einfo = findDic[num].GetCopy();
+			int num = UnityEngine.Random.Range(0, findList.Count);
+			EquipInfo einfo = findList[num].GetCopy();
 			einfo.CreateColorAttribute(color);
 			return einfo;
 		}
@@ -260,19 +260,19 @@ namespace IxdeZo.Data
 			switch (type)
 			{
 				case HeroType.Warrior:
-					EquipList = WarriorEquipDic;
+					EquipList = WarriorEquipList;
 					ColorAttriDic = WarriorColorAttriDic;
 					break;
 				case HeroType.Knight:
-					EquipList = KnightEquipDic;
+					EquipList = KnightEquipList;
 					ColorAttriDic = KnightColorAttriDic;
 					break;
 				case HeroType.Archer:
-					EquipList = ArcherEquipDic;
+					EquipList = ArcherEquipList;
 					ColorAttriDic = ArcherColorAttriDic;
 					break;
 				case HeroType.Mage:
-					EquipList = MageEquipDic;
+					EquipList = MageEquipList;
 					ColorAttriDic = MageColorAttriDic;
 					break;
 			}
@@ -287,16 +287,16 @@ namespace IxdeZo.Data
 			switch (type)
 			{
 				case HeroType.Warrior:
-					infoList = WarriorEquipDic;
+					infoList = WarriorEquipList;
 					break;
 				case HeroType.Knight:
-					infoList = KnightEquipDic;
+					infoList = KnightEquipList;
 					break;
 				case HeroType.Archer:
-					infoList = ArcherEquipDic;
+					infoList = ArcherEquipList;
 					break;
 				case HeroType.Mage:
-					infoList = MageEquipDic;
+					infoList = MageEquipList;
 					break;
 				default:
 					break;
@@ -318,10 +318,10 @@ namespace IxdeZo.Data
 
 		private void InitAllEquip()
 		{
-			MonoSingleton<LocalData>.Instance.WarriorEquipDataList.ForEach(eData => WarriorEquipDic.Add(new EquipInfo(eData)));
-			MonoSingleton<LocalData>.Instance.KnightEquipDataList.ForEach(eData => KnightEquipDic.Add(new EquipInfo(eData)));
-			MonoSingleton<LocalData>.Instance.ArcherEquipDataList.ForEach(eData => ArcherEquipDic.Add(new EquipInfo(eData)));
-			MonoSingleton<LocalData>.Instance.MageEquipDataList.ForEach(eData => MageEquipDic.Add(new EquipInfo(eData)));
+			MonoSingleton<LocalData>.Instance.WarriorEquipDataList.ForEach(eData => WarriorEquipList.Add(new EquipInfo(eData)));
+			MonoSingleton<LocalData>.Instance.KnightEquipDataList.ForEach(eData => KnightEquipList.Add(new EquipInfo(eData)));
+			MonoSingleton<LocalData>.Instance.ArcherEquipDataList.ForEach(eData => ArcherEquipList.Add(new EquipInfo(eData)));
+			MonoSingleton<LocalData>.Instance.MageEquipDataList.ForEach(eData => MageEquipList.Add(new EquipInfo(eData)));
 		}
 
 		private void InitColorData()
