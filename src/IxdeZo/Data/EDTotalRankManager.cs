@@ -267,7 +267,7 @@ namespace IxdeZo.Data
 
         private void HandlerPowerRank(JsonData data)
         {
-            var jsonRecommends = data["pvpRank"];
+            var jsonRanks = data["pvpRank"];
             // The player's own rank is read and stored before the list is checked. A missing or
             // non-numeric "myRank" throws here, before the refresh time is set, so the next call
             // asks the server again.
@@ -276,12 +276,12 @@ namespace IxdeZo.Data
             // the old list is kept, no event is cast, and the next minute of requests is still
             // answered from that old list.
             TotalPowerRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 PowerRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
-                    var info = CreateSimplePvpInfo(jsonRecommends[i], "power");
+                    var info = CreateSimplePvpInfo(jsonRanks[i], "power");
                     PowerRank.Add(info);
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", "getPowerRank");
@@ -296,16 +296,16 @@ namespace IxdeZo.Data
         {
             // This response has no "myRank", so unlike the other handlers it sets no rank on
             // User.Me.CurHero.
-            var jsonRecommends = data["pvpRank"];
+            var jsonRanks = data["pvpRank"];
             ActivityPowerRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 ActivityPowerRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
-                    var heroUUID = jsonRecommends[i]["HeroUUID"].ToString();
-                    var name = jsonRecommends[i]["Name"].ToString();
-                    var currentRank = int.Parse(jsonRecommends[i]["CurrentRank"].ToString());
+                    var heroUUID = jsonRanks[i]["HeroUUID"].ToString();
+                    var name = jsonRanks[i]["Name"].ToString();
+                    var currentRank = int.Parse(jsonRanks[i]["CurrentRank"].ToString());
                     var info = new ActivityPowerInfo(heroUUID, name, currentRank);
                     ActivityPowerRank.Add(info);
                 }
@@ -319,16 +319,16 @@ namespace IxdeZo.Data
 
         private void HandlerStageRank(JsonData data)
         {
-            var jsonRecommends = data["pvpRank"];
+            var jsonRanks = data["pvpRank"];
             var myRank = int.Parse(data["myRank"].ToString());
             User.Me.CurHero.StageRank = myRank;
             TotalStageRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 StageRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
-                    var info = CreateSimplePvpInfo(jsonRecommends[i], "stage");
+                    var info = CreateSimplePvpInfo(jsonRanks[i], "stage");
                     StageRank.Add(info);
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", "getStageRank");
@@ -341,15 +341,15 @@ namespace IxdeZo.Data
 
         private void HandlerBonusRank(JsonData data)
         {
-            var jsonRecommends = data["pvpRank"];
+            var jsonRanks = data["pvpRank"];
             User.Me.CurHero.BonusRank = int.Parse(data["myRank"].ToString());
             TotalBonusRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 BonusRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
-                    var info = CreateSimplePvpInfo(jsonRecommends[i], "bonus");
+                    var info = CreateSimplePvpInfo(jsonRanks[i], "bonus");
                     BonusRank.Add(info);
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", "getBonusRank");
@@ -362,20 +362,20 @@ namespace IxdeZo.Data
 
         private void HandlerGuildTotalPowerRank(JsonData data)
         {
-            var jsonRecommends = data["guildTotalPowerRank"];
+            var jsonRanks = data["guildTotalPowerRank"];
             // Here "myRank" is an object describing the player's guild, not a number, and the list
             // sits under "guildTotalPowerRank" rather than "pvpRank".
             MyGuild =
                 JsonHelper.Deserialize<GuildTotalPowerInfo>(data["myRank"].ToJson());
 
             GuildTotalPowerRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 GuildTotalPowerRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
                     var info =
-                        JsonHelper.Deserialize<GuildTotalPowerInfo>(jsonRecommends[i].ToJson());
+                        JsonHelper.Deserialize<GuildTotalPowerInfo>(jsonRanks[i].ToJson());
                     GuildTotalPowerRank.Add(info);
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", "getGuildTotalPowerRank");
@@ -388,15 +388,15 @@ namespace IxdeZo.Data
 
         private void HandlerPvpDamageRank(JsonData data)
         {
-            var jsonRecommends = data["pvpRank"];
+            var jsonRanks = data["pvpRank"];
             User.Me.CurHero.PvpDamageRank = int.Parse(data["myRank"].ToString());
             TotalPvpDamageRefreshTime = MonoSingleton<ServerManager>.Instance.CurrentServerTime;
-            if (jsonRecommends.GetJsonType() == JsonType.Array)
+            if (jsonRanks.GetJsonType() == JsonType.Array)
             {
                 PvpDamageRank.Clear();
-                for (int i = 0; i < jsonRecommends.Count; i++)
+                for (int i = 0; i < jsonRanks.Count; i++)
                 {
-                    var info = CreatePvpDamageInfo(jsonRecommends[i]);
+                    var info = CreatePvpDamageInfo(jsonRanks[i]);
                     PvpDamageRank.Add(info);
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", "getPvpDamageRank");
