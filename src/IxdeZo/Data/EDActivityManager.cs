@@ -370,7 +370,7 @@ namespace IxdeZo.Data
         /// </summary>
         public void GetFristBuyReward()
         {
-            FirstBuyRewardList.ForEach(reawrd => RewardHelper.GetReward(reawrd,RewardSourceType.Activity));
+            FirstBuyRewardList.ForEach(reward => RewardHelper.GetReward(reward,RewardSourceType.Activity));
             RewardHelper.ShowCommonRewardPopup(FirstBuyRewardList, 0f, 0f);
             IsFirstBuyGet = true;
             Singleton<MessageManager>.Instance.CastEvent("Data","GetFirstBuyReward");
