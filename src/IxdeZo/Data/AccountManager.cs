@@ -531,8 +531,8 @@ namespace IxdeZo.Data
                 // The rename price is taken from the local diamond count only after the server
                 // reports success. The spend is then logged with the balance left after the
                 // deduction.
-                User.Me.CurHero.Diamond -= (ObscuredInt)Singleton<CommonData>.Instance.ChangeNamePrice;
-                ChuJianDataLog.LogConsumeMoney(ChuJianDataLog.MoneyType.Diamond, (int)Singleton<CommonData>.Instance.ChangeNamePrice, (int)User.Me.CurHero.Diamond, ChuJianDataLog.ConsumeChangeType.ChangeName, "0");
+                User.Me.CurHero.Diamond -= Singleton<CommonData>.Instance.ChangeNamePrice;
+                ChuJianDataLog.LogConsumeMoney(ChuJianDataLog.MoneyType.Diamond, Singleton<CommonData>.Instance.ChangeNamePrice, User.Me.CurHero.Diamond, ChuJianDataLog.ConsumeChangeType.ChangeName, "0");
                 User.Me.CurHero.UserHeroName = newName;
                 MessageManager.Instance.CastEvent("Data", "ChangeName");
             }
