@@ -33,8 +33,7 @@ namespace IxdeZo.Data
             this.ID = data.ID;
             this.ActivityName = data.ActivityName;
             this.TargetValue = data.TargetValue;
-            CommonRewardData item = new CommonRewardData((CommonRewardType) Enum.Parse(typeof(CommonRewardType), data.RewardType), data.RewardID, data.RewardNum);
-            this.RewardList.Add(item);
+            this.RewardList.Add(new CommonRewardData((CommonRewardType) Enum.Parse(typeof(CommonRewardType), data.RewardType), data.RewardID, data.RewardNum));
         }
 
         public int ID

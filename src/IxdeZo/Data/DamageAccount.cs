@@ -41,8 +41,7 @@ namespace IxdeZo.Data
             }
             else if (sourceRole.IsMainHero && Singleton<StageShell>.Instance.m_FightingGuildBoss)
             {
-                GuildDataManager guildData = Singleton<GuildDataManager>.Instance;
-                guildData.FightDamageCount += log.DamageValue;
+                Singleton<GuildDataManager>.Instance.FightDamageCount += log.DamageValue;
             }
         }
     }
