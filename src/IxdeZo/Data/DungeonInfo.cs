@@ -71,14 +71,14 @@ namespace IxdeZo.Data
                 //每一个物品的信息有ID和掉落概率组成
 
                 string[] _itemstr = _str.Split('#');
-                int _itemn = int.Parse(_itemstr[0]);
+                int _itemId = int.Parse(_itemstr[0]);
                 // Parsed with the invariant culture so a '.' decimal point works under any device
                 // locale.
-                float _itemp = float.Parse(_itemstr[1], System.Globalization.CultureInfo.InvariantCulture);
+                float _chance = float.Parse(_itemstr[1], System.Globalization.CultureInfo.InvariantCulture);
                 // Every item ID must already be in AllItemDic, or the indexer throws.
-                ItemInfo _item = Singleton<ItemManager>.Instance.AllItemDic[_itemn];
+                ItemInfo _item = Singleton<ItemManager>.Instance.AllItemDic[_itemId];
                 // Add throws if the same item appears twice in DropData.
-                ItemDropChanceDic.Add(_item, _itemp);
+                ItemDropChanceDic.Add(_item, _chance);
             }
         }
 
