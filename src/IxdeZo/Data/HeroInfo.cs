@@ -903,8 +903,8 @@ namespace IxdeZo.Data
                 }
                 // Removal also credits SellPrice * num to gold. It writes the field directly, so
                 // no Gold event fires and only item data is saved here.
-                this.ItemInfoList[item] = (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)(count - num);
-				this.gold = (CodeStage.AntiCheat.ObscuredTypes.ObscuredFloat)((float)this.gold + (int)item.SellPrice * num);
+                this.ItemInfoList[item] = count - num;
+				this.gold = (float)this.gold + (int)item.SellPrice * num;
 				Singleton<MessageManager>.Instance.CastEvent("Data", "ItemChange");
 				this.SaveItemData();
                 // The logged remaining count is read after the write, so it is the new total.
@@ -1224,7 +1224,7 @@ namespace IxdeZo.Data
 
             // The field is written directly, so the SetCurMaxStage event that the CurMaxStage
             // setter casts is not raised here.
-            this.curMaxStage = (int)1;
+            this.curMaxStage = 1;
             this.DungeonPassList.Clear();
             this.ArtifactList.Clear();
             // Every known dungeon is reset to stage 1, the same default InitClassData sets.
@@ -1232,14 +1232,14 @@ namespace IxdeZo.Data
             {
                 this.DungeonPassList.Add(dungeonId, 1);
             }
-            this.CurLevel = (int)1;
+            this.CurLevel = 1;
             this.CurExp = 0;
             this.userBaseFLAttribute.Clear();
             this.unSavedAttriNum = 0;
             this.unSavedAttri.Clear();
             // Rebirth returns the hero to level 1, so the only free points are the 100 granted per
             // rebirth level. ReBornLevel 3 gives 300.
-            this.leftAttribute = (int)100 * Singleton<UpgradeManager>.Instance.ReBornLevel;
+            this.leftAttribute = 100 * Singleton<UpgradeManager>.Instance.ReBornLevel;
             Singleton<MessageManager>.Instance.CastEvent("TotalPower", "RefreshAll");
             // Items flagged NeedRemain keep their count. Every other item is zeroed, but the key
             // is kept so indexer lookups elsewhere still find it.
@@ -1393,9 +1393,9 @@ namespace IxdeZo.Data
             // Guild bonuses multiply after all other sources are summed. Because the sum is
             // rebuilt first, each call applies them exactly once. HP 1000 with a bonus of 0.1
             // gives 1100.
-            this.finalAttribute.HP = (float)((float)this.finalAttribute.HP * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.HPbonusValue));
-            this.finalAttribute.PhyAttack = (float)((float)this.finalAttribute.PhyAttack * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.DMGbonusValue));
-            this.finalAttribute.MagAttack = (float)((float)this.finalAttribute.MagAttack * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.DMGbonusValue));
+            this.finalAttribute.HP = this.finalAttribute.HP * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.HPbonusValue);
+            this.finalAttribute.PhyAttack = this.finalAttribute.PhyAttack * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.DMGbonusValue);
+            this.finalAttribute.MagAttack = this.finalAttribute.MagAttack * (1f + Singleton<GuildDataManager>.Instance.MyCurrentGuildStatus.TechInfo.DMGbonusValue);
 			//同步玩家总属性到服务器
 			Singleton<ServerDataManager>.Instance.SaveHeroTotalAttri();
         }
