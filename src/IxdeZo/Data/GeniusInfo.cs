@@ -146,7 +146,7 @@ namespace IxdeZo.Data
 		{
 			get
 			{
-				return (float) this.BonusFinalValue;
+				return this.BonusFinalValue;
 			}
 		}
 
@@ -214,7 +214,7 @@ namespace IxdeZo.Data
 				{
 					return this.GeniusBaseDes.Replace("#value#", this.BonusFinalValue.ToString("0.0"));
 				}
-				return this.GeniusBaseDes.Replace("#value#", ((this.BonusFinalValue)).ToString("0%"));
+				return this.GeniusBaseDes.Replace("#value#", this.BonusFinalValue.ToString("0%"));
 			}
 		}
 
