@@ -80,12 +80,11 @@ namespace IxdeZo.Data
 			this.GuildGoldGet = geData.GuildGoldGet;
 			// An empty SourcesString still yields one empty element, which Enum.Parse rejects, so
 			// every config row needs at least one source.
-			string[] strArray = this.SourcesString.Split(new char[] { ',' });
+			string[] sourceNames = this.SourcesString.Split(new char[] { ',' });
 			int index = 0;
-			int length = strArray.Length;
-			while (index < length)
+			while (index < sourceNames.Length)
 			{
-				this.SourceList.Add((GeniusSourceType) Enum.Parse(typeof(GeniusSourceType), strArray[index]));
+				this.SourceList.Add((GeniusSourceType) Enum.Parse(typeof(GeniusSourceType), sourceNames[index]));
 				index++;
 			}
 		}
