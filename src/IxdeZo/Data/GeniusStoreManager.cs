@@ -50,7 +50,7 @@ namespace IxdeZo.Data
             {
                 if (Singleton<EDActivityManager>.Instance.IsInGeniusActivity)
                 {
-                    return (ObscuredInt)(int)((int)Singleton<CommonData>.Instance.GoldTencePrice * (float)Singleton<EDActivityManager>.Instance.GeniusDiscount);
+                    return (int)((int)Singleton<CommonData>.Instance.GoldTencePrice * (float)Singleton<EDActivityManager>.Instance.GeniusDiscount);
                 }
                 return Singleton<CommonData>.Instance.GoldTencePrice;
             }
