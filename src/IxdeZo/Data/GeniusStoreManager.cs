@@ -127,8 +127,8 @@ namespace IxdeZo.Data
             {
                 Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Add(RewardHelper.GetARandomReward(RandomType.SilverOnce));
             }
-            int tempint = UnityEngine.Random.Range(0, 9);
-            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(tempint, new CommonRewardData(CommonRewardType.GeniusFrag, Singleton<GeniusManager>.Instance.GetRandomGenius(), 1));
+            int geniusIndex = UnityEngine.Random.Range(0, 9);
+            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(geniusIndex, new CommonRewardData(CommonRewardType.GeniusFrag, Singleton<GeniusManager>.Instance.GetRandomGenius(), 1));
 
             foreach (CommonRewardData CurrentReward in Singleton<GeniusStoreManager>.Instance.CurrentRewardList)
             {
@@ -190,9 +190,9 @@ namespace IxdeZo.Data
                     Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Add(RewardHelper.GetARandomReward(RandomType.GoldTence));
                 }
 
-                int tempint = UnityEngine.Random.Range(0, 9);
-                GeniusInfo temp = Singleton<GeniusManager>.Instance.GetRandomGenius(User.Me.CurHero.HeroType,goldTenceLuckWeight);
-                Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(tempint, new CommonRewardData(CommonRewardType.Genius, temp, 1 ));
+                int geniusIndex = UnityEngine.Random.Range(0, 9);
+                GeniusInfo genius = Singleton<GeniusManager>.Instance.GetRandomGenius(User.Me.CurHero.HeroType,goldTenceLuckWeight);
+                Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(geniusIndex, new CommonRewardData(CommonRewardType.Genius, genius, 1 ));
 
                 bool superOut = CheckResult(CurrentRewardList);
                 if (superOut)
@@ -222,18 +222,18 @@ namespace IxdeZo.Data
                 Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Add(RewardHelper.GetARandomReward(RandomType.GoldTence));
             }
 
-            int tempint = UnityEngine.Random.Range(0, 9);
-            GeniusInfo temp = null ;
+            int geniusIndex = UnityEngine.Random.Range(0, 9);
+            GeniusInfo genius = null ;
             if (User.Me.CurHero.DamageType == DamageType.PhysicalDamage)
             {
-                temp = Singleton<GeniusManager>.Instance.GetPhysicalFirstGenius();
+                genius = Singleton<GeniusManager>.Instance.GetPhysicalFirstGenius();
             }
 
             else
             {
-                temp = Singleton<GeniusManager>.Instance.GetMagicFirstGenius();
+                genius = Singleton<GeniusManager>.Instance.GetMagicFirstGenius();
             }
-            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(tempint, new CommonRewardData(CommonRewardType.Genius, temp, 1));
+            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(geniusIndex, new CommonRewardData(CommonRewardType.Genius, genius, 1));
 
             foreach (CommonRewardData CurrentReward in Singleton<GeniusStoreManager>.Instance.CurrentRewardList)
             {
@@ -252,9 +252,9 @@ namespace IxdeZo.Data
                 Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Add(RewardHelper.GetARandomReward(RandomType.GoldTence));
             }
 
-            int tempint = UnityEngine.Random.Range(0, 9);
-            GeniusInfo temp = Singleton<GeniusManager>.Instance.GetRandomGenius(User.Me.CurHero.HeroType, goldTenceLuckWeight);
-            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(tempint, new CommonRewardData(CommonRewardType.Genius, temp, 1));
+            int geniusIndex = UnityEngine.Random.Range(0, 9);
+            GeniusInfo genius = Singleton<GeniusManager>.Instance.GetRandomGenius(User.Me.CurHero.HeroType, goldTenceLuckWeight);
+            Singleton<GeniusStoreManager>.Instance.CurrentRewardList.Insert(geniusIndex, new CommonRewardData(CommonRewardType.Genius, genius, 1));
 
             bool superOut = CheckResult(CurrentRewardList);
             if (superOut)
