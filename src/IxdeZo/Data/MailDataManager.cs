@@ -258,8 +258,7 @@ namespace IxdeZo.Data
             }
             if (mailtag == "Compensate")
             {
-                string num = text;
-                MessageManager.Instance.CastEvent("Data", null, num, "ReceiveCompensateMail");
+                MessageManager.Instance.CastEvent("Data", null, text, "ReceiveCompensateMail");
             }
         }
 
