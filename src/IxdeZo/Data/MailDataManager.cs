@@ -145,10 +145,10 @@ namespace IxdeZo.Data
             // A missing field or an unparsable value here throws and stops the loop over the list.
             bool isReceived = bool.Parse(data["IsReceived"].ToString());
             MailTag mailTag= (MailTag)System.Enum.Parse(typeof(MailTag), data["Tag"].ToString());
-            MailData temp = new MailData();
-            temp.Initialize(mailId, mailTitle, mailText, senderName, sendTime, rewardInMailList, mailTag);
-            temp.IsReceived = isReceived;
-            CurrentMailDataList.Add(temp);
+            MailData mail = new MailData();
+            mail.Initialize(mailId, mailTitle, mailText, senderName, sendTime, rewardInMailList, mailTag);
+            mail.IsReceived = isReceived;
+            CurrentMailDataList.Add(mail);
         }
 
         public override void InitEventListener()
@@ -268,19 +268,19 @@ namespace IxdeZo.Data
         /// </summary>
         public void TryReceiveAllMails()
         {
-            bool flag = false;
+            bool hasUnclaimedManualMail = false;
             foreach (var item in CurrentMailDataList)
             {
                 if (item.mailTag == MailTag.Purchase || item.mailTag == MailTag.Compensate)
                 {
                     if (!item.IsReceived)
                     {
-                        flag = true;
+                        hasUnclaimedManualMail = true;
                         break;
                     }
                 }
             }
-            if (flag)
+            if (hasUnclaimedManualMail)
             {
                 MessageHelper.ShowShortMessage("补偿或购买邮件请手动领取！");
             }
