@@ -90,9 +90,9 @@ namespace IxdeZo.Data
 			bonus.Gold = (int)(totalMin * stageInfo.GoldPerMin);
 
 			//如果有劫财天赋
-			var geniu = User.Me.CurHero.MyGeniusList.Find(g => g.GeniusType == GeniusType.Plunder);
-			if (geniu != null) {
-				moneyFactor = geniu.GeniusValue;
+			var plunderGenius = User.Me.CurHero.MyGeniusList.Find(g => g.GeniusType == GeniusType.Plunder);
+			if (plunderGenius != null) {
+				moneyFactor = plunderGenius.GeniusValue;
 			}
 			moneyFactor += PetManager.Instance.AddMoneyNum;
 			// Plunder talent and pet bonuses add together before multiplying, e.g. 0.2 + 0.1 turns
