@@ -1,600 +1,706 @@
-using CodeStage.AntiCheat.ObscuredTypes;
-using LitJson;
-using MMGame;
-using Org.BouncyCastle.Utilities.Collections;
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System;
 using UnityEngine;
-using XLua;
+using CodeStage.AntiCheat.ObscuredTypes;
+using LitJson;
 
 namespace IxdeZo.Data
 {
-    [LuaCallCSharp]
-    [Hotfix(HotfixFlag.Stateless)]
-    public class HappySevenDayManager : Singleton<HappySevenDayManager>
+    /// <summary>
+    /// Holds progress for the limited-time events: login days, diamonds spent, money topped up and
+    /// the special gift pack. xLua exposes it to Lua and allows hotfixes, so Lua scripts may read
+    /// or replace its public members and methods.
+    /// </summary>
+    [XLua.LuaCallCSharp]
+    [XLua.Hotfix]
+    public class TimeLimitedGiftManager : Singleton<TimeLimitedGiftManager>
     {
-
-        public ObscuredInt OpenDay;
-
-        private DateTime mRegisterTime;
-        public DateTime RegisterTime
-        {
-            get { return mRegisterTime; }
-            set { mRegisterTime = value; }
-        }
-
-        public DateTime ReceiveTime
-        {
-            get
-            {
-                // The prize opens at 05:00 seven game days after sign-up. A sign-up before 05:00
-                // counts toward the previous day, so it gets seven days rather than eight: 03:00
-                // on the 10th gives 05:00 on the 17th, and 06:00 on the 10th gives 05:00 on the
-                // 18th.
-                DateTime date = new DateTime(RegisterTime.Year, RegisterTime.Month, RegisterTime.Day, 05, 00, 00);
-                DateTime dataTime = new DateTime();
-                if(RegisterTime<date)
-                {
-                    dataTime = RegisterTime.AddDays(7);
-                }
-                else
-                {
-                    dataTime = RegisterTime.AddDays(8);
-                }
-                DateTime receiveTime = new DateTime(dataTime.Year, dataTime.Month, dataTime.Day, 05, 00, 00);
-                return receiveTime;
-            }
-        }
-
-        public DateTime EndReceiveTime
-        {
-            // The prize can be claimed for two days after it opens; after EndReceiveTime the event
-            // counts as finished.
-            get { return ReceiveTime.AddDays(2); }
-        }
-
-        public bool IsActivityClose;
-
-        public bool IsSevenDayClose;
-
-        #region 设置
-        public ObscuredInt HappySevenRewardID = 6;
+        // 总登录天数
+        public ObscuredInt TotalLoginDays;
         /// <summary>
-        /// Filled from the tasks' data keys in InitLocalData and never cleared there, so keys from
-        /// repeated calls build up.
+        /// Grows only from diamond decreases seen while the cost event is active. ObscuredInt keeps
+        /// the value masked in memory.
         /// </summary>
-        public HashSet HappySevenKeys = new HashSet();
-        #endregion
+        public ObscuredInt TotalCostDiamond;
+        /// <summary>
+        /// Sum of the Price of every purchase message handled in EventHandler.
+        /// </summary>
+        public ObscuredInt TotalMoney;
+        
+        /// <summary>
+        /// This class never changes these versions except zeroing them for a new hero. Save and
+        /// both load paths copy them through unchanged.
+        /// </summary>
+        public ObscuredInt PvpAccountVersion;
+        public ObscuredInt LoginVersion;
+        public ObscuredInt CostDiamondVersion;
+        public ObscuredInt MoneyVersion;
+        public ObscuredInt PowerRankVersion;
+        public ObscuredInt SumupDiamondVersion;
+        public ObscuredInt DiamondPlateVersion;
+        public ObscuredInt SevenDayLoginVersion;
+        public ObscuredInt PrivilegeGiftVersion;
+        // 所有数据
+        public Dictionary<int, TimeLimitedGift> AllTimeLimitedGiftDic = new Dictionary<int, TimeLimitedGift>();
+        /// <summary>
+        /// Keyed by event entry ID. Config rows that share an ID are merged into one entry, see
+        /// AddDataToDic.
+        /// </summary>
+        public Dictionary<int, TimeLimitedLoginInfo> AllLoginInfo = new Dictionary<int, TimeLimitedLoginInfo>();
+        public Dictionary<int, TimeLimitedConsumeInfo> AllConsumeInfo = new Dictionary<int, TimeLimitedConsumeInfo>();
+        public Dictionary<int, TimeLimitedPurchaseInfo> AllPurchaseInfo = new Dictionary<int, TimeLimitedPurchaseInfo>();
+        /// <summary>
+        /// Registers each event with EDActivityManager, keyed by its button name, along with the
+        /// callback that clears that event's progress. Dictionary.Add throws on a repeated key, so
+        /// this can run only once per EDActivityManager.
+        /// </summary>
+        public TimeLimitedGiftManager()
+        {
+            // 将特供礼包添加到ActivityDic里
+            PrivilegeGiftInfo giftData = new PrivilegeGiftInfo();
+            giftData.ButtonName = "btn_priGift";
+            giftData.ResetDataCallBack = ResetPrivilegeGift;
+            // The button name is both the registration key and the string the IsIn… properties
+            // look for in ActivityKeyList. Renaming one means renaming the other.
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(giftData.ButtonName, giftData);
 
-        public List<HappySevenActivityInfo> AllHappySevenActivityInfo = new List<HappySevenActivityInfo>();
+            TimeLimitedLoginActivity loginData = new TimeLimitedLoginActivity();
+            loginData.ButtonName = "btn_totalLogin";
+            loginData.ResetDataCallBack = ResetLogin;
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(loginData.ButtonName, loginData);
 
-        public ObscuredInt TaskReceiveNum
+            TimeLimitedCostActivity costData = new TimeLimitedCostActivity();
+            costData.ButtonName = "btn_totalCost";
+            costData.ResetDataCallBack = ResetDiamondCost;
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(costData.ButtonName, costData);
+
+            TimeLimitedPurchaseActivity purchaseData = new TimeLimitedPurchaseActivity();
+            purchaseData.ButtonName = "btn_purchaseBack";
+            purchaseData.ResetDataCallBack = ResetMoneyUse;
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(purchaseData.ButtonName, purchaseData);
+
+
+            TimeLimitedPvpAccoutActivity pvpAccoutData = new TimeLimitedPvpAccoutActivity();
+            pvpAccoutData.ButtonName = "btn_pvpAccount";
+            pvpAccoutData.ResetDataCallBack = ResetPvpAccount;
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(pvpAccoutData.ButtonName, pvpAccoutData);
+
+
+            PowerRankAcitvity powerRankData = new PowerRankAcitvity();
+            powerRankData.ButtonName = "btn_powerRank";
+            powerRankData.ResetDataCallBack = ResetPowerRank;
+            Singleton<EDActivityManager>.Instance.AllActivityDic.Add(powerRankData.ButtonName, powerRankData);
+        }
+
+
+        public void Register(string type)
+        {
+            MessageManager.Instance.AddListener(EventHandler, type);
+        }
+
+        public void Obsolete()
+        {
+        }
+
+
+        /// <summary>
+        /// Handles messages from the "Data" channel. Only diamond decreases count as spending. For
+        /// example, old 500 and new 320 adds 180, while old 300 and new 400 adds nothing. Save
+        /// still runs in both cases.
+        /// </summary>
+        public void EventHandler(string key, Hashtable hash)
+        {
+            if (key == "Diamond" && IsInTotalCost)
+            {
+                // Both keys must be present and hold integer text. A missing key fails in
+                // ToString, and non-numeric text fails in int.Parse.
+                int oldValue = int.Parse(hash["oldValue"].ToString());
+                int newValue = int.Parse(hash["newValue"].ToString());
+
+                if (oldValue > newValue)
+                {
+                    TotalCostDiamond = TotalCostDiamond + (oldValue - newValue);
+                }
+
+                Save();
+                SetTotalCostValue(TotalCostDiamond);
+            }
+            // hash["newValue"] must be a PurchaseBaseInfo, or the cast throws. Its Price is added
+            // only while the total-purchase event is on.
+            if ((key == "purchaseMonthCard" || key == "purchaseUltraCard" || key == "purchaseDiamond") && IsInTotalPurchase)
+            {
+                PurchaseBaseInfo newValue = (PurchaseBaseInfo)hash["newValue"];
+                TotalMoney = TotalMoney + newValue.Price;
+                Save();
+                SetTotalMoneyValue(TotalMoney);
+            }
+        }
+
+        // 是不是在累计充值的活动期间
+        public bool IsInTotalPurchase
         {
             get
             {
-                // Counted fresh on each read from the tasks' IsReceived flags; it is not stored.
-                return AllHappySevenActivityInfo.FindAll(t => t.IsReceived).Count;
+                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_purchaseBack");
             }
         }
-
-
-        public override void InitEventListener()
+        public bool IsInTotalCost
         {
-            AccountManager.Instance.TimeRelateEvent += HandleTimeRelateEvent;
-        }
-
-        #region 请求数据
-
-        private void HandleTimeRelateEvent(JsonData data)
-        {
-            if(((IDictionary)data).Contains("createdTime"))
+            get
             {
-                // Parsed by DateTime.Parse in the local culture. If the value is missing or
-                // unreadable, RegisterTime keeps its old value, which is MinValue after
-                // InitNewHeroData.
-                DateTime createdTime = DateTime.Parse(data["createdTime"].ToString());
-                RegisterTime = createdTime;
+                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_totalCost");
             }
-            RefreshHappySeven();
-            // This check uses the sign-up time just received, or the previous one if the message
-            // has none. It runs after RefreshHappySeven so that tasks claimed before the event
-            // finished are still paid through the server.
-            if (ServerManager.Instance.CurrentServerTime > EndReceiveTime)
-                IsSevenDayClose = true;
         }
-
-        public void RefreshHappySeven()
+        // 是不是在累计登录的活动期间
+        public bool IsInTotalLogin
         {
-            DateTime currentDate = ServerManager.Instance.CurrentServerTime;
-            //看现在是几天
-            //先看注册时间有没有过早上四点五十九
-            DateTime date = new DateTime(RegisterTime.Year, RegisterTime.Month, RegisterTime.Day, 05, 00, 00);
-            // Sign-ups before 05:00 belong to the previous game day, so the count starts from
-            // 04:59:59 on the day before. MinValue (no sign-up time yet) has no day before and
-            // counts from its own day, which gives a very large OpenDay.
-            if (RegisterTime < date && RegisterTime != DateTime.MinValue)
+            get
             {
-                currentDate = RegisterTime.AddDays(-1);
-                currentDate = new DateTime(currentDate.Year, currentDate.Month, currentDate.Day, 04, 59, 59);
+                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_totalLogin");
             }
-            else
-                currentDate = new DateTime(RegisterTime.Year, RegisterTime.Month, RegisterTime.Day, 04, 59, 59);
-
-            var interval = ServerManager.Instance.CurrentServerTime - currentDate;
-            // Day 1 is the first 05:00-to-05:00 day after sign-up, counted from 04:59:59 just
-            // before it. A sign-up at 03:00 on the 10th starts from 04:59:59 on the 9th, so at
-            // 06:00 on the 10th the interval is 1 day 1 hour and OpenDay is 2; a sign-up at 06:00
-            // on the 10th starts from 04:59:59 on the 10th and is still day 1 at 06:00 on the
-            // 11th.
-            OpenDay = interval.Days + 1;
-            // From day 9 onward no more tasks can be done and the final prize can be taken by hand
-            // through GetAllReward.
-            if (OpenDay > 8)
-                IsActivityClose = true;
-            // Past day 10 the prize window is over, so any claimed tasks are paid through the
-            // server instead of the player. IsSevenDayClose is set even when nothing was claimed,
-            // so this request is sent at most once per save.
-            if (OpenDay > 10&&!IsSevenDayClose)
-            {
-                if(TaskReceiveNum>0)
-                    AskServerForReward();
-                IsSevenDayClose = true;
-            }
-            Save();
         }
 
-
-        public void AskServerForReward()
+        public bool IsInTotalPvpAccount
         {
-            JsonData data = new JsonData();
-            data["Id"] = (int)HappySevenRewardID;
-            // The server is given the claim count so it can pay the same amount GetAllReward would
-            // have.
-            data["Num"] = (int)TaskReceiveNum;
-            data["HeroUUID"] = User.Me.CurHero.HeroUUID;
-            ServerManager.Instance.Send("happySevenReward", data);
+            get
+            {
+                return Singleton<EDActivityManager>.Instance.ActivityKeyList.Contains("btn_pvpAccount");
+            }
         }
-        #endregion
 
         /// <summary>
-        /// RegisterTime is reset to MinValue, so day counting before the server time message
-        /// arrives would give a very large OpenDay.
+        /// True if any login entry is completed but not yet received. An empty dictionary gives
+        /// false.
+        /// </summary>
+        public bool HasNewTotalLogin
+        {
+            get
+            {
+                foreach (KeyValuePair<int,TimeLimitedLoginInfo> keyValuePair in AllLoginInfo)
+                {
+                    if (keyValuePair.Value.IsCompleted && keyValuePair.Value.IsReceived == false)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        public bool HasNewTotalPurchase
+        {
+            get
+            {
+                foreach (KeyValuePair<int,TimeLimitedPurchaseInfo> keyValuePair in AllPurchaseInfo)
+                {
+                    if (keyValuePair.Value.IsCompleted && keyValuePair.Value.IsReceived == false)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+
+        public bool HasNewTotalConsume
+        {
+            get
+            {
+                foreach (KeyValuePair<int,TimeLimitedConsumeInfo> keyValuePair in AllConsumeInfo)
+                {
+                    if (keyValuePair.Value.IsCompleted && keyValuePair.Value.IsReceived == false)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Sets up a fresh account. Counters and every version start at 0, and the entries are
+        /// rebuilt from the LocalData config tables with no saved progress. Nothing is persisted
+        /// here.
         /// </summary>
         public override void InitNewHeroData()
         {
-            RegisterTime = DateTime.MinValue;
-            IsActivityClose = false;
-            IsSevenDayClose = false;
-            AllHappySevenActivityInfo.Clear();
-            //读取LocalData
-            foreach (var item in LocalData.Instance.HappySevenData)
-            {
-                AllHappySevenActivityInfo.Add(new HappySevenActivityInfo(item));
-            }
+            InitLocalData();
+            
+            TotalLoginDays = 0;
+            TotalCostDiamond = 0;
+            TotalMoney = 0;
+
+            AllTimeLimitedGiftDic.Clear();
+            AllLoginInfo.Clear();
+            AllConsumeInfo.Clear();
+            AllPurchaseInfo.Clear();
+
+            PvpAccountVersion = 0;
+            LoginVersion = 0;
+            CostDiamondVersion = 0;
+            MoneyVersion = 0;
+            PowerRankVersion = 0;
+            SumupDiamondVersion = 0;
+            DiamondPlateVersion = 0;
+            SevenDayLoginVersion = 0;
+            PrivilegeGiftVersion = 0;
+            
+            
+            // 每次创建新账号刷新活动数据
+
+            MonoSingleton<LocalData>.Instance.PrivilegeGiftList.ForEach(t => AddDataToDic(t , AllTimeLimitedGiftDic));
+            MonoSingleton<LocalData>.Instance.TimeLimitedLoginData.ForEach(t => AddDataToDic(t , AllLoginInfo));
+            MonoSingleton<LocalData>.Instance.TimeLimitedSumData.ForEach(t => AddDataToDic(t , AllConsumeInfo));
+            MonoSingleton<LocalData>.Instance.TimeLimitedPurchaseData.ForEach(t => AddDataToDic(t , AllPurchaseInfo));
         }
 
-        public override void InitLocalData()
-        {
-            AllHappySevenActivityInfo.Clear();
-            //读取LocalData
-            foreach (var item in LocalData.Instance.HappySevenData)
-            {
-                AllHappySevenActivityInfo.Add(new HappySevenActivityInfo(item));
-            }
-            foreach (var task in AllHappySevenActivityInfo)
-            {
-                for (int i = 0; i < task.dataKeyArray.Count; i++)
-                {
-                    HappySevenKeys.Add(task.dataKeyArray[i]);
-                }
-            }
-        }
 
-        public void RefreshData()
-        {
-            foreach (var item in AllHappySevenActivityInfo)
-            {
-                item.GetData();
-            }
+        /// <summary>
+        /// Two paths each add one login day while the login event runs: ResetEvent when
+        /// needRefreshSignUp is true, and DailySignUpRefreshServer.
+        /// </summary>
+        public override void InitEventListener(){
+            Register("Data");
+            Singleton<AccountManager>.Instance.ResetEvent += HandleTimeRelateEvent;
+            MonoSingleton<ServerManager>.Instance.OnServerMessageEvent += HandleOnServerMessageEvent;
+            MonoSingleton<ServerManager>.Instance.DailySignUpRefreshServer += GoRefreshHandleTimeDaily;
         }
+        
+        private void HandleOnServerMessageEvent(string eventName , JsonData data)
+        {}
 
-        public void ReceiveTask(BaseTaskInfo task)
+        
+        private void HandleTimeRelateEvent(JsonData data)
         {
-            task.FinishTask();
-            Save();
-            Singleton<MessageManager>.Instance.CastEvent("Data", "ReceiveSevenDay");
-        }
-
-        public void GetAllReward()
-        {
-            // The prize can only be taken after tasks are closed and before the event is marked
-            // finished. Marking it finished even with zero claims stops both this path and the
-            // server path in RefreshHappySeven from paying twice.
-            if(!IsSevenDayClose&&IsActivityClose)
+            // The key must exist and hold a JSON boolean. The LitJson indexer throws on a missing
+            // key, and the cast throws on another type.
+            bool needSignUpRefresh = (bool)data["needRefreshSignUp"];
+            if (needSignUpRefresh && IsInTotalLogin)
             {
-                if (TaskReceiveNum > 0)
-                {
-                    //发奖励
-                    CommonRewardData reward = new CommonRewardData(CommonRewardType.GeniusFrag, HappySevenRewardID, TaskReceiveNum);
-                    RewardHelper.GetReward(reward, RewardSourceType.Activity);
-                    RewardHelper.RewardFigureOut("七天乐大奖", ChuJianDataLog.ChangeType.HappySevenReward, reward);
-                    RewardHelper.ShowCommonRewardPopup(reward);
-                }
-                else
-                {
-                    MessageHelper.ShowShortMessage("没有可以领取的奖励哦！");
-                }
-                IsSevenDayClose = true;
-                Singleton<MessageManager>.Instance.CastEvent("Data", "ReceiveSevenDay");
+                // The entries are given the new total before Save, so the saved entries already
+                // carry it.
+                TotalLoginDays++;
+                SetLoginDaysValue(TotalLoginDays);
                 Save();
             }
-            else
-                MessageHelper.ShowShortMessage("还未能领取！");
+        }
+        
+        private void GoRefreshHandleTimeDaily()
+        {
+            if (IsInTotalLogin)
+            {
+                TotalLoginDays++;
+                SetLoginDaysValue(TotalLoginDays);
+                Save();
+            }
+        }
+
+        /// <summary>
+        /// Discards all in-memory progress and rebuilds the entries from config. Load only updates
+        /// IDs already present here, so it must run after this.
+        /// </summary>
+        public override void InitLocalData()
+        {
+            AllTimeLimitedGiftDic.Clear();
+            AllLoginInfo.Clear();
+            AllConsumeInfo.Clear();
+            AllPurchaseInfo.Clear();
+            
+            // 每次创建新账号刷新活动数据
+            MonoSingleton<LocalData>.Instance.PrivilegeGiftList.ForEach(t => AddDataToDic(t , AllTimeLimitedGiftDic));
+            MonoSingleton<LocalData>.Instance.TimeLimitedLoginData.ForEach(t => AddDataToDic(t , AllLoginInfo));
+            // Rows that share an ID are merged into one entry, as in InitNewHeroData.
+            MonoSingleton<LocalData>.Instance.TimeLimitedSumData.ForEach(t => AddDataToDic(t , AllConsumeInfo));
+            MonoSingleton<LocalData>.Instance.TimeLimitedPurchaseData.ForEach(t => AddDataToDic(t , AllPurchaseInfo));
+        }
+
+
+        // 重置礼包数据
+        public void ResetPrivilegeGift()
+        {
+            foreach (var data in AllTimeLimitedGiftDic)
+            {
+                data.Value.Reset();
+            }
+            Save();
+        }
+
+        // 重置PVP数据
+        public void ResetPvpAccount()
+        {
+            Save();
+        }
+
+
+        // 重置登录数据
+        public void ResetLogin()
+        {
+            TotalLoginDays = 0;
+            foreach (var data in AllLoginInfo)
+            {
+                data.Value.Reset();
+            }
+
+            SetLoginDaysValue(TotalLoginDays);
+            Save();
         }
 
 
         /// <summary>
-        /// Saves the same two blobs locally and to the server, so both sources stay in step after
-        /// every change.
+        /// Consume entries are cleared with ResetCost. The other entry types use Reset.
         /// </summary>
+        public void ResetDiamondCost()
+        {
+            TotalCostDiamond = 0;
+            foreach (var data in AllConsumeInfo)
+            {
+                data.Value.ResetCost();
+            }
+            SetTotalCostValue(TotalCostDiamond);
+            Save();
+        }
+
+
+        public void ResetMoneyUse()
+        {
+            TotalMoney = 0;
+            foreach (var data in AllPurchaseInfo)
+            {
+                data.Value.Reset();
+            }
+            SetTotalMoneyValue(TotalMoney);
+            Save();
+        }
+
+        /// <summary>
+        /// Power rank progress lives in EDTotalRankManager, so it is saved there and not through
+        /// this class's Save.
+        /// </summary>
+        public void ResetPowerRank()
+        {
+            Singleton<EDTotalRankManager>.Instance.ResetPowerRankData();
+            Singleton<EDTotalRankManager>.Instance.Save();
+        }
+        
+        
+        // 登录时需要做的操作
+        public void SetLoginDaysValue(int value)
+        {
+            foreach (var data in AllLoginInfo)
+            {
+                data.Value.CurrentValue = value;
+            }
+        }
+
+        // 购买时需要做的操作
+        public void SetTotalMoneyValue(int value)
+        {
+            foreach (var data in AllPurchaseInfo)
+            {
+                data.Value.CurrentValue = value;
+            }
+        }
+
+        // 消耗时需要做的操作
+        public void SetTotalCostValue(int value)
+        {
+            foreach (var data in AllConsumeInfo)
+            {
+                data.Value.CurrentValue = value;
+            }
+        }
+
+        // 保存活动数据
         public void Save()
         {
-            //记录各个数据
-            List<HappySevenSaveData> HappySaveDataList = new List<HappySevenSaveData>();
-            AllHappySevenActivityInfo.ForEach(task => HappySaveDataList.Add(task.GetSaveData()));
-            HappySevenDaySaveData saveArray = new HappySevenDaySaveData();
-            saveArray.OpenDay = OpenDay;
-            saveArray.IsActivityClose = IsActivityClose;
-            saveArray.IsSevenDayClose = IsSevenDayClose;
-            // The key strings must match the ones used in Load.
-            LocalSaveDataManager.Instance.SaveHeroData("_CommonHappyData", saveArray);
-            LocalSaveDataManager.Instance.SaveHeroData("_HappySevenData", HappySaveDataList);
-            ServerDataManager.Instance.SaveHappySevenDayData(saveArray, HappySaveDataList);
+            // 增加公共数据
+            CommonTimeLimitedSaveClass commonData = new CommonTimeLimitedSaveClass();
+            commonData.PrivilegeGiftVersion = PrivilegeGiftVersion;
+            commonData.LoginVersion = LoginVersion;
+            commonData.MoneyVersion = MoneyVersion;
+            commonData.CostDiamondVersion = CostDiamondVersion;
+            commonData.PvpAccountVersion = PvpAccountVersion;
+
+            commonData.TotalLoginDays = TotalLoginDays;
+            commonData.TotalCostDiamond = TotalCostDiamond;
+            commonData.TotalMoney = TotalMoney;
+            
+            commonData.PowerRankVersion = PowerRankVersion;
+            commonData.SumupDiamondVersion = SumupDiamondVersion;
+            commonData.DiamondPlateVersion = DiamondPlateVersion;
+            commonData.SevenDayLoginVersion = SevenDayLoginVersion;
+
+            // The version and total fields written here must stay in step with the ones copied
+            // back in Load and LoadFromServer, or those values reset to their defaults after a
+            // reload.
+            LocalSaveDataManager.Instance.SaveHeroData("CommonTimeLimitedActivity",commonData);
+            
+            // 增加特供礼包数据
+            
+            List<TimeLimitedGiftSaveData> giftDataList = new List<TimeLimitedGiftSaveData>();
+            foreach (var gift in AllTimeLimitedGiftDic)
+            {
+                giftDataList.Add(gift.Value.GetSaveData());
+            }
+            LocalSaveDataManager.Instance.SaveHeroData("PrivilegeGift",giftDataList);
+            
+            
+            
+            
+            // 增加登录数据
+            
+            List<EDActivitySaveData> loginDataList = new List<EDActivitySaveData>();
+            foreach (var login in AllLoginInfo)
+            {
+                loginDataList.Add(login.Value.GetSaveData());
+            }
+            LocalSaveDataManager.Instance.SaveHeroData("TotalLogin",loginDataList);
+            
+            // 增加消费数据
+            
+            List<EDActivitySaveData> consumeDataList = new List<EDActivitySaveData>();
+            foreach (var consume in AllConsumeInfo)
+            {
+                consumeDataList.Add(consume.Value.GetSaveData());
+            }
+            LocalSaveDataManager.Instance.SaveHeroData("TotalConsume" , consumeDataList);
+            
+            // 增加购买数据
+            List<EDActivitySaveData> purchasekDataList = new List<EDActivitySaveData>();
+            foreach (var purchase in AllPurchaseInfo)
+            {
+                purchasekDataList.Add(purchase.Value.GetSaveData());
+            }
+            LocalSaveDataManager.Instance.SaveHeroData("TotalPurchase" ,purchasekDataList);
+            Singleton<ServerDataManager>.Instance.SaveTimeLimitedGiftData(commonData , giftDataList , loginDataList , consumeDataList , purchasekDataList);
         }
 
+
+        // 读取活动数据
         public void Load()
         {
-            var list = LocalSaveDataManager.Instance.LoadHeroDataList<HappySevenSaveData>("_HappySevenData");
-            if (list != null)
+            CommonTimeLimitedSaveClass commonData = LocalSaveDataManager.Instance.LoadHeroData<CommonTimeLimitedSaveClass>("CommonTimeLimitedActivity");
+            if (commonData != null)
             {
-                foreach (var item in list)
+                PrivilegeGiftVersion = commonData.PrivilegeGiftVersion;
+                LoginVersion = commonData.LoginVersion;
+                MoneyVersion = commonData.MoneyVersion;
+                CostDiamondVersion = commonData.CostDiamondVersion;
+                PvpAccountVersion = commonData.PvpAccountVersion;
+
+                TotalLoginDays = commonData.TotalLoginDays;
+                TotalCostDiamond = commonData.TotalCostDiamond;
+                TotalMoney = commonData.TotalMoney;
+                
+                PowerRankVersion = commonData.PowerRankVersion;
+                SumupDiamondVersion = commonData.SumupDiamondVersion;
+                DiamondPlateVersion = commonData.DiamondPlateVersion;
+                SevenDayLoginVersion = commonData.SevenDayLoginVersion;
+            }
+            
+            // 更新特供礼包数据
+            List<TimeLimitedGiftSaveData> giftList = LocalSaveDataManager.Instance.LoadHeroDataList<TimeLimitedGiftSaveData>("PrivilegeGift");
+            if (giftList != null)
+            {
+                foreach (var giftData in giftList)
                 {
-                    // Find returns null for a saved Id that is no longer in the task table, so
-                    // this line would then throw. Tasks must be built through InitLocalData or
-                    // InitNewHeroData before Load runs.
-                    AllHappySevenActivityInfo.Find(t => t.ID == item.Id).RefreshData(item);
+                    // Looks up by ID so that adding or removing config entries between sessions
+                    // leaves the rest loadable.
+                    if (AllTimeLimitedGiftDic.ContainsKey(giftData.ID))
+                    {
+                        AllTimeLimitedGiftDic[giftData.ID].RefreshSaveData(giftData);
+                    }
                 }
             }
-            var pList = LocalSaveDataManager.Instance.LoadHeroData<HappySevenDaySaveData>("_CommonHappyData");
-            if (pList != null)
+            
+            // 更新登录数据
+            List<EDActivitySaveData> loginDatas = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("TotalLogin");
+            if (loginDatas != null)
             {
-                OpenDay = pList.OpenDay;
-                IsActivityClose = pList.IsActivityClose;
-                IsSevenDayClose = pList.IsSevenDayClose;
+                foreach (var loginData in loginDatas)
+                {
+                    if (AllLoginInfo.ContainsKey(loginData.ID))
+                    {
+                        AllLoginInfo[loginData.ID].RefreshActivity(loginData);
+                    }
+                }
             }
-        }
+            
+            // 更新消费数据
+            List<EDActivitySaveData> spendDatas = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("TotalConsume");
+            if (spendDatas != null)
+            {
+                foreach (var spendData in spendDatas)
+                {
+                    if (AllConsumeInfo.ContainsKey(spendData.ID))
+                    {
+                        AllConsumeInfo[spendData.ID].RefreshActivity(spendData);
+                    }
+                }
+            }
+            
+            // 更新购买数据
+            List<EDActivitySaveData> purchaseDatas = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("TotalPurchase");
+            if (purchaseDatas != null)
+            {
+                foreach (var purchaseData in purchaseDatas)
+                {
+                    if (AllPurchaseInfo.ContainsKey(purchaseData.ID))
+                    {
+                        AllPurchaseInfo[purchaseData.ID].RefreshActivity(purchaseData);
+                    }
+                }
+            }
 
+            // Pushes the restored totals into every entry, so CurrentValue follows the counters
+            // rather than whatever each saved entry held.
+            SetLoginDaysValue(TotalLoginDays);
+            SetTotalCostValue(TotalCostDiamond);
+            SetTotalMoneyValue(TotalMoney);
+        }
+        
+        /// <summary>
+        /// Same restore as Load, but from the server reply. The LitJson indexer throws if
+        /// "timeLimitedGift" is absent, so the null check only covers an explicit JSON null. All
+        /// five sub-keys must then be present.
+        /// </summary>
         public void LoadFromServer(JsonData data)
         {
-            JsonData newData = data["happySevenData"];
-            // Expects both the CommonHappyData and HappySevenData fields as JSON strings under
-            // happySevenData; the server copy replaces the local flags.
-            HappySevenDaySaveData saveArray = JsonHelper.Deserialize<HappySevenDaySaveData>(newData["CommonHappyData"].ToString());
-            OpenDay = saveArray.OpenDay;
-            IsActivityClose = saveArray.IsActivityClose;
-            IsSevenDayClose = saveArray.IsSevenDayClose;
-            List<HappySevenSaveData> data2 = JsonHelper.JsonToClasses<HappySevenSaveData>(newData["HappySevenData"].ToString());
-            foreach (var item in data2)
+            JsonData loadData = data["timeLimitedGift"];
+            if (loadData != null)
             {
-                AllHappySevenActivityInfo.Find(t => t.ID == item.Id).RefreshData(item);
+                // Unlike Load, the result is used without a null check.
+                var commonData = JsonHelper.Deserialize < CommonTimeLimitedSaveClass>(loadData["CommonTimeLimitedActivity"].ToString());
+                PrivilegeGiftVersion = commonData.PrivilegeGiftVersion;
+                LoginVersion = commonData.LoginVersion;
+                MoneyVersion = commonData.MoneyVersion;
+                CostDiamondVersion = commonData.CostDiamondVersion;
+                PvpAccountVersion = commonData.PvpAccountVersion;
+
+                TotalLoginDays = commonData.TotalLoginDays;
+                TotalCostDiamond = commonData.TotalCostDiamond;
+                TotalMoney = commonData.TotalMoney;
+                
+                PowerRankVersion = commonData.PowerRankVersion;
+                SumupDiamondVersion = commonData.SumupDiamondVersion;
+                DiamondPlateVersion = commonData.DiamondPlateVersion;
+                SevenDayLoginVersion = commonData.SevenDayLoginVersion;
+                
+                List<TimeLimitedGiftSaveData> giftList = JsonHelper.JsonToClasses<TimeLimitedGiftSaveData>(loadData["PrivilegeGift"].ToString());
+                if (giftList != null)
+                {
+                    foreach (var giftData in giftList)
+                    {
+                        if (AllTimeLimitedGiftDic.ContainsKey(giftData.ID))
+                        {
+                            AllTimeLimitedGiftDic[giftData.ID].RefreshSaveData(giftData);
+                        }
+                    }
+                }
+            
+                // 更新登录数据
+                List<EDActivitySaveData> loginDatas = JsonHelper.JsonToClasses<EDActivitySaveData>(loadData["TotalLogin"].ToString());
+                if (loginDatas != null)
+                {
+                    foreach (var loginData in loginDatas)
+                    {
+                        if (AllLoginInfo.ContainsKey(loginData.ID))
+                        {
+                            AllLoginInfo[loginData.ID].RefreshActivity(loginData);
+                        }
+                    }
+                }
+            
+                // 更新消费数据
+                List<EDActivitySaveData> spendDatas = JsonHelper.JsonToClasses<EDActivitySaveData>(loadData["TotalConsume"].ToString());
+                if (spendDatas != null)
+                {
+                    foreach (var spendData in spendDatas)
+                    {
+                        if (AllConsumeInfo.ContainsKey(spendData.ID))
+                        {
+                            AllConsumeInfo[spendData.ID].RefreshActivity(spendData);
+                        }
+                    }
+                }
+            
+                // 更新购买数据
+                List<EDActivitySaveData> purchaseDatas = JsonHelper.JsonToClasses <EDActivitySaveData>(loadData["TotalPurchase"].ToString());
+                if (purchaseDatas != null)
+                {
+                    foreach (var purchaseData in purchaseDatas)
+                    {
+                        if (AllPurchaseInfo.ContainsKey(purchaseData.ID))
+                        {
+                            AllPurchaseInfo[purchaseData.ID].RefreshActivity(purchaseData);
+                        }
+                    }
+                }
+
+                SetLoginDaysValue(TotalLoginDays);
+                SetTotalCostValue(TotalCostDiamond);
+                SetTotalMoneyValue(TotalMoney);
             }
         }
-
-    }
-
-    [System.Serializable]
-    public class TimeLimitedGiftData
-    {
-        public int ID;
-        public string ActivityName;
-        public int Price;
-        public string RewardType;
-        public int RewardID;
-        public int RewardNum;
         
-        public string NeedType;
-        public int NeededNum;
-
-        public string Discount;
-        public int MaxPurchaseNum;
-
-    }
-
-    public class TimeLimitedGiftSaveData
-    {
-        public int ID;
-        public int CurrentPurchaseNum;
-    }
-
-    public class TimeLimitedGift : BaseActivityInfo
-    {
-        public TimeLimitedGift(TimeLimitedGiftData data)
-        {
-            RewardList = new List<CommonRewardData>();
-            ID = data.ID;
-            ActivityName = data.ActivityName;
-            Price = data.Price;
-            NeedNum = data.NeededNum;
-            // NeedType and RewardType must exactly match enum member names, or Enum.Parse throws
-            // and the gift is not built.
-            TheNeededType = (ActivityNeededType)Enum.Parse(typeof(ActivityNeededType), data.NeedType);
-            Discount = data.Discount;
-            MaxPurchaseNum = data.MaxPurchaseNum;
-            CommonRewardData reward = new CommonRewardData((CommonRewardType)Enum.Parse(typeof(CommonRewardType), data.RewardType), data.RewardID, data.RewardNum);
-            RewardList.Add(reward);
-        }
-
-        public override string ActivitySource
-        {
-            get { return "限时特权礼包"; }
-        }
-        public ActivityNeededType TheNeededType { get; private set; }
-        public string Discount;
-
-        public ObscuredInt Price;
-        public ObscuredInt NeedNum;
-
-        public ObscuredInt MaxPurchaseNum;
-        public ObscuredInt CurrentPurchaseNum;
-
-
-        public void Reset()
-        {
-            CurrentPurchaseNum = 0;
-        }
-        
-        public override ObscuredBool IsReceived
-        {
-            get
-            {
-                // A gift counts as received once its purchase limit is reached, so a
-                // MaxPurchaseNum of 0 means it can never be bought.
-                return CurrentPurchaseNum >= MaxPurchaseNum;
-            }
-        }
-
-        public override void GetReward()
-        {
-            // Each condition that is not met offers the matching purchase window and returns
-            // before any diamonds are charged. The other need types skip straight to the purchase
-            // checks.
-            switch (TheNeededType)
-            {
-                case ActivityNeededType.MonthCard:
-                    if (!Singleton<MonthCardManager>.Instance.IsMonthCardUser)
-                    {
-                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
-                        MessageHelper.ShowNormalMessage("非月卡用户，是否前往购买？", action);
-                        return;
-                    }
-                    break;
-                case ActivityNeededType.UltraCard:
-                    if (!Singleton<MonthCardManager>.Instance.IsUltraCardUser)
-                    {
-                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("MonthCardPopup"); };
-                        MessageHelper.ShowNormalMessage("非至尊卡用户，是否前往购买？", action);
-                        return;
-                    }
-                    break;
-                case ActivityNeededType.Privilege:
-                    // For Privilege gifts, NeedNum is the minimum VIP level.
-                    if (Singleton<PrivilegeManager>.Instance.UserPrivilege < NeedNum)
-                    {
-                        Action action =()=> { Singleton<FensaVel.UI.MMUIManager>.Instance.OpenWindow("EDPurchasePopup"); };
-                        MessageHelper.ShowNormalMessage("VIP等级不足，是否前往充值？", action);
-                        return;
-                    }
-                    break;
-            }
-            // The purchase limit is checked after the card and VIP checks, so an unqualified
-            // player sees the upgrade prompt first.
-            if (IsReceived)
-            {
-                MessageHelper.ShowShortMessage("购买次数不足！");
-                return;
-            }
-            // The count is raised and rewards are given only after the diamond cost has been
-            // taken.
-            if(RewardHelper.IsCostAvailable(UsedItemType.Diamond, Price, "限时礼包", ChuJianDataLog.ConsumeChangeType.TimeLimitedGift))
-            {
-                CurrentPurchaseNum++;
-                RewardHelper.GetReward(RewardList, RewardSourceType.Activity);
-                RewardHelper.RewardFigureOut("购买限时礼包", RewardList, ChuJianDataLog.ChangeType.TimeLimitedGift);
-                RewardHelper.ShowCommonRewardPopup(RewardList);
-            }
-        }
-
-        public TimeLimitedGiftSaveData GetSaveData()
-        {
-            return new TimeLimitedGiftSaveData()
-            {
-                ID = ID,
-                CurrentPurchaseNum = CurrentPurchaseNum
-            };
-        }
-
-        public void RefreshSaveData(TimeLimitedGiftSaveData data)
-        {
-            CurrentPurchaseNum = data.CurrentPurchaseNum;
-        }
-    }
-
-    public class PrivilegeGiftInfo : ActivityInfo
-    {
         /// <summary>
-        /// These wrappers store nothing themselves; they read and write the matching version field
-        /// on TimeLimitedGiftManager.
+        /// Merges config rows by ID. The first row builds the entry, and each later row with that
+        /// ID only appends its own reward. For example, three rows with ID 5 give one entry with
+        /// two appended rewards. Enum.Parse throws if RewardType is not a CommonRewardType member
+        /// name.
         /// </summary>
-        public override int ActivityVersion
+        private void AddDataToDic(TimeLimitedGiftData data , Dictionary<int ,TimeLimitedGift> theDic)
         {
-            get
+            if (theDic.ContainsKey(data.ID))
             {
-                return Singleton<TimeLimitedGiftManager>.Instance.PrivilegeGiftVersion;
+                theDic[data.ID].RewardList.Add(new CommonRewardData((CommonRewardType)Enum.Parse(typeof(CommonRewardType) , data.RewardType) , data.RewardID , data.RewardNum));
             }
-            set
+            else
             {
-                Singleton<TimeLimitedGiftManager>.Instance.PrivilegeGiftVersion = value;
+                theDic.Add(data.ID , new TimeLimitedGift(data));
             }
         }
-    }
-
-    public class TimeLimitedLoginActivity : ActivityInfo
-    {
-        public override int ActivityVersion
+        
+        /// <summary>
+        /// Same merge rule for login entries.
+        /// </summary>
+        private void AddDataToDic(EDActivityData data , Dictionary<int ,TimeLimitedLoginInfo> theDic)
         {
-            get
+            if (theDic.ContainsKey(data.ID))
             {
-                return Singleton<TimeLimitedGiftManager>.Instance.LoginVersion;
+                theDic[data.ID].RewardList.Add(new CommonRewardData((CommonRewardType)Enum.Parse(typeof(CommonRewardType) , data.RewardType) , data.RewardID , data.RewardNum));
             }
-            set
+            else
             {
-                Singleton<TimeLimitedGiftManager>.Instance.LoginVersion = value;
+                theDic.Add(data.ID , new TimeLimitedLoginInfo(data));
             }
         }
-    }
-
-    public class TimeLimitedCostActivity : ActivityInfo
-    {
-        public override int ActivityVersion
+        
+        private void AddDataToDic(EDActivityData data , Dictionary<int ,TimeLimitedConsumeInfo> theDic)
         {
-            get
+            if (theDic.ContainsKey(data.ID))
             {
-                return Singleton<TimeLimitedGiftManager>.Instance.CostDiamondVersion;
+                theDic[data.ID].RewardList.Add(new CommonRewardData((CommonRewardType)Enum.Parse(typeof(CommonRewardType) , data.RewardType) , data.RewardID , data.RewardNum));
             }
-            set
+            else
             {
-                Singleton<TimeLimitedGiftManager>.Instance.CostDiamondVersion = value;
+                theDic.Add(data.ID , new TimeLimitedConsumeInfo(data));
             }
         }
-    }
-
-    public class TimeLimitedPurchaseActivity : ActivityInfo
-    {
-
-        public override int ActivityVersion
+        
+        private void AddDataToDic(EDActivityData data , Dictionary<int ,TimeLimitedPurchaseInfo> theDic)
         {
-            get
+            if (theDic.ContainsKey(data.ID))
             {
-                return Singleton<TimeLimitedGiftManager>.Instance.MoneyVersion;
+                theDic[data.ID].RewardList.Add(new CommonRewardData((CommonRewardType)Enum.Parse(typeof(CommonRewardType) , data.RewardType) , data.RewardID , data.RewardNum));
             }
-            set
+            else
             {
-                Singleton<TimeLimitedGiftManager>.Instance.MoneyVersion = value;
+                theDic.Add(data.ID , new TimeLimitedPurchaseInfo(data));
             }
         }
     }
-
-    public class TimeLimitedPvpAccoutActivity : ActivityInfo
-    {
-
-        public override int ActivityVersion
-        {
-            get
-            {
-                return Singleton<TimeLimitedGiftManager>.Instance.PvpAccountVersion;
-            }
-            set
-            {
-                Singleton<TimeLimitedGiftManager>.Instance.PvpAccountVersion = value;
-            }
-        }
-    }
-
-    public class PowerRankAcitvity : ActivityInfo
-    {
-        public override int ActivityVersion
-        {
-            get
-            {
-                return Singleton<TimeLimitedGiftManager>.Instance.PowerRankVersion;
-            }
-            set
-            {
-                Singleton<TimeLimitedGiftManager>.Instance.PowerRankVersion = value;
-            }
-        }
-    }
-
-    public class TimeLimitedLoginInfo : BaseActivityInfo
-    {
-        public TimeLimitedLoginInfo(EDActivityData data) : base(data)
-        {
-
-        }
-
-        public void Reset()
-        {
-            IsReceived = false;
-        }
-    }
-
-    public class TimeLimitedConsumeInfo : BaseActivityInfo
-    {
-        public TimeLimitedConsumeInfo(EDActivityData data) : base(data)
-        {
-        }
-        public override string ActivitySource
-        {
-            get { return "限时钻石消费返还"; }
-        }
-
-        public void ResetCost()
-        {
-            IsReceived = false;
-        }
-
-        public override void GetReward()
-        {
-            base.GetReward();
-        }
-    }
-
-
-    public class TimeLimitedPurchaseInfo : BaseActivityInfo
-    {
-        public TimeLimitedPurchaseInfo(EDActivityData data) : base(data)
-        {
-        }
-        public void Reset()
-        {
-            IsReceived = false;
-        }
-    }
-
-    /// <summary>
-    /// This is the combined save record for the time-limited activity totals and for each
-    /// activity's version number.
-    /// </summary>
-    public class CommonTimeLimitedSaveClass
-    {
-        public int PrivilegeGiftVersion;
-        public float TotalPvpAccount;
-        public int TotalLoginDays;
-        public int TotalCostDiamond;
-        public int TotalMoney;
-
-        public int PvpAccountVersion;
-        public int LoginVersion;
-        public int CostDiamondVersion;
-        public int MoneyVersion;
-        public int PowerRankVersion;
-
-        public int SumupDiamondVersion;
-        public int DiamondPlateVersion;
-
-        public int SevenDayLoginVersion;
-    }
-
 }
