@@ -289,16 +289,16 @@ namespace IxdeZo.Data
                     }
                 }
             }
-            foreach (List<UpgradeTaskInfo> list2 in this.AllUpgradeTaskDic.Values)
+            foreach (List<UpgradeTaskInfo> levelTaskList in this.AllUpgradeTaskDic.Values)
             {
-                using (List<UpgradeTaskInfo>.Enumerator enumerator3 = list2.GetEnumerator())
+                using (List<UpgradeTaskInfo>.Enumerator taskEnumerator = levelTaskList.GetEnumerator())
                 {
-                    while (enumerator3.MoveNext())
+                    while (taskEnumerator.MoveNext())
                     {
-                        UpgradeTaskInfo upgradeTaskInfo2 = enumerator3.Current;
+                        UpgradeTaskInfo taskInfo = taskEnumerator.Current;
                         // Gathers the data keys of every task so that a change to any of them can
                         // be matched to this manager.
-                        foreach (string item in upgradeTaskInfo2.dataKeyArray)
+                        foreach (string item in taskInfo.dataKeyArray)
                         {
                             this.UpgradeTaskKeys.Add(item);
                         }
@@ -346,9 +346,9 @@ namespace IxdeZo.Data
         {
             if (IsMax)
             {
-                List<string> list = new List<string>();
-                list.Add(Localization.Get("reachMaxLevel"));
-                Singleton<MMUIManager>.Instance.OpenWindow("ShortPopUpWindow", MMUIHelper.Hash(new object[] { "MessageList", list }));
+                List<string> maxLevelMessages = new List<string>();
+                maxLevelMessages.Add(Localization.Get("reachMaxLevel"));
+                Singleton<MMUIManager>.Instance.OpenWindow("ShortPopUpWindow", MMUIHelper.Hash(new object[] { "MessageList", maxLevelMessages }));
                 return;
             }
             if (IsUpgradeAvailable)
@@ -366,9 +366,9 @@ namespace IxdeZo.Data
                 this.Save();
                 return;
             }
-            List<string> list2 = new List<string>();
-            list2.Add(Localization.Get("unfinishTask"));
-            Singleton<MMUIManager>.Instance.OpenWindow("ShortPopUpWindow", MMUIHelper.Hash(new object[] { "MessageList", list2 }));
+            List<string> unfinishedMessages = new List<string>();
+            unfinishedMessages.Add(Localization.Get("unfinishTask"));
+            Singleton<MMUIManager>.Instance.OpenWindow("ShortPopUpWindow", MMUIHelper.Hash(new object[] { "MessageList", unfinishedMessages }));
         }
 
         public void WhenUpgradeSuccess()
@@ -471,59 +471,59 @@ namespace IxdeZo.Data
             jsonData["Agility"] = (double)userAttriSaveData.Agility;
             jsonData["Stamina"] = (double)userAttriSaveData.Stamina;
             jsonData["Luck"] = (double)userAttriSaveData.Luck;
-            List<EquipSaveData> list;
-            List<EquipSaveData> list2;
-            List<EquipSaveData> list3;
-            string text;
-            User.Me.CurHero.SaveEquipData(out list, out list2, out list3, out text);
-            jsonData["BagEquipData"] = JsonHelper.Serialize(list);
-            jsonData["WearEquipData"] = JsonHelper.Serialize(list2);
-            jsonData["ForgeEquipData"] = JsonHelper.Serialize(list3);
-            jsonData["ForgeCostData"] = text;
-            List<SkillSaveData> list4;
-            List<SkillSlotSaveData> list5;
-            User.Me.CurHero.SaveSkillData(out list4, out list5);
-            jsonData["SkillData"] = JsonHelper.Serialize(list4);
-            jsonData["SkillSlotData"] = JsonHelper.Serialize(list5);
-            string text2;
-            User.Me.CurHero.SaveItemData(out text2);
-            jsonData["ItemData"] = text2;
+            List<EquipSaveData> bagEquipList;
+            List<EquipSaveData> wearEquipList;
+            List<EquipSaveData> forgeEquipList;
+            string forgeCostData;
+            User.Me.CurHero.SaveEquipData(out bagEquipList, out wearEquipList, out forgeEquipList, out forgeCostData);
+            jsonData["BagEquipData"] = JsonHelper.Serialize(bagEquipList);
+            jsonData["WearEquipData"] = JsonHelper.Serialize(wearEquipList);
+            jsonData["ForgeEquipData"] = JsonHelper.Serialize(forgeEquipList);
+            jsonData["ForgeCostData"] = forgeCostData;
+            List<SkillSaveData> skillList;
+            List<SkillSlotSaveData> skillSlotList;
+            User.Me.CurHero.SaveSkillData(out skillList, out skillSlotList);
+            jsonData["SkillData"] = JsonHelper.Serialize(skillList);
+            jsonData["SkillSlotData"] = JsonHelper.Serialize(skillSlotList);
+            string itemData;
+            User.Me.CurHero.SaveItemData(out itemData);
+            jsonData["ItemData"] = itemData;
             GameStatisticsSaveData gameStatisticsSaveData = Singleton<GameStatisticsData>.Instance.Save();
             jsonData["GameStatisticData"] = JsonHelper.Serialize(gameStatisticsSaveData);
-            List<PetSaveData> list6;
-            List<PetSaveData> list7;
-            Singleton<PetManager>.Instance.SavePetData(out list6);
-            Singleton<PetManager>.Instance.SavePetSlotData(out list7);
-            jsonData["PetData"] = JsonHelper.Serialize(list6);
-            jsonData["PetSlotData"] = JsonHelper.Serialize(list7);
-            List<NormalStoreItemSaveData> list8;
-            Singleton<StoreManager>.Instance.SaveCommonStoreData(out list8);
-            jsonData["StoreItemData"] = JsonHelper.Serialize(list8);
-            List<GeniusSaveData> list9 = new List<GeniusSaveData>();
+            List<PetSaveData> petList;
+            List<PetSaveData> petSlotList;
+            Singleton<PetManager>.Instance.SavePetData(out petList);
+            Singleton<PetManager>.Instance.SavePetSlotData(out petSlotList);
+            jsonData["PetData"] = JsonHelper.Serialize(petList);
+            jsonData["PetSlotData"] = JsonHelper.Serialize(petSlotList);
+            List<NormalStoreItemSaveData> storeItemList;
+            Singleton<StoreManager>.Instance.SaveCommonStoreData(out storeItemList);
+            jsonData["StoreItemData"] = JsonHelper.Serialize(storeItemList);
+            List<GeniusSaveData> geniusList = new List<GeniusSaveData>();
             foreach (GeniusInfo geniusInfo in User.Me.CurHero.GeniusList)
             {
-                list9.Add(geniusInfo.GetSaveData());
+                geniusList.Add(geniusInfo.GetSaveData());
             }
-            jsonData["GeniusList"] = JsonHelper.Serialize(list9);
-            List<GeniusSlotSaveData> list10 = new List<GeniusSlotSaveData>();
+            jsonData["GeniusList"] = JsonHelper.Serialize(geniusList);
+            List<GeniusSlotSaveData> geniusSlotList = new List<GeniusSlotSaveData>();
             foreach (KeyValuePair<int, GeniusInfo> keyValuePair in User.Me.CurHero.GeniusSlotInfo)
             {
                 // Empty talent slots are left out, so only the slots that are filled get sent.
                 if (keyValuePair.Value != null)
                 {
-                    list10.Add(new GeniusSlotSaveData(keyValuePair.Key, keyValuePair.Value.Id));
+                    geniusSlotList.Add(new GeniusSlotSaveData(keyValuePair.Key, keyValuePair.Value.Id));
                 }
             }
-            jsonData["GeniusSlot"] = JsonHelper.Serialize(list10);
-            List<GeniusFragSaveData> list11 = new List<GeniusFragSaveData>();
+            jsonData["GeniusSlot"] = JsonHelper.Serialize(geniusSlotList);
+            List<GeniusFragSaveData> geniusFragList = new List<GeniusFragSaveData>();
             foreach (KeyValuePair<ObscuredInt, ObscuredInt> keyValuePair2 in User.Me.CurHero.GeniusFragList)
             {
-                list11.Add(new GeniusFragSaveData(keyValuePair2.Key, keyValuePair2.Value));
+                geniusFragList.Add(new GeniusFragSaveData(keyValuePair2.Key, keyValuePair2.Value));
             }
-            jsonData["GeniusFrag"] = JsonHelper.Serialize(list11);
-            List<EquipJewelSaveData> list12;
-            Singleton<JewelManager>.Instance.SaveEquipedList(out list12);
-            jsonData["EquipedJewelData"] = JsonHelper.Serialize(list12);
+            jsonData["GeniusFrag"] = JsonHelper.Serialize(geniusFragList);
+            List<EquipJewelSaveData> equipedJewelList;
+            Singleton<JewelManager>.Instance.SaveEquipedList(out equipedJewelList);
+            jsonData["EquipedJewelData"] = JsonHelper.Serialize(equipedJewelList);
             Dictionary<int, int> dictionary = new Dictionary<int, int>();
             // Copies the entries into a plain int map so they can be serialized, since JsonHelper
             // is given plain ints and not ObscuredInt.
