@@ -34,16 +34,16 @@ namespace IxdeZo.Data
                 // on the 10th gives 05:00 on the 17th, and 06:00 on the 10th gives 05:00 on the
                 // 18th.
                 DateTime date = new DateTime(RegisterTime.Year, RegisterTime.Month, RegisterTime.Day, 05, 00, 00);
-                DateTime dataTime = new DateTime();
+                DateTime receiveDay = new DateTime();
                 if(RegisterTime<date)
                 {
-                    dataTime = RegisterTime.AddDays(7);
+                    receiveDay = RegisterTime.AddDays(7);
                 }
                 else
                 {
-                    dataTime = RegisterTime.AddDays(8);
+                    receiveDay = RegisterTime.AddDays(8);
                 }
-                DateTime receiveTime = new DateTime(dataTime.Year, dataTime.Month, dataTime.Day, 05, 00, 00);
+                DateTime receiveTime = new DateTime(receiveDay.Year, receiveDay.Month, receiveDay.Day, 05, 00, 00);
                 return receiveTime;
             }
         }
@@ -244,14 +244,14 @@ namespace IxdeZo.Data
             //记录各个数据
             List<HappySevenSaveData> HappySaveDataList = new List<HappySevenSaveData>();
             AllHappySevenActivityInfo.ForEach(task => HappySaveDataList.Add(task.GetSaveData()));
-            HappySevenDaySaveData saveArray = new HappySevenDaySaveData();
-            saveArray.OpenDay = OpenDay;
-            saveArray.IsActivityClose = IsActivityClose;
-            saveArray.IsSevenDayClose = IsSevenDayClose;
+            HappySevenDaySaveData commonSaveData = new HappySevenDaySaveData();
+            commonSaveData.OpenDay = OpenDay;
+            commonSaveData.IsActivityClose = IsActivityClose;
+            commonSaveData.IsSevenDayClose = IsSevenDayClose;
             // The key strings must match the ones used in Load.
-            LocalSaveDataManager.Instance.SaveHeroData("_CommonHappyData", saveArray);
+            LocalSaveDataManager.Instance.SaveHeroData("_CommonHappyData", commonSaveData);
             LocalSaveDataManager.Instance.SaveHeroData("_HappySevenData", HappySaveDataList);
-            ServerDataManager.Instance.SaveHappySevenDayData(saveArray, HappySaveDataList);
+            ServerDataManager.Instance.SaveHappySevenDayData(commonSaveData, HappySaveDataList);
         }
 
         public void Load()
@@ -267,12 +267,12 @@ namespace IxdeZo.Data
                     AllHappySevenActivityInfo.Find(t => t.ID == item.Id).RefreshData(item);
                 }
             }
-            var pList = LocalSaveDataManager.Instance.LoadHeroData<HappySevenDaySaveData>("_CommonHappyData");
-            if (pList != null)
+            var commonSaveData = LocalSaveDataManager.Instance.LoadHeroData<HappySevenDaySaveData>("_CommonHappyData");
+            if (commonSaveData != null)
             {
-                OpenDay = pList.OpenDay;
-                IsActivityClose = pList.IsActivityClose;
-                IsSevenDayClose = pList.IsSevenDayClose;
+                OpenDay = commonSaveData.OpenDay;
+                IsActivityClose = commonSaveData.IsActivityClose;
+                IsSevenDayClose = commonSaveData.IsSevenDayClose;
             }
         }
 
@@ -281,12 +281,12 @@ namespace IxdeZo.Data
             JsonData newData = data["happySevenData"];
             // Expects both the CommonHappyData and HappySevenData fields as JSON strings under
             // happySevenData; the server copy replaces the local flags.
-            HappySevenDaySaveData saveArray = JsonHelper.Deserialize<HappySevenDaySaveData>(newData["CommonHappyData"].ToString());
-            OpenDay = saveArray.OpenDay;
-            IsActivityClose = saveArray.IsActivityClose;
-            IsSevenDayClose = saveArray.IsSevenDayClose;
-            List<HappySevenSaveData> data2 = JsonHelper.JsonToClasses<HappySevenSaveData>(newData["HappySevenData"].ToString());
-            foreach (var item in data2)
+            HappySevenDaySaveData commonSaveData = JsonHelper.Deserialize<HappySevenDaySaveData>(newData["CommonHappyData"].ToString());
+            OpenDay = commonSaveData.OpenDay;
+            IsActivityClose = commonSaveData.IsActivityClose;
+            IsSevenDayClose = commonSaveData.IsSevenDayClose;
+            List<HappySevenSaveData> taskSaveList = JsonHelper.JsonToClasses<HappySevenSaveData>(newData["HappySevenData"].ToString());
+            foreach (var item in taskSaveList)
             {
                 AllHappySevenActivityInfo.Find(t => t.ID == item.Id).RefreshData(item);
             }
