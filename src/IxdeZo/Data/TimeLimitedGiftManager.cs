@@ -469,13 +469,13 @@ namespace IxdeZo.Data
             LocalSaveDataManager.Instance.SaveHeroData("TotalConsume" , consumeDataList);
             
             // 增加购买数据
-            List<EDActivitySaveData> purchasekDataList = new List<EDActivitySaveData>();
+            List<EDActivitySaveData> purchaseDataList = new List<EDActivitySaveData>();
             foreach (var purchase in AllPurchaseInfo)
             {
-                purchasekDataList.Add(purchase.Value.GetSaveData());
+                purchaseDataList.Add(purchase.Value.GetSaveData());
             }
-            LocalSaveDataManager.Instance.SaveHeroData("TotalPurchase" ,purchasekDataList);
-            Singleton<ServerDataManager>.Instance.SaveTimeLimitedGiftData(commonData , giftDataList , loginDataList , consumeDataList , purchasekDataList);
+            LocalSaveDataManager.Instance.SaveHeroData("TotalPurchase" ,purchaseDataList);
+            Singleton<ServerDataManager>.Instance.SaveTimeLimitedGiftData(commonData , giftDataList , loginDataList , consumeDataList , purchaseDataList);
         }
 
 
