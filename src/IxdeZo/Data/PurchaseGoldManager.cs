@@ -55,14 +55,14 @@ namespace IxdeZo.Data
             }
             else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.BuyOncePrice,"购买一次金币", ChuJianDataLog.ConsumeChangeType.PurchaseGoldOnce))
             {
-                int num = (int)RewardGoldOnce;
+                int gold = (int)RewardGoldOnce;
 
                 HeroInfo curHero = User.Me.CurHero;
-                curHero.Gold = ((float)curHero.Gold + (float)num);
+                curHero.Gold = ((float)curHero.Gold + gold);
 
                 Singleton<DailyDataManager>.Instance.PurchaseGoldTime_Num = Singleton<DailyDataManager>.Instance.PurchaseGoldTime_Num + 1;
                 Singleton<MessageManager>.Instance.CastEvent("Data", null, null, "buyGoldOnce");
-                CommonRewardData item = new CommonRewardData(CommonRewardType.Gold, num);
+                CommonRewardData item = new CommonRewardData(CommonRewardType.Gold, gold);
                 RewardHelper.ShowCommonRewardPopup(new CommonRewardData[] { item });
             }
         }
@@ -75,17 +75,17 @@ namespace IxdeZo.Data
             }
             else if (RewardHelper.IsCostAvailable(UsedItemType.Diamond, this.Buy5Price,"购买五次金币",  ChuJianDataLog.ConsumeChangeType.PurchaseGoldFifth))
             {
-                int num = 0;
+                int totalGold = 0;
                 for (int i = 0; i < 5; i++)
                 {
-                    float num2 = RewardGoldOnce;
-                    num += (int)num2;
+                    float goldOnce = RewardGoldOnce;
+                    totalGold += (int)goldOnce;
                     HeroInfo curHero = User.Me.CurHero;
-                    curHero.Gold = ((float)curHero.Gold + num2);
+                    curHero.Gold = ((float)curHero.Gold + goldOnce);
                     Singleton<DailyDataManager>.Instance.PurchaseGoldTime_Num = Singleton<DailyDataManager>.Instance.PurchaseGoldTime_Num + 1;
                 }
                 Singleton<MessageManager>.Instance.CastEvent("Data", null, null, "buyGoldFive");
-                CommonRewardData item = new CommonRewardData(CommonRewardType.Gold, num);
+                CommonRewardData item = new CommonRewardData(CommonRewardType.Gold, totalGold);
                 RewardHelper.ShowCommonRewardPopup(new CommonRewardData[] { item });
             }
         }
