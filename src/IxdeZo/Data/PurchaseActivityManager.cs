@@ -504,30 +504,30 @@ namespace IxdeZo.Data
         /// </summary>
         public void Load()
         {
-            var tempData = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("SumDiamondActivityInfo");
-            var tempData2 = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("DailyDiamondActivity");
-            var tempData3 = LocalSaveDataManager.Instance.LoadHeroDataList<SevenDayActivitySaveData>("SevenDayPurchaseSaveData");
-            if (tempData != null)
+            var sumUpSaveList = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("SumDiamondActivityInfo");
+            var dailySaveList = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("DailyDiamondActivity");
+            var sevenDaySaveList = LocalSaveDataManager.Instance.LoadHeroDataList<SevenDayActivitySaveData>("SevenDayPurchaseSaveData");
+            if (sumUpSaveList != null)
             {
-                var temp = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("SumDiamondActivityInfo");
-                temp.ForEach(t =>
+                var sumUpList = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("SumDiamondActivityInfo");
+                sumUpList.ForEach(t =>
                 {
                     SumUpAcitvityList[t.ID].RefreshActivity(t);
                 });
             }
 
-            if (tempData2 != null)
+            if (dailySaveList != null)
             {
-                var temp = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("DailyDiamondActivity");
-                temp.ForEach(t =>
+                var dailyList = LocalSaveDataManager.Instance.LoadHeroDataList<EDActivitySaveData>("DailyDiamondActivity");
+                dailyList.ForEach(t =>
                 {
                     DailyDiamondList[t.ID].RefreshActivity(t);
                 });
             }
 
-            if (tempData3 != null)
+            if (sevenDaySaveList != null)
             {
-                tempData3.ForEach(t => 
+                sevenDaySaveList.ForEach(t => 
                 {
                     AllSevenDayDic[t.ID].RefreshSaveData(t);
                 });
@@ -538,17 +538,17 @@ namespace IxdeZo.Data
         {
             // Saved entries overwrite the tier state built from the tables; an ID the tables no
             // longer have throws KeyNotFoundException.
-            var temp = data["purchaseActivityData"];
-            if (temp != null)
+            var purchaseActivityData = data["purchaseActivityData"];
+            if (purchaseActivityData != null)
             {
-                var tempData = JsonHelper.JsonToClasses<EDActivitySaveData>(temp["SumUpDiamond"].ToString());
-                tempData.ForEach(t => 
+                var sumUpList = JsonHelper.JsonToClasses<EDActivitySaveData>(purchaseActivityData["SumUpDiamond"].ToString());
+                sumUpList.ForEach(t => 
                 {
                     SumUpAcitvityList[t.ID].RefreshActivity(t);
                 });
 
-                var tempData2 = JsonHelper.JsonToClasses<EDActivitySaveData>(temp["DailyDiamond"].ToString());
-                tempData2.ForEach(t =>
+                var dailyList = JsonHelper.JsonToClasses<EDActivitySaveData>(purchaseActivityData["DailyDiamond"].ToString());
+                dailyList.ForEach(t =>
                 {
                     DailyDiamondList[t.ID].RefreshActivity(t);
                 });
@@ -557,11 +557,11 @@ namespace IxdeZo.Data
 
         public void LoadSevenDayData(JsonData data)
         {
-            var temp = data["purchaseSevenDaily"];
-            if (temp != null)
+            var sevenDayData = data["purchaseSevenDaily"];
+            if (sevenDayData != null)
             {
-                var tempData = JsonHelper.JsonToClasses<SevenDayActivitySaveData>(temp["PurchaseSevenDaily"].ToString());
-                tempData.ForEach(t =>
+                var sevenDayList = JsonHelper.JsonToClasses<SevenDayActivitySaveData>(sevenDayData["PurchaseSevenDaily"].ToString());
+                sevenDayList.ForEach(t =>
                 {
                     AllSevenDayDic[t.ID].RefreshSaveData(t);
                 });
