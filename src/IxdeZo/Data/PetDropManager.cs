@@ -72,9 +72,7 @@ namespace IxdeZo.Data
 
 
             //返回随机结果
-            PetDropInfo pePetInfo = groupDropList[RandomHelper.GetRandomList<RandomObject>(group, 1)[0].Id];
-
-            return pePetInfo;
+            return groupDropList[RandomHelper.GetRandomList<RandomObject>(group, 1)[0].Id];
         }
     }
 
