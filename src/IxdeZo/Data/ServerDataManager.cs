@@ -432,7 +432,7 @@ namespace IxdeZo.Data
             initData["SevenDayActivity"] = JsonHelper.Serialize(edaData);
             // The activity header and its per-entry list are serialized separately and sent as two
             // string fields.
-            initData["SevenDayActivityInfo"] = JsonHelper.Serialize(theList);;
+            initData["SevenDayActivityInfo"] = JsonHelper.Serialize(theList);
             initData["HeroUUID"] = User.Me.CurHero.HeroUUID;
             ServerManager.Instance.Send("activityData", initData);
 		}
@@ -447,7 +447,7 @@ namespace IxdeZo.Data
             JsonData initData = new JsonData();
 
             initData["TeamSecretData"] = JsonHelper.Serialize(ssdata);
-            initData["AllTeamSecretData"] = JsonHelper.Serialize(theList);;
+            initData["AllTeamSecretData"] = JsonHelper.Serialize(theList);
             initData["HeroUUID"] = User.Me.CurHero.HeroUUID;
             ServerManager.Instance.Send("teamSecretData", initData);
 		}
@@ -967,7 +967,7 @@ namespace IxdeZo.Data
 
             // The Lua side runs last and receives the whole payload re-encoded as JSON text rather
             // than the JsonData object.
-            JewelManager.Instance.LoadEquipFromServer(data); ;
+            JewelManager.Instance.LoadEquipFromServer(data);
             //LuaDataManager加载服务器数据
             LuaDataManager.Instance.LoadLuaDataFromServer(data.ToJson());
 		}
