@@ -224,7 +224,6 @@ namespace IxdeZo
 
         void OnWebSocketError(WebSocket webSocket, Exception ex)
         {
-            string errorStr = ex.ToString();
             Debug.LogError("some error occured : " + ex.ToString());
 
             if (ex.InnerException is System.Net.Sockets.SocketException)
@@ -422,11 +421,11 @@ namespace IxdeZo
         //for debug
         void WriteLine(string eventName, string json)
         {
-            string strArray = eventName + "," + json + "," + System.DateTime.Now;
+            string line = eventName + "," + json + "," + System.DateTime.Now;
 
             using (StreamWriter streamWriter = new StreamWriter(@"D:\TimeLog.txt", true))
             {
-                streamWriter.WriteLine(strArray);
+                streamWriter.WriteLine(line);
             }
         }
 
