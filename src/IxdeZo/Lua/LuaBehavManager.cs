@@ -39,10 +39,10 @@ namespace IxdeZo.Lua
             // reload.
             MMUIManager.Instance.ClearAllLuaDelegate();
 
-            Action refreshResult = SharedLuaEnv.Global.Get<Action>("ReloadAll");
-            if (refreshResult != null)
+            Action reloadAll = SharedLuaEnv.Global.Get<Action>("ReloadAll");
+            if (reloadAll != null)
             {
-                refreshResult();
+                reloadAll();
             }
 
             Debug.Log("reload lua scripts success");
