@@ -84,10 +84,10 @@ namespace IxdeZo{
 		/// </summary>
 		public static List<string> NoCachedEventList = new List<string>{"reConnect","refresh","receiveMailReward","getOrderID","getMiOrderID","getIOSOrderID","getQuickSDKOrderID","getIxviVexOrderID","getIxroLorOrderID","getSolneNoOrderID","getFanSDKOrderID"};
 
-		public CachedWaitingRequest(string eName, LitJson.JsonData data, string weName){
-			EventName = eName;
+		public CachedWaitingRequest(string eventName, LitJson.JsonData data, string waitEventName){
+			EventName = eventName;
 			Data = data;
-			WaitEventName = weName;
+			WaitEventName = waitEventName;
 		}
 
 		/// <summary>
