@@ -58,10 +58,10 @@ public class PetStoreItemInfo : StoreItemInfo
                 TheItemReward = new CommonRewardData(CommonRewardType.Equip, Equip);
                 break;
             case CommonRewardType.GeniusFrag:
-                TheItemReward = new CommonRewardData(CommonRewardType.GeniusFrag, Genius, (int)Value);
+                TheItemReward = new CommonRewardData(CommonRewardType.GeniusFrag, Genius, Value);
                 break;
             case CommonRewardType.Item:
-                TheItemReward = new CommonRewardData(CommonRewardType.Item, Item, (int)Value);
+                TheItemReward = new CommonRewardData(CommonRewardType.Item, Item, Value);
                 break;
             case CommonRewardType.Fashion:
                 TheItemReward = new CommonRewardData(CommonRewardType.Fashion, Dress);
@@ -71,7 +71,7 @@ public class PetStoreItemInfo : StoreItemInfo
                 TheItemReward = new CommonRewardData(CommonRewardType.Pet, Pet,1);
                 break;
             case CommonRewardType.PetFrag:
-                TheItemReward = new CommonRewardData(CommonRewardType.PetFrag, Pet, (int)Value);
+                TheItemReward = new CommonRewardData(CommonRewardType.PetFrag, Pet, Value);
                 break;
         }
 
