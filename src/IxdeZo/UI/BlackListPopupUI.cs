@@ -20,7 +20,7 @@ namespace IxdeZo.UI
 		UILabel countLabel;
         #endregion
 
-        List<GameObject> bannerBarList = new List<GameObject>();
+        List<GameObject> bannedBarList = new List<GameObject>();
 
         #region callbacks
         public override void OnInitialize()
@@ -75,15 +75,15 @@ namespace IxdeZo.UI
 			// always mirrors the data.
 			MMUIHelper.DestroyAllChildren(Scroll.transform.FindChild("itemParent"));
 			
-			bannerBarList.Clear();
+			bannedBarList.Clear();
 			for (int i = 0; i < IxdeZo.Data.ChatRoomDataManager.Instance.MyBlackList.Count; i++) {
-				GameObject itemBanner = UnityEngine.Object.Instantiate(BannedBarPrefeb);
-				itemBanner.transform.parent = Scroll.transform.FindChild("itemParent");
-				itemBanner.transform.localScale= new Vector3(1, 1, 1);
+				GameObject bannedBar = UnityEngine.Object.Instantiate(BannedBarPrefeb);
+				bannedBar.transform.parent = Scroll.transform.FindChild("itemParent");
+				bannedBar.transform.localScale= new Vector3(1, 1, 1);
 				// Rows sit 130 units apart, going down from the parent's origin.
-				itemBanner.transform.localPosition = new Vector3(0, - 130 * i,0);
-				itemBanner.GetComponent<BannedBarUI>().InitializeUI(IxdeZo.Data.ChatRoomDataManager.Instance.MyBlackList[i]);
-				bannerBarList.Add(itemBanner);
+				bannedBar.transform.localPosition = new Vector3(0, - 130 * i,0);
+				bannedBar.GetComponent<BannedBarUI>().InitializeUI(IxdeZo.Data.ChatRoomDataManager.Instance.MyBlackList[i]);
+				bannedBarList.Add(bannedBar);
 			}
 			// The "/100" here is display text only. Nothing in this code enforces the limit.
 			countLabel.text = IxdeZo.Data.ChatRoomDataManager.Instance.MyBlackList.Count.ToString()+"/100";
