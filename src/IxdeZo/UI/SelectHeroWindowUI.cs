@@ -46,7 +46,7 @@ namespace IxdeZo.UI
 
             // The start button only asks the account manager to check waiting status. The game is
             // entered later, when a "SelectHero" key arrives on the "WaitingEvent" channel.
-            UIEventListener.Get(btn_start).onClick = (GameObject a) =>
+            UIEventListener.Get(btn_start).onClick = (GameObject button) =>
             {
                 if(!enterGame)
                     AccountManager.Instance.CheckWaitingStatus(false);
@@ -105,7 +105,7 @@ namespace IxdeZo.UI
             {
                 // Banner objects must be named banner1 to banner4. Index i maps to "banner" + (i +
                 // 1).
-                charBanners[i] = MMUIHelper.FindDeepChild(gameObject,("banner" + (i + 1)).ToString()).gameObject;
+                charBanners[i] = MMUIHelper.FindDeepChild(gameObject,"banner" + (i + 1)).gameObject;
             }
 
             var six = MMUIHelper.FindDeepChild(gameObject,"six_j");
