@@ -92,10 +92,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // Scripts receive the chest dictionary object itself through the translator. They
                 // do not receive a snapshot table.
-                translator.Push(L, format.AllPetChestInfo);
+                translator.Push(L, manager.AllPetChestInfo);
             }
             catch (Exception exception)
             {
@@ -111,11 +111,11 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // The score is handed to the translator's general Push instead of a primitive
                 // push. How it appears in Lua depends on how the translator handles the
                 // ObscuredInt type.
-                translator.Push(L, format.AllScore);
+                translator.Push(L, manager.AllScore);
             }
             catch (Exception exception)
             {
@@ -130,10 +130,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // Booleans go straight to a Lua boolean, so scripts can test this value directly
                 // without any conversion.
-                LuaDLL.Lua.lua_pushboolean(L, format.IsDrawingFree);
+                LuaDLL.Lua.lua_pushboolean(L, manager.IsDrawingFree);
             }
             catch (Exception exception)
             {
@@ -148,8 +148,8 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
-                translator.Push(L, format.OncePrice);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                translator.Push(L, manager.OncePrice);
             }
             catch (Exception exception)
             {
@@ -164,10 +164,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // The version is pushed as a plain Lua integer. The matching setter reads it back
                 // with xlua_tointeger, so both directions stay numeric.
-                LuaDLL.Lua.xlua_pushinteger(L, format.PetActivityVersion);
+                LuaDLL.Lua.xlua_pushinteger(L, manager.PetActivityVersion);
             }
             catch (Exception exception)
             {
@@ -182,8 +182,8 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
-                translator.Push(L, format.PetRewardList);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                translator.Push(L, manager.PetRewardList);
             }
             catch (Exception exception)
             {
@@ -198,10 +198,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // The purchase count uses the same general Push path as AllScore, because it is
                 // also an ObscuredInt.
-                translator.Push(L, format.PurchaseTimes);
+                translator.Push(L, manager.PurchaseTimes);
             }
             catch (Exception exception)
             {
@@ -216,8 +216,8 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
-                translator.Push(L, format.RankRewardList);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                translator.Push(L, manager.RankRewardList);
             }
             catch (Exception exception)
             {
@@ -232,8 +232,8 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
-                translator.Push(L, format.SuperRewardList);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                translator.Push(L, manager.SuperRewardList);
             }
             catch (Exception exception)
             {
@@ -248,8 +248,8 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
-                translator.Push(L, format.TencePrice);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                translator.Push(L, manager.TencePrice);
             }
             catch (Exception exception)
             {
@@ -265,10 +265,10 @@ namespace XLua.CSObjectWrap
             // Unlike the getters and setters, the method wrappers fetch and cast the self object
             // before entering the try. An exception thrown by that cast is therefore not turned
             // into a Lua error here.
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.AskForActivityData();
+                manager.AskForActivityData();
                 // Returning 0 tells Lua that this call produces no results, which matches the void
                 // method.
                 return 0;
@@ -283,10 +283,10 @@ namespace XLua.CSObjectWrap
         private static int _m_InitEventListener(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.InitEventListener();
+                manager.InitEventListener();
                 return 0;
             }
             catch (Exception exception)
@@ -299,10 +299,10 @@ namespace XLua.CSObjectWrap
         private static int _m_InitLocalData(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.InitLocalData();
+                manager.InitLocalData();
                 return 0;
             }
             catch (Exception exception)
@@ -315,10 +315,10 @@ namespace XLua.CSObjectWrap
         private static int _m_InitNewHeroData(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.InitNewHeroData();
+                manager.InitNewHeroData();
                 return 0;
             }
             catch (Exception exception)
@@ -331,10 +331,10 @@ namespace XLua.CSObjectWrap
         private static int _m_Load(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.Load();
+                manager.Load();
                 return 0;
             }
             catch (Exception exception)
@@ -347,10 +347,10 @@ namespace XLua.CSObjectWrap
         private static int _m_PurchaseOnce(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.PurchaseOnce();
+                manager.PurchaseOnce();
                 return 0;
             }
             catch (Exception exception)
@@ -363,10 +363,10 @@ namespace XLua.CSObjectWrap
         private static int _m_PurchaseTence(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.PurchaseTence();
+                manager.PurchaseTence();
                 return 0;
             }
             catch (Exception exception)
@@ -379,7 +379,7 @@ namespace XLua.CSObjectWrap
         private static int _m_RefreshDrawingGenius(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
                 // Stack slot 1 is the manager, so the JSON payload is read from slot 2. Whatever
@@ -388,7 +388,7 @@ namespace XLua.CSObjectWrap
                 LitJson.JsonData data = (LitJson.JsonData) translator.GetObject(L, 2, typeof(LitJson.JsonData));
                 // This is the only exposed method that takes an argument. All the others ignore
                 // anything past the self slot.
-                format.RefreshDrawingGenius(data);
+                manager.RefreshDrawingGenius(data);
                 return 0;
             }
             catch (Exception exception)
@@ -401,10 +401,10 @@ namespace XLua.CSObjectWrap
         private static int _m_ResetActivity(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.ResetActivity();
+                manager.ResetActivity();
                 return 0;
             }
             catch (Exception exception)
@@ -417,10 +417,10 @@ namespace XLua.CSObjectWrap
         private static int _m_Save(IntPtr L)
         {
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
-            IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+            IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
             try
             {
-                format.Save();
+                manager.Save();
                 return 0;
             }
             catch (Exception exception)
@@ -435,11 +435,11 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // This replaces the whole dictionary reference instead of merging entries into the
                 // current one. Lua code that still holds the old dictionary keeps seeing the old
                 // contents.
-                format.AllPetChestInfo = (System.Collections.Generic.Dictionary<int, IxdeZo.Data.RankChestInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.Dictionary<int, IxdeZo.Data.RankChestInfo>));
+                manager.AllPetChestInfo = (System.Collections.Generic.Dictionary<int, IxdeZo.Data.RankChestInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.Dictionary<int, IxdeZo.Data.RankChestInfo>));
             }
             catch (Exception exception)
             {
@@ -455,12 +455,12 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 CodeStage.AntiCheat.ObscuredTypes.ObscuredInt num;
                 // The new value sits in slot 2, after the manager in slot 1. It is converted into
                 // an ObscuredInt by the translator before being assigned.
                 translator.Get<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>(L, 2, out num);
-                format.AllScore = num;
+                manager.AllScore = num;
             }
             catch (Exception exception)
             {
@@ -475,10 +475,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // xlua_tointeger converts the Lua value in slot 2 into the version number assigned
                 // here.
-                format.PetActivityVersion = LuaDLL.Lua.xlua_tointeger(L, 2);
+                manager.PetActivityVersion = LuaDLL.Lua.xlua_tointeger(L, 2);
             }
             catch (Exception exception)
             {
@@ -493,10 +493,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // The entire reward list is swapped for the converted object from slot 2. Nothing
                 // is appended to the existing list.
-                format.PetRewardList = (System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>));
+                manager.PetRewardList = (System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>));
             }
             catch (Exception exception)
             {
@@ -511,12 +511,12 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 CodeStage.AntiCheat.ObscuredTypes.ObscuredInt num;
                 // This follows the same conversion as the AllScore setter. The Lua value in slot 2
                 // becomes an ObscuredInt before it replaces the purchase count.
                 translator.Get<CodeStage.AntiCheat.ObscuredTypes.ObscuredInt>(L, 2, out num);
-                format.PurchaseTimes = num;
+                manager.PurchaseTimes = num;
             }
             catch (Exception exception)
             {
@@ -531,9 +531,9 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // As with the other list setters, the rank reward list is replaced as a whole.
-                format.RankRewardList = (System.Collections.Generic.List<IxdeZo.Data.RankRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.RankRewardInfo>));
+                manager.RankRewardList = (System.Collections.Generic.List<IxdeZo.Data.RankRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.RankRewardInfo>));
             }
             catch (Exception exception)
             {
@@ -548,10 +548,10 @@ namespace XLua.CSObjectWrap
             ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
             try
             {
-                IxdeZo.Data.PetActivityManager format = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
+                IxdeZo.Data.PetActivityManager manager = (IxdeZo.Data.PetActivityManager) translator.FastGetCSObj(L, 1);
                 // The super reward list shares its element type with PetRewardList, but the two
                 // are assigned independently.
-                format.SuperRewardList = (System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>));
+                manager.SuperRewardList = (System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>) translator.GetObject(L, 2, typeof(System.Collections.Generic.List<IxdeZo.Data.PetActivityRewardInfo>));
             }
             catch (Exception exception)
             {
