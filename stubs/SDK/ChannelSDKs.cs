@@ -1,5 +1,5 @@
 // Stand-ins for the channel and publisher SDKs that the game reports roles and play to
-// (IxviVex, which AccountManager names ChuJianBrige; LinYou, YueWen, Sanxiang) and whose exit flow
+// (IxviVex, LinYou, YueWen, Sanxiang) and whose exit flow
 // it uses (IxroLor, Dorsavia). They record what they are given; an exit ends the game, as the
 // channel's exit does.
 using UnityEngine;

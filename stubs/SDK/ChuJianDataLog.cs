@@ -1,5 +1,5 @@
-// Stand-in for the publisher's data-log SDK (the game names it ChuJianDataLog, and IxviVexDataLog
-// in a few files): role, login/logoff, spending, item use and recharge logs. It records them.
+// Stand-in for the publisher's data-log SDK (ChuJianDataLog): role, login/logoff, spending, item use
+// and recharge logs. It records them.
 using System;
 
 public static class ChuJianDataLog
