@@ -43,8 +43,7 @@ namespace UnityEngine
                 var copy = c.gameObject.Clone(parent);
                 return copy.GetComponent(c.GetType());
             }
-            var o = (Object)original.MemberwiseClone();
-            return o;
+            return (Object)original.MemberwiseClone();
         }
 
         public static void Destroy(Object obj)
