@@ -1,5 +1,5 @@
 // Stand-in for the com.alriro state-machine library types that the declarations in
-// src/com/alriro name. No job runs a state machine, so they exist as types only.
+// src/com/alriro name. Nothing here runs a state machine, so they exist as types only.
 namespace com.alriro.lib.core
 {
     public class StateMapping { }
