@@ -69,14 +69,14 @@ namespace IxdeZo.Data
         /// <param name="userName"></param>
         public void Login(string userName)
         {
-            JsonData han = new JsonData();
-            han["userName"] = userName;
-            han["versionCode"] = GameManager.LocalVersionCode;
-            han["deviceId"] = DeviceId;
-            han["loginType"] = MMSDKBrige.LoginType.ToString();
-            han["androidSign"] = SDKBridge.GetSign();
-            han["mac"] = SDKBridge.GetDeviceMAC();
-            ServerManager.Instance.Send("login", han, "login");
+            JsonData request = new JsonData();
+            request["userName"] = userName;
+            request["versionCode"] = GameManager.LocalVersionCode;
+            request["deviceId"] = DeviceId;
+            request["loginType"] = MMSDKBrige.LoginType.ToString();
+            request["androidSign"] = SDKBridge.GetSign();
+            request["mac"] = SDKBridge.GetDeviceMAC();
+            ServerManager.Instance.Send("login", request, "login");
         }
 
         /// <summary>
@@ -86,15 +86,15 @@ namespace IxdeZo.Data
         /// <param name="userHeroName"></param>
         public void CreateHero(HeroType type, string userHeroName)
         {
-            JsonData han = new JsonData();
-            han["userId"] = User.Me.UserId;
-            han["heroType"] = type.ToString();
+            JsonData request = new JsonData();
+            request["userId"] = User.Me.UserId;
+            request["heroType"] = type.ToString();
             // The new hero id is one past the number of heroes already known. This assumes
             // HeroBaseList holds every existing hero; with 2 heroes the request asks for id 3.
-            han["userHeroId"] = User.Me.HeroBaseList.Count + 1;
-            han["userHeroName"] = userHeroName;
-            han["versionCode"] = GameManager.LocalVersionCode;
-            ServerManager.Instance.Send("createHero", han, "createHero");
+            request["userHeroId"] = User.Me.HeroBaseList.Count + 1;
+            request["userHeroName"] = userHeroName;
+            request["versionCode"] = GameManager.LocalVersionCode;
+            ServerManager.Instance.Send("createHero", request, "createHero");
         }
 
         /// <summary>
@@ -106,26 +106,26 @@ namespace IxdeZo.Data
             // This must run before IsConstant and Tick are read below, because both values
             // describe this hero's cache.
             LocalCacheDataManager.Instance.CheckTickConstant(hero.HeroUUID);
-            JsonData han = new JsonData();
-            han["HeroUUID"] = hero.HeroUUID;
+            JsonData request = new JsonData();
+            request["HeroUUID"] = hero.HeroUUID;
             // Full data is requested when local data fails validation for this hero or the local
             // cache is not constant. Both checks read state that CheckTickConstant set up just
             // above, so that call must stay first.
-            han["NeedAllData"] = !ServerDataManager.Instance.ValidateLocalData(hero.HeroUUID) || !LocalCacheDataManager.Instance.IsConstant;
-            han["versionCode"] = GameManager.LocalVersionCode;
-            han["deviceId"] = DeviceId;
-            han["clientSaveTime"] = PlayerPrefsX.GetDateTime(hero.HeroUUID + "_LastSaveTime").ToString();
-            han["tick"] = LocalCacheDataManager.Instance.Tick;
-            ServerManager.Instance.Send("selectHero", han, "selectHero");
+            request["NeedAllData"] = !ServerDataManager.Instance.ValidateLocalData(hero.HeroUUID) || !LocalCacheDataManager.Instance.IsConstant;
+            request["versionCode"] = GameManager.LocalVersionCode;
+            request["deviceId"] = DeviceId;
+            request["clientSaveTime"] = PlayerPrefsX.GetDateTime(hero.HeroUUID + "_LastSaveTime").ToString();
+            request["tick"] = LocalCacheDataManager.Instance.Tick;
+            ServerManager.Instance.Send("selectHero", request, "selectHero");
         }
 
         public void AskForChangeName(string newName)
         {
-            JsonData han = new JsonData();
-            han["HeroUUID"] = User.Me.CurHero.HeroUUID;
-            han["NewName"] = newName;
+            JsonData request = new JsonData();
+            request["HeroUUID"] = User.Me.CurHero.HeroUUID;
+            request["NewName"] = newName;
 
-            ServerManager.Instance.Send("changeName", han, "changeName");
+            ServerManager.Instance.Send("changeName", request, "changeName");
         }
 
         public void CheckWaitingStatus(bool isCreate)
@@ -134,9 +134,9 @@ namespace IxdeZo.Data
             // even if the player hid it earlier.
             WaitingPopupUI.IsHiding = false;
 
-            JsonData han = new JsonData();
-            han["IsCreate"] = isCreate;
-            ServerManager.Instance.Send("getWaitingStatus", han, "getWaitingStatus");
+            JsonData request = new JsonData();
+            request["IsCreate"] = isCreate;
+            ServerManager.Instance.Send("getWaitingStatus", request, "getWaitingStatus");
         }
 
         /// <summary>
